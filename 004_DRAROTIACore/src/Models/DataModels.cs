@@ -1,0 +1,26 @@
+using System.Numerics;
+
+namespace DRAROTIA.Core.Models
+{
+    public enum AutoExportTable
+    {
+        autoExportID,
+        exportEvent,
+        cardtypeID,
+        mappingID,
+        oldDataJSON,
+        newDataJSON,
+        exportStatus
+    }
+
+    /// <summary>
+    /// Event that assigns the next automatic card number.
+    /// </summary>
+    public enum AutoNumTrigger
+    {
+        INSERT,
+        PRINT,
+        CODE,
+        PRODUCTION,
+    }
+}
