@@ -1,4 +1,3 @@
-using DRAROTIA.Core.Models.Interfaces;
 
 namespace DRAROTIA.Core.Models
 {

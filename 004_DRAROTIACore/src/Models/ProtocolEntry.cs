@@ -5,7 +5,7 @@ namespace DRAROTIA.Core.Models
     /// <summary>
     /// Holds one logged action for a license, with its time, comment and user.
     /// </summary>
-    public class ProtocolEntry
+    public class LicenseProtocolEntry
     {
         public int id { get; set; }
         public string action { get; set; }

@@ -1,5 +1,4 @@
 using DRAROTIA.Core.Enums;
-using DRAROTIA.Core.Models.Interfaces;
 
 namespace DRAROTIA.Core.Models
 {

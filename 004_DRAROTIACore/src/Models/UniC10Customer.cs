@@ -1,4 +1,3 @@
-using DRAROTIA.Core.Models.Interfaces;
 using System.Collections.Generic;
 
 namespace DRAROTIA.Core.Models

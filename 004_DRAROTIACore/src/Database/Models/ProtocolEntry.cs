@@ -3,6 +3,25 @@ using System.Numerics;
 namespace DRAROTIA.Core.Database.Models
 {
     /// <summary>
+    /// One row of the customer protocol.
+    /// </summary>
+    public class ProtocolEntry
+    {
+        public BigInteger entryId { get; set; }
+        public int userAction { get; set; }
+        public int userId { get; set; }
+        public int mappingID { get; set; }
+        public string customerId { get; set; }
+        public int cardtype { get; set; }
+        public int cardtypeVer { get; set; }
+        public string cardtypeName { get; set; }
+        public int result { get; set; }
+        public string swVersion { get; set; }
+        public ProtocolDesc desc { get; set; }
+        public string additionalDesc { get; set; }
+    }
+
+    /// <summary>
     /// Stored by name in the protocol; None is written as an empty description.
     /// </summary>
     public enum ProtocolDesc
