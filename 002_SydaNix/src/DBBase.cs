@@ -30,6 +30,7 @@ namespace SydaNix
 
         internal string sServiceConfigTable = "DorleLor_Config";
         internal string sCloudServiceTable = "ID_CloudService";
+        internal string sysColumnImage = ESystemField.sys_picture.ToString();
 
         public DBBase(DBServiceSKY_Lib.DBConfiguration dBConfiguration, string tableName, string primaryKey, int mappingID) {
             this.dBConfiguration = dBConfiguration;
@@ -63,13 +64,13 @@ namespace SydaNix
         public virtual void Update_AddOnlinePictureTable() { }
 
         public virtual string GetDBDataType( DB_DataType dataType) {
-            if (dbType == DB_TYPE.mssql)
+            if (dbType == DB_TYPE.MS_SQL)
             {
             switch (dataType)
             {
-                case DB_DataType.autoincrementINT:
+                case DB_DataType.INT_PRIMARY_KEY:
                     return "INT IDENTITY (1,1) PRIMARY KEY";
-                case DB_DataType.autoincrementBIG:
+                case DB_DataType.BIGINT_PRIMARY_KEY:
                     return "BIGINT IDENTITY (1,1) PRIMARY KEY";
                 case DB_DataType.INT:
                     return "INT";
@@ -77,19 +78,19 @@ namespace SydaNix
                     return "TINYINT";
                 case DB_DataType.BIGINT:
                     return "BIGINT";
-                case DB_DataType.Text:
+                case DB_DataType.VARCHAR:
                     return "VARCHAR(250)";
-                case DB_DataType.BigText:
+                case DB_DataType.VARCHAR_MAX:
                     return "VARCHAR(MAX)";
-                case DB_DataType.Date:
+                case DB_DataType.DATETIME:
                     return "DATETIME";
-                case DB_DataType.Image:
+                case DB_DataType.BLOB:
                     return "VARBINARY(MAX)";
-                case DB_DataType.UnicodeText:
+                case DB_DataType.NVARCHAR:
                     return "NVARCHAR(250)";
-                case DB_DataType.BigUnicodeText:
+                case DB_DataType.NVARCHAR_MAX:
                     return "NVARCHAR(MAX)";
-                case DB_DataType.Boolean:
+                case DB_DataType.BIT:
                     return "BIT";
                 default:
                     return "";
@@ -111,7 +112,7 @@ namespace SydaNix
             try
             {
                 string sSQL = string.Format("SELECT {0} ", DB_ColumnNames.versionNumber)+
-                string.Format("from {0}{1} ", dBConfiguration.schema, DB_Tables.databaseVersion)+
+                string.Format("from {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_DBVersion)+
                 string.Format("WHERE {0}=1;", DB_ColumnNames.versionId);
 
                 version = (int)(Select(sSQL))[0][0];

@@ -50,14 +50,14 @@ namespace SydaNix
                 // SetDbType below still records the configured type.
                 database = new MS_SQL(serviceConfig.systemDatabase, "", "", serviceConfig.mappingID);
                 dBConfiguration = serviceConfig.systemDatabase;
-                database.SetDbType(serviceConfig.systemDatabase.databaseType);
+                database.SetDbType(serviceConfig.systemDatabase.dbType);
             }
             else
             {
 
                 // Only MS SQL and Oracle are handled. Any other type leaves database null, and
                 // SetDbType throws.
-                switch (serviceConfig.customerDatabase.databaseType)
+                switch (serviceConfig.customerDatabase.dbType)
                 {
                     case DB_TYPE.MS_SQL:
                         database = new MS_SQL(serviceConfig.customerDatabase, serviceConfig.customerTableName, serviceConfig.customerPrimaryKey, serviceConfig.mappingID);
@@ -67,7 +67,7 @@ namespace SydaNix
                         break;
                 }
                 dBConfiguration = serviceConfig.customerDatabase;
-                database.SetDbType(serviceConfig.customerDatabase.databaseType);
+                database.SetDbType(serviceConfig.customerDatabase.dbType);
             }
         }
 
@@ -82,7 +82,7 @@ namespace SydaNix
         public DBWrapper(DBServiceSKY_Lib.DBConfiguration config, string tableName = "", string primaryKey = "")
         {
             serviceConfiguration = null;
-            switch (config.databaseType)
+            switch (config.dbType)
             {
                 case DB_TYPE.MS_SQL:
                     database = new MS_SQL(config, tableName, primaryKey, 0);
@@ -92,7 +92,7 @@ namespace SydaNix
                     break;
             }
             dBConfiguration = config;
-            database.SetDbType(config.databaseType);
+            database.SetDbType(config.dbType);
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace SydaNix
             {
                 // These three fields exist only from system database version 43 on. Older
                 // databases would fail when selecting them.
-                if ((sys == ESystemField.sys_photoTaken || sys == ESystemField.sys_lastPrintJob || sys == ESystemField.sys_lastPrintedBy)
+                if ((sys == ESystemField.sys_PhotoTakenDate || sys == ESystemField.sys_printedDate || sys == ESystemField.sys_printedByUser)
                     && DBVersion < 43)
                     continue;
 
@@ -478,37 +478,37 @@ namespace SydaNix
             // Fields without a case keep the default type of SystemField.
             switch (field.systemField)
             {
-                case ESystemField.sys_personId:
-                    field.type = DB_DataType.Double;
+                case ESystemField.sys_cardId:
+                    field.type = DB_DataType.DECIMAL;
                     break;
-                case ESystemField.sys_cardtype:
+                case ESystemField.sys_cardType:
                 case ESystemField.sys_onlinePicture:
-                    field.type = DB_DataType.Integer;
+                    field.type = DB_DataType.INT;
                     break;
-                case ESystemField.sys_portrait:
+                case ESystemField.sys_picture:
                 case ESystemField.sys_thumbnail:
-                    field.type = DB_DataType.VarBinary;
+                    field.type = DB_DataType.BLOB;
                     break;
-                case ESystemField.sys_createdby:
+                case ESystemField.sys_createdByUser:
                 case ESystemField.sys_deletedby:
-                case ESystemField.sys_updatedBy:
-                case ESystemField.sys_lastPrintedBy:
-                    field.type = DB_DataType.Integer;
+                case ESystemField.sys_updatedByUser:
+                case ESystemField.sys_printedByUser:
+                    field.type = DB_DataType.INT;
                     break;
-                case ESystemField.sys_creationtime:
+                case ESystemField.sys_createdDate:
                 case ESystemField.sys_deletedTime:
                 case ESystemField.sys_remarks:
-                case ESystemField.sys_updatedTime:
-                case ESystemField.sys_photoTaken:
-                case ESystemField.sys_lastPrintJob:
-                    field.type = DB_DataType.DateTime;
+                case ESystemField.sys_updatedDate:
+                case ESystemField.sys_PhotoTakenDate:
+                case ESystemField.sys_printedDate:
+                    field.type = DB_DataType.DATETIME;
                     break;
                 case ESystemField.sys_validfrom:
                 case ESystemField.sys_validto:
-                    field.type = DB_DataType.Date;
+                    field.type = DB_DataType.DATETIME;
                     break;
                 case ESystemField.sys_addinfo:
-                    field.type = DB_DataType.Text;
+                    field.type = DB_DataType.VARCHAR;
                     break;
             }
         }
@@ -525,7 +525,7 @@ namespace SydaNix
                 string.Format("{0},", CustomerTableMapping.mappingID) +
                 string.Format("{0},", CustomerTableMapping.customerPrimaryKey) +
                 string.Format("{0} ", CustomerTableMapping.isReadOnly) +
-                string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.sys_CustomerTableReferenceTable) +
+                string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableMapping) +
                 string.Format("WHERE {0}='{1}';", CustomerTableMapping.customerTableName, EscStr(tablename));
 
             try
@@ -556,7 +556,7 @@ namespace SydaNix
             try
             {
                 query = string.Format("SELECT {0} ", CustomerTableMapping.extraConfigJSON) +
-                    string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.sys_CustomerTableReferenceTable) +
+                    string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableMapping) +
                     string.Format("WHERE {0}='{1}';", CustomerTableMapping.customerTableName, EscStr(tablename));
                 database.Connect();
                 List<Object> values = database.SingleSelect(query);
@@ -587,7 +587,7 @@ namespace SydaNix
                 string.Format("{0},", LicenseTable.licenseId) +
                 string.Format("{0},", LicenseTable.hardwareid) +
                 string.Format("{0}, {1},{2} ", LicenseTable.license, LicenseTable.licenseSNR, LicenseTable.commissionName) +
-                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.sys_License);
+                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.IDO360_License);
 
             database.Connect();
             var results = database.Select(query);
@@ -943,8 +943,8 @@ namespace SydaNix
         public void SetExportStatus(ExportStatus exportStatus, System.Numerics.BigInteger exportID)
         {
             string query = "UPDATE " + dBConfiguration.schema + AutoExportLibrary.autoExportTable + " " +
-    $"SET {AutoExportTable.extraInfo}=N'{Newtonsoft.Json.JsonConvert.SerializeObject(exportStatus)}' " +
-    $"WHERE {AutoExportTable.exportID}={exportID};";
+    $"SET {AutoExportTable.exportStatus}=N'{Newtonsoft.Json.JsonConvert.SerializeObject(exportStatus)}' " +
+    $"WHERE {AutoExportTable.autoExportID}={exportID};";
 
             try
             {
@@ -1128,7 +1128,7 @@ namespace SydaNix
             // Drops the trailing comma of the column list. The column order here defines the
             // result order that the loop below relies on.
             query = query.Substring(0, query.Length - 1);
-            query = string.Format("{0} FROM {1}{2} WHERE ", query, dBConfiguration.schema, DB_Tables.sys_CustomerTableReference) +
+            query = string.Format("{0} FROM {1}{2} WHERE ", query, dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                 string.Format("({0}={1} AND {2}='{3}');", CustomerTableReference.mappingID, customerData.mappingID, CustomerTableReference.customerID, EscStr(customerData.primaryKeyValue ?? ""));
 
             bool hadConnection = false;
@@ -1155,10 +1155,10 @@ namespace SydaNix
                 {
                     switch (systemData.column.systemField)
                     {
-                        case ESystemField.sys_personId:
+                        case ESystemField.sys_cardId:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
-                        case ESystemField.sys_cardtype:
+                        case ESystemField.sys_cardType:
                             // A card type of 0 or null means none. Both the record and its display
                             // text are cleared.
                             if (systemData.value == null || (int)systemData.value == 0)
@@ -1170,7 +1170,7 @@ namespace SydaNix
                             {
                                 customerData.cardtype = (int)systemData.value;
                                 string getCardTypeName = string.Format("SELECT {0} FROM {1}{2} WHERE {3}={4};",
-                                    DB_ColumnNames.name, dBConfiguration.schema, DB_Tables.sys_CardTypes, DB_ColumnNames.cardTypeId, (int)systemData.value);
+                                    DB_ColumnNames.name, dBConfiguration.schema, DB_Tables.IDO360_CardType, DB_ColumnNames.cardTypeId, (int)systemData.value);
                                 var nameResults = database.SingleSelect(getCardTypeName);
                                 if (nameResults.Count == 1 && nameResults[0] != null)
                                 {
@@ -1182,7 +1182,7 @@ namespace SydaNix
                                 }
                             }
                             break;
-                        case ESystemField.sys_portrait:
+                        case ESystemField.sys_picture:
                             if (systemData.value != null)
                             {
                                 byte[] data = (byte[])systemData.value;
@@ -1210,7 +1210,7 @@ namespace SydaNix
                                 systemData.displayValue = "";
                             }
                             break;
-                        case ESystemField.sys_createdby:
+                        case ESystemField.sys_createdByUser:
                             if (systemData.value == null || (int)systemData.value == 0)
                             {
                                 systemData.displayValue = "";
@@ -1218,7 +1218,7 @@ namespace SydaNix
                             else
                             {
                                 string getCreatorValue = string.Format("SELECT {0} FROM {1}{2} WHERE {3}={4};",
-                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.sys_Users, DB_ColumnNames.userId, (int)systemData.value);
+                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.IDO360_User, DB_ColumnNames.userId, (int)systemData.value);
                                 var creatorResults = database.SingleSelect(getCreatorValue);
                                 if (creatorResults.Count == 1 && creatorResults[0] != null)
                                 {
@@ -1230,10 +1230,10 @@ namespace SydaNix
                                 }
                             }
                             break;
-                        case ESystemField.sys_creationtime:
+                        case ESystemField.sys_createdDate:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
-                        case ESystemField.sys_updatedBy:
+                        case ESystemField.sys_updatedByUser:
                             if (systemData.value == null || (int)systemData.value == 0)
                             {
                                 systemData.displayValue = "";
@@ -1241,7 +1241,7 @@ namespace SydaNix
                             else
                             {
                                 string getUpdatedVlaue = string.Format("SELECT {0} FROM {1}{2} WHERE {3}={4};",
-                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.sys_Users, DB_ColumnNames.userId, (int)systemData.value);
+                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.IDO360_User, DB_ColumnNames.userId, (int)systemData.value);
                                 var updatedResults = database.SingleSelect(getUpdatedVlaue);
                                 if (updatedResults.Count == 1 && updatedResults[0] != null)
                                 {
@@ -1253,10 +1253,10 @@ namespace SydaNix
                                 }
                             }
                             break;
-                        case ESystemField.sys_updatedTime:
+                        case ESystemField.sys_updatedDate:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
-                        case ESystemField.sys_photoTaken:
+                        case ESystemField.sys_PhotoTakenDate:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
                         case ESystemField.sys_deletedby:
@@ -1267,7 +1267,7 @@ namespace SydaNix
                             else
                             {
                                 string getDeleteVlaue = string.Format("SELECT {0} FROM {1}{2} WHERE {3}={4};",
-                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.sys_Users, DB_ColumnNames.userId, (int)systemData.value);
+                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.IDO360_User, DB_ColumnNames.userId, (int)systemData.value);
                                 var deleteResults = database.SingleSelect(getDeleteVlaue);
                                 if (deleteResults.Count == 1 && deleteResults[0] != null)
                                 {
@@ -1291,10 +1291,10 @@ namespace SydaNix
                         case ESystemField.sys_validto:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
-                        case ESystemField.sys_lastPrintJob:
+                        case ESystemField.sys_printedDate:
                             systemData.displayValue = systemData.value == null ? "" : systemData.value.ToString();
                             break;
-                        case ESystemField.sys_lastPrintedBy:
+                        case ESystemField.sys_printedByUser:
                             if (systemData.value == null || (int)systemData.value == 0)
                             {
                                 systemData.displayValue = "";
@@ -1302,7 +1302,7 @@ namespace SydaNix
                             else
                             {
                                 string getLastUser = string.Format("SELECT {0} FROM {1}{2} WHERE {3}={4};",
-                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.sys_Users, DB_ColumnNames.userId, (int)systemData.value);
+                                    DB_ColumnNames.loginName, dBConfiguration.schema, DB_Tables.IDO360_User, DB_ColumnNames.userId, (int)systemData.value);
                                 var lastUserResults = database.SingleSelect(getLastUser);
                                 if (lastUserResults.Count == 1 && lastUserResults[0] != null)
                                 {
@@ -1369,7 +1369,7 @@ namespace SydaNix
         {
             string query =
                 $"SELECT {DB_ColumnNames.layoutFront},{DB_ColumnNames.layoutBack} " +
-                $"FROM {dBConfiguration.schema}{DB_Tables.sys_Layouts} " +
+                $"FROM {dBConfiguration.schema}{DB_Tables.IDO360_CardTypeVersion} " +
                 $"WHERE {DB_ColumnNames.cardTypeId}={id} " +
                 $"ORDER BY {DB_ColumnNames.versionNumber} DESC;";
             database.Connect();
@@ -1393,7 +1393,7 @@ namespace SydaNix
             IDO360_CardType props = new IDO360_CardType();
             string query =
                 "SELECT settingsJSON " +
-                $"FROM {dBConfiguration.schema}{DB_Tables.sys_CardTypes} " +
+                $"FROM {dBConfiguration.schema}{DB_Tables.IDO360_CardType} " +
                 $"WHERE {DB_ColumnNames.cardTypeId}={id};";
             try
             {
@@ -1484,7 +1484,7 @@ namespace SydaNix
                         string content = "";
                         // Binary values are logged as the marker "[BLOB]" and null values as "",
                         // so no image data enters the protocol JSON.
-                        if (cData.column.type == DB_DataType.VarBinary)
+                        if (cData.column.type == DB_DataType.BLOB)
                         {
                             if (cData.value != null)
                                 content = "[BLOB]";
@@ -1503,7 +1503,7 @@ namespace SydaNix
                     foreach (SystemDBData sysData in customerData.systemDataList)
                     {
                         string content = "";
-                        if (sysData.column.systemField == ESystemField.sys_portrait ||
+                        if (sysData.column.systemField == ESystemField.sys_picture ||
                             sysData.column.systemField == ESystemField.sys_thumbnail)
                         {
                             if (sysData.value != null)
@@ -1576,7 +1576,7 @@ namespace SydaNix
                     foreach (CustomerDBData cData in customerData.customerDataList)
                     {
                         string content = "";
-                        if (cData.column.type == DB_DataType.VarBinary)
+                        if (cData.column.type == DB_DataType.BLOB)
                         {
                             if (cData.value != null)
                                 content = "[BLOB]";
@@ -1595,7 +1595,7 @@ namespace SydaNix
                     foreach (SystemDBData sysData in customerData.systemDataList)
                     {
                         string content = "";
-                        if (sysData.column.systemField == ESystemField.sys_portrait ||
+                        if (sysData.column.systemField == ESystemField.sys_picture ||
                             sysData.column.systemField == ESystemField.sys_thumbnail)
                         {
                             if (sysData.value != null)
@@ -1763,9 +1763,13 @@ namespace SydaNix
         public SystemConfiguration GetSystemConfiguration()
         {
             SystemConfiguration systemConfig = new SystemConfiguration();
+            // The active mapping is the one the service configuration holds.
+            systemConfig.activeTableID = serviceConfiguration?.mappingID ?? 0;
+            systemConfig.customerTable = serviceConfiguration?.customerTableName;
+            systemConfig.customerPrimaryKey = serviceConfiguration?.customerPrimaryKey;
 
             string query = string.Format("SELECT {0},{1} FROM {2}{3};",
-                ConfigTable.config_tag, ConfigTable.config_value, dBConfiguration.schema, DB_Tables.sys_ConfigurationTable);
+                ConfigTable.config_tag, ConfigTable.config_value, dBConfiguration.schema, DB_Tables.IDO360_Configuration);
 
             try
             {
@@ -1959,7 +1963,7 @@ namespace SydaNix
             string query =
                 "SELECT " +
                 $"{TableColumnConfiguration.columnConfigId},{TableColumnConfiguration.columnName},{TableColumnConfiguration.columnJSON} " +
-                $"FROM {dBConfiguration.schema}{DB_Tables.sys_ColumnConfigurations} " +
+                $"FROM {dBConfiguration.schema}{DB_Tables.IDO_ColumnConfiguration} " +
                 $"WHERE {Col_Protocol.mappingID}={serviceConfiguration.mappingID};";
 
             bool hadConnection = false;
@@ -2082,7 +2086,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2094,7 +2098,7 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_personId:
+                    case ESystemField.sys_cardId:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
@@ -2103,7 +2107,7 @@ namespace SydaNix
                                 {
                                     // Numeric customer columns get the raw value. Any other column
                                     // gets the text form.
-                                    if (customerData.column.type == DB_DataType.Integer || customerData.column.type == DB_DataType.Double)
+                                    if (customerData.column.type == DB_DataType.INT || customerData.column.type == DB_DataType.DECIMAL)
                                     {
                                         customerData.value = sys.value;
                                     }
@@ -2119,13 +2123,13 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_cardtype:
+                    case ESystemField.sys_cardType:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer || customerData.column.type == DB_DataType.Double ||
-                                    customerData.column.type == DB_DataType.Short)
+                                if (customerData.column.type == DB_DataType.INT || customerData.column.type == DB_DataType.DECIMAL ||
+                                    customerData.column.type == DB_DataType.TINYINT)
                                 {
                                     // Numeric columns receive the card type id from the record,
                                     // not from the system field.
@@ -2141,12 +2145,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_createdby:
+                    case ESystemField.sys_createdByUser:
                         foreach (CustomerDBData cData in data.customerDataList)
                         {
                             if (cData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (cData.column.type == DB_DataType.Integer)
+                                if (cData.column.type == DB_DataType.INT)
                                 {
                                     cData.value = sys.value;
                                 }
@@ -2160,12 +2164,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_creationtime:
+                    case ESystemField.sys_createdDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2177,12 +2181,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_updatedBy:
+                    case ESystemField.sys_updatedByUser:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2194,12 +2198,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_updatedTime:
+                    case ESystemField.sys_updatedDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2216,7 +2220,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.VarBinary)
+                                if (customerData.column.type == DB_DataType.BLOB)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2234,7 +2238,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2251,7 +2255,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2293,12 +2297,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_lastPrintJob:
+                    case ESystemField.sys_printedDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2310,12 +2314,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_lastPrintedBy:
+                    case ESystemField.sys_printedByUser:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2327,12 +2331,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_photoTaken:
+                    case ESystemField.sys_PhotoTakenDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2344,12 +2348,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_portrait:
+                    case ESystemField.sys_picture:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.VarBinary)
+                                if (customerData.column.type == DB_DataType.BLOB)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2421,14 +2425,14 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_personId:
+                    case ESystemField.sys_cardId:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
                                 try
                                 {
-                                    if (customerData.column.type == DB_DataType.Integer || customerData.column.type == DB_DataType.Double)
+                                    if (customerData.column.type == DB_DataType.INT || customerData.column.type == DB_DataType.DECIMAL)
                                     {
                                         customerData.value = sys.value;
                                     }
@@ -2445,13 +2449,13 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_cardtype:
+                    case ESystemField.sys_cardType:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer || customerData.column.type == DB_DataType.Double ||
-                                    customerData.column.type == DB_DataType.Short)
+                                if (customerData.column.type == DB_DataType.INT || customerData.column.type == DB_DataType.DECIMAL ||
+                                    customerData.column.type == DB_DataType.TINYINT)
                                 {
                                     customerData.value = data.cardtype;
                                 }
@@ -2463,12 +2467,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_createdby:
+                    case ESystemField.sys_createdByUser:
                         foreach (CustomerDBData cData in data.customerDataList)
                         {
                             if (cData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (cData.column.type == DB_DataType.Integer)
+                                if (cData.column.type == DB_DataType.INT)
                                 {
                                     cData.value = sys.value;
                                 }
@@ -2481,12 +2485,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_creationtime:
+                    case ESystemField.sys_createdDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2498,12 +2502,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_updatedBy:
+                    case ESystemField.sys_updatedByUser:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2515,12 +2519,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_updatedTime:
+                    case ESystemField.sys_updatedDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2537,7 +2541,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.VarBinary)
+                                if (customerData.column.type == DB_DataType.BLOB)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2554,7 +2558,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2571,7 +2575,7 @@ namespace SydaNix
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2662,12 +2666,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_lastPrintJob:
+                    case ESystemField.sys_printedDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2679,12 +2683,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_lastPrintedBy:
+                    case ESystemField.sys_printedByUser:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.Integer)
+                                if (customerData.column.type == DB_DataType.INT)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2696,12 +2700,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_photoTaken:
+                    case ESystemField.sys_PhotoTakenDate:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.DateTime)
+                                if (customerData.column.type == DB_DataType.DATETIME)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2713,12 +2717,12 @@ namespace SydaNix
                             }
                         }
                         break;
-                    case ESystemField.sys_portrait:
+                    case ESystemField.sys_picture:
                         foreach (CustomerDBData customerData in data.customerDataList)
                         {
                             if (customerData.column.name.Equals(sys.column.configuration.mapToColumn))
                             {
-                                if (customerData.column.type == DB_DataType.VarBinary)
+                                if (customerData.column.type == DB_DataType.BLOB)
                                 {
                                     customerData.value = sys.value;
                                 }
@@ -2746,7 +2750,7 @@ namespace SydaNix
             {
                 if (string.IsNullOrEmpty(sys.column.configuration.mapToColumn))
                     continue;
-                if (sys.column.systemField == ESystemField.sys_cardtype)
+                if (sys.column.systemField == ESystemField.sys_cardType)
                 {
 
                     foreach (CustomerDBData customerData in data.customerDataList)
@@ -2755,7 +2759,7 @@ namespace SydaNix
                         {
                             // Only Integer columns take the raw id here; Double and Short columns
                             // receive the display text, unlike in MapSystemValuesToCustomer.
-                            if (customerData.column.type == DB_DataType.Integer)
+                            if (customerData.column.type == DB_DataType.INT)
                             {
                                 customerData.value = sys.value;
                             }
@@ -2782,7 +2786,7 @@ namespace SydaNix
         public void DeleteExportEntry(System.Numerics.BigInteger id)
         {
             string query = string.Format("delete from {0}{1} where {2}={3};",
-                dBConfiguration.schema, AutoExportLibrary.autoExportTable, AutoExportTable.exportID, id);
+                dBConfiguration.schema, AutoExportLibrary.autoExportTable, AutoExportTable.autoExportID, id);
 
             bool hadConnection = false;
             if (!database.isConnected())
@@ -2806,13 +2810,13 @@ namespace SydaNix
         {
             List<ExportEntry> exportEntries = new List<ExportEntry>();
             string query = "SELECT " +
-                string.Format("{0},", AutoExportTable.exportID) +
-                string.Format("{0},", AutoExportTable.exportAction) +
-                string.Format("{0},", AutoExportTable.exportCardtype) +
-                string.Format("{0},", AutoExportTable.exportMappingID) +
-                string.Format("{0},", AutoExportTable.oldValuesJson) +
-                string.Format("{0},", AutoExportTable.newValuesJson) +
-                string.Format("{0} ", AutoExportTable.extraInfo) +
+                string.Format("{0},", AutoExportTable.autoExportID) +
+                string.Format("{0},", AutoExportTable.exportEvent) +
+                string.Format("{0},", AutoExportTable.cardtypeID) +
+                string.Format("{0},", AutoExportTable.mappingID) +
+                string.Format("{0},", AutoExportTable.oldDataJSON) +
+                string.Format("{0},", AutoExportTable.newDataJSON) +
+                string.Format("{0} ", AutoExportTable.exportStatus) +
                 "FROM " + dBConfiguration.schema + AutoExportLibrary.autoExportTable + ";";
 
             bool hadConnection = false;
@@ -2975,7 +2979,7 @@ namespace SydaNix
                 string.Format("{0},", DB_ColumnNames.uidLoginData) +
                 string.Format("{0},", DB_ColumnNames.name) +
                 string.Format("{0} ", DB_ColumnNames.active) +
-                "FROM " + string.Format("{0}{1}", dBConfiguration.schema, DB_Tables.sys_Users);
+                "FROM " + string.Format("{0}{1}", dBConfiguration.schema, DB_Tables.IDO360_User);
 
             bool hadConnection = false;
             if (!database.isConnected())
@@ -3028,7 +3032,7 @@ namespace SydaNix
         {
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_portrait)
+                if (sys.column.systemField == ESystemField.sys_picture)
                 {
                     sys.displayValue = base64;
                     // An empty string clears the portrait. Otherwise the text must be valid
@@ -3060,7 +3064,7 @@ namespace SydaNix
             // skipped.
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_updatedBy)
+                if (sys.column.systemField == ESystemField.sys_updatedByUser)
                 {
                     sys.value = userid;
                     sys.displayValue = username;
@@ -3070,7 +3074,7 @@ namespace SydaNix
 
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_updatedTime)
+                if (sys.column.systemField == ESystemField.sys_updatedDate)
                 {
                     sys.value = date;
                     sys.displayValue = date.ToString();
@@ -3088,7 +3092,7 @@ namespace SydaNix
         {
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_updatedBy)
+                if (sys.column.systemField == ESystemField.sys_updatedByUser)
                 {
                     sys.value = user.userId;
                     sys.displayValue = user.userName;
@@ -3098,7 +3102,7 @@ namespace SydaNix
 
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_updatedTime)
+                if (sys.column.systemField == ESystemField.sys_updatedDate)
                 {
                     sys.value = date;
                     sys.displayValue = date.ToString();
@@ -3116,7 +3120,7 @@ namespace SydaNix
         {
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_personId)
+                if (sys.column.systemField == ESystemField.sys_cardId)
                 {
                     // A card id of 0 is stored as null rather than as the number 0.
                     if (cardId == 0)
@@ -3142,7 +3146,7 @@ namespace SydaNix
         {
             foreach (SystemDBData sys in customerData.systemDataList)
             {
-                if (sys.column.systemField == ESystemField.sys_photoTaken)
+                if (sys.column.systemField == ESystemField.sys_PhotoTakenDate)
                 {
                     sys.value = date;
                     sys.displayValue = date.ToString();

@@ -1,6 +1,4 @@
 using DBServiceSKY_Lib;
-using IDO_DBSKY_Base.Mapping;
-using IDO_DBSKY_Base.Objects;
 using DRAROTIA.Core.Enums;
 using DRAROTIA.Core.Models;
 using System;
@@ -15,11 +13,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
-using static DRAROTIA.Core.Controllers.AccountController;
-using IDO_DBSKY_Static; 
-using IDO_DBSKY_Base;
-using static IDO_DBSKY_Static.Mains;
-using static IDO_DBSKY_Base.Objects.CardType;
 using System.Runtime.ExceptionServices;
 
 
@@ -95,7 +88,7 @@ namespace SydaNix
             {
                 foreach (LicenseOption lo in foundLicense.options)
                 {
-                    if (lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.DBServiceFeature)
+                    if (lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.dbServiceTool)
                     {
                         ret = lo.isActive;
                         break;
@@ -113,7 +106,7 @@ namespace SydaNix
             {
                 foreach (LicenseOption lo in foundLicense.options)
                 {
-                    if (lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.AutoImportFeature)
+                    if (lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.autoImport)
                     {
                         ret = lo.isActive;
                         break;
@@ -132,7 +125,7 @@ namespace SydaNix
             {
                 foreach (LicenseOption lo in foundLicense.options)
                 {
-                    if(lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.AutoExportFeature)
+                    if(lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.autoExport)
                     {
                         ret = lo.isActive;
                         break;
@@ -151,7 +144,7 @@ namespace SydaNix
             {
                 foreach(LicenseOption lo in foundLicense.options)
                 {
-                    if(lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.OnlinePicturService)
+                    if(lo.option == DRAROTIA.Core.Enums.DRAROTIA_Option.onlinePictureService)
                     {
                         ret = lo.isActive;
                         break;

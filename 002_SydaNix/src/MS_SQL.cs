@@ -2,10 +2,7 @@ using DRAROTIA.Core;
 using DRAROTIA.Core.Database;
 using DRAROTIA.Core.Database.Models;
 using DRAROTIA.Core.Enums;
-using DRAROTIA.Core.Export;
-using DRAROTIA.Core.Export.Models;
 using DRAROTIA.Core.Extensions;
-using DRAROTIA.Core.Helper;
 using DRAROTIA.Core.Models;
 using Newtonsoft.Json;
 using System;
@@ -14,7 +11,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Net.NetworkInformation;
-using GarleVik_Lib;
+using DBServiceSKY_Lib;
 using System.Numerics;
 
 namespace SydaNix
@@ -174,9 +171,9 @@ namespace SydaNix
                 SqlCommand command = sqlConnection.CreateCommand();
                 string createSPConfig =
                     "CREATE TABLE " + dBConfiguration.schema + sServiceConfigTable + "(" +
-                        string.Format("{0} {1},", DBServiceConfig.configId, GetDBDataType(DB_DataType.IntIdentity)) +
-                        string.Format("{0} {1} NOT NULL,", DBServiceConfig.configTag, GetDBDataType(DB_DataType.VarChar)) +
-                        string.Format("{0} {1}", DBServiceConfig.configValue, GetDBDataType(DB_DataType.NChar150)) +
+                        string.Format("{0} {1},", DBServiceConfig.configId, GetDBDataType(DB_DataType.INT_PRIMARY_KEY)) +
+                        string.Format("{0} {1} NOT NULL,", DBServiceConfig.configTag, GetDBDataType(DB_DataType.VARCHAR)) +
+                        string.Format("{0} {1}", DBServiceConfig.configValue, GetDBDataType(DB_DataType.NVARCHAR_MAX)) +
                         ");";
 
                 command.Transaction = trans;
@@ -220,7 +217,7 @@ namespace SydaNix
             {
                 SqlCommand command = sqlConnection.CreateCommand();
                 string addDelDateCol = string.Format("ALTER TABLE {0}{1} ADD {2} {3};", dBConfiguration.schema, sCloudServiceTable,
-                    DBServiceConfig.deleteDate, GetDBDataType(DB_DataType.VarChar));
+                    DBServiceConfig.deleteDate, GetDBDataType(DB_DataType.VARCHAR));
 
                 ExecuteSQLQuery(addDelDateCol);
             }
@@ -238,14 +235,14 @@ namespace SydaNix
                 SqlCommand command = sqlConnection.CreateCommand();
                 string addCloudUpdateTable =
                     "CREATE TABLE " + dBConfiguration.schema + sCloudServiceTable + "(" +
-                        string.Format("{0} {1},", DBServiceConfig.requestId, GetDBDataType(DB_DataType.IntIdentity)) +
-                        string.Format("{0} {1} NOT NULL,", DBServiceConfig.customerId, GetDBDataType(DB_DataType.Int)) +
-                        string.Format("{0} {1},", DBServiceConfig.requestStatus, GetDBDataType(DB_DataType.Decimal)) +
-                        string.Format("{0} {1},", DBServiceConfig.cloudServiceId, GetDBDataType(DB_DataType.Int)) +
-                        string.Format("{0} {1},", DBServiceConfig.imgObj, GetDBDataType(DB_DataType.NChar150)) +
-                        string.Format("{0} {1},", DBServiceConfig.imgSig, GetDBDataType(DB_DataType.NChar150)) +
-                        string.Format("{0} {1},", DBServiceConfig.requestType, GetDBDataType(DB_DataType.Decimal)) +
-                        string.Format("{0} {1}", DBServiceConfig.requestDate, GetDBDataType(DB_DataType.DateTime)) +
+                        string.Format("{0} {1},", DBServiceConfig.requestId, GetDBDataType(DB_DataType.INT_PRIMARY_KEY)) +
+                        string.Format("{0} {1} NOT NULL,", DBServiceConfig.customerId, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", DBServiceConfig.requestStatus, GetDBDataType(DB_DataType.TINYINT)) +
+                        string.Format("{0} {1},", DBServiceConfig.cloudServiceId, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", DBServiceConfig.imgObj, GetDBDataType(DB_DataType.NVARCHAR_MAX)) +
+                        string.Format("{0} {1},", DBServiceConfig.imgSig, GetDBDataType(DB_DataType.NVARCHAR_MAX)) +
+                        string.Format("{0} {1},", DBServiceConfig.requestType, GetDBDataType(DB_DataType.TINYINT)) +
+                        string.Format("{0} {1}", DBServiceConfig.requestDate, GetDBDataType(DB_DataType.DATETIME)) +
                         ");";
 
                 command.Transaction = trans;
@@ -347,7 +344,7 @@ namespace SydaNix
             {
                 int dbVer = 0;
                 string chkIDOLayoutVer = string.Format("SELECT {0} ", DB_ColumnNames.versionNumber) +
-                                        string.Format("from {0}{1} ", dBConfiguration.schema, DB_Tables.idoVersions) +
+                                        string.Format("from {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_DBVersion) +
                                         string.Format("WHERE {0}=1;", DB_ColumnNames.versionId);
                 dbVer = (int)Select(chkIDOLayoutVer)[0][0];
                 string query = "";
@@ -355,7 +352,7 @@ namespace SydaNix
                 {
                     query = string.Format("SELECT {0},{1},", DB_ColumnNames.cardTypeId, DB_ColumnNames.name) +
                                 string.Format("settingsJSON,{0} ", DB_ColumnNames.catId) +
-                                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.cardTypeVersions);
+                                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.IDO360_CardType);
                 }
                 else
                 {
@@ -363,7 +360,7 @@ namespace SydaNix
                                 string.Format("{0},{1},", DB_ColumnNames.autoNum, DB_ColumnNames.autoNumFrom) +
                                 string.Format("{0},{1},", DB_ColumnNames.autoNumTo, DB_ColumnNames.autoNumCol) +
                                 string.Format("{0} ", DB_ColumnNames.catId) +
-                                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.cardTypeVersions);
+                                string.Format("FROM {0}{1};", dBConfiguration.schema, DB_Tables.IDO360_CardType);
                 }
                 var layouts = Select(query);
                 foreach (var layout in layouts)
@@ -392,7 +389,7 @@ namespace SydaNix
                 for (int gg = 0; gg < cardTypes.Count; gg++)
                 {
                     query = string.Format("SELECT MAX({0}) ", DB_ColumnNames.versionNumber) +
-                            string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.cardTypeExtends) +
+                            string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CardTypeVersion) +
                             string.Format("WHERE {0}={1};", DB_ColumnNames.cardTypeId, cardTypes[gg].cardTypeId);
 
                     var result = SingleSelect(query);
@@ -425,36 +422,36 @@ namespace SydaNix
                 switch (type)
                 {
                     case "varchar":
-                        preCol.type = DB_DataType.VarChar;
+                        preCol.type = DB_DataType.VARCHAR;
                         break;
 
                     case "int":
-                        preCol.type = DB_DataType.Int;
+                        preCol.type = DB_DataType.INT;
                         break;
 
                     case "varbinary":
                     case "image":
-                        preCol.type = DB_DataType.Image;
+                        preCol.type = DB_DataType.BLOB;
                         break;
 
                     case "datetime":
-                        preCol.type = DB_DataType.DateTime;
+                        preCol.type = DB_DataType.DATETIME;
                         break;
 
                     case "nvarchar":
-                        preCol.type = DB_DataType.NChar519;
+                        preCol.type = DB_DataType.NVARCHAR;
                         break;
 
                     case "bigint":
-                        preCol.type = DB_DataType.BigInt;
+                        preCol.type = DB_DataType.BIGINT;
                         break;
 
                     case "bit":
-                        preCol.type = DB_DataType.YesNo;
+                        preCol.type = DB_DataType.BIT;
                         break;
 
                     case "nchar":
-                        preCol.type = DB_DataType.NChar519;
+                        preCol.type = DB_DataType.NVARCHAR;
                         break;
 
                     case "uniqueidentifier":
@@ -464,7 +461,7 @@ namespace SydaNix
                     default:
                         {
                             preCol.unknownType = type;
-                            preCol.type = DB_DataType.VarChar;
+                            preCol.type = DB_DataType.VARCHAR;
                             break;
                         }
                 }
@@ -619,44 +616,44 @@ namespace SydaNix
                             continue;
                         }
                         columNames += "[" + customerData.column.name + "],";
-                        if (customerData.column.type == DB_DataType.YesNo)
+                        if (customerData.column.type == DB_DataType.BIT)
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
                             dicc.Add(paramStr, string.Format("{0}", customerData.value));
                             newEntryValStr += paramStr + ",";
                         }
-                        else if (customerData.column.type == DB_DataType.Int ||
-                            customerData.column.type == DB_DataType.Decimal ||
-                             customerData.column.type == DB_DataType.BigInt)
+                        else if (customerData.column.type == DB_DataType.INT ||
+                            customerData.column.type == DB_DataType.DECIMAL ||
+                             customerData.column.type == DB_DataType.BIGINT)
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
                             dicc.Add(paramStr, customerData.value);
                             newEntryValStr += paramStr + ",";
                         }
-                        else if (customerData.column.type == DB_DataType.VarChar ||
-                            customerData.column.type == DB_DataType.NVarChar)
+                        else if (customerData.column.type == DB_DataType.VARCHAR ||
+                            customerData.column.type == DB_DataType.NVARCHAR)
                         {
                             string conv = customerData.value as string;
                             newEntryValStr += "'" + EscStr(conv) + "',";
                         }
-                        else if (customerData.column.type == DB_DataType.DateTime)
+                        else if (customerData.column.type == DB_DataType.DATETIME)
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
                             dicc.Add(paramStr, (DateTime)customerData.value);
                             newEntryValStr += paramStr + ",";
                         }
-                        else if (customerData.column.type == DB_DataType.Image)
+                        else if (customerData.column.type == DB_DataType.BLOB)
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
                             dicc.Add(paramStr, ((byte[])customerData.value));
                             newEntryValStr += paramStr + ",";
                         }
-                        else if (customerData.column.type == DB_DataType.NChar519 ||
-                                  customerData.column.type == DB_DataType.NChar150)
+                        else if (customerData.column.type == DB_DataType.NVARCHAR ||
+                                  customerData.column.type == DB_DataType.NVARCHAR)
                         {
                             string conv = customerData.value as string;
                             newEntryValStr += "N'" + EscStr(conv) + "',";
@@ -747,7 +744,7 @@ namespace SydaNix
                     desc = entry.desc.ToString();
                 }
 
-                string insertString = string.Format("INSERT INTO {0}{1} ", dBConfiguration.schema, DB_Tables.protocol) +
+                string insertString = string.Format("INSERT INTO {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_Protocol) +
                                        string.Format("({0},", Col_Protocol.userAction) +
                                               string.Format("{0},", Col_Protocol.userId) +
                                               string.Format("{0},", Col_Protocol.protocolDate) +
@@ -946,41 +943,39 @@ namespace SydaNix
                         {
                             switch (customerData2.column.type)
                             {
-                                case DB_DataType.Int:
-                                case DB_DataType.Decimal:
-                                case DB_DataType.BigInt:
+                                case DB_DataType.INT:
+                                case DB_DataType.DECIMAL:
+                                case DB_DataType.BIGINT:
                                     customerValue = customerData2.value;
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
-                                case DB_DataType.VarChar:
-                                case DB_DataType.NVarChar:
+                                case DB_DataType.VARCHAR:
                                     string conv = customerData2.value as string;
                                     updateFieldsI +=
                                         "'" + EscStr(conv) + "'";
                                     break;
 
-                                case DB_DataType.Image:
+                                case DB_DataType.BLOB:
                                     customerBytes = ((byte[])customerData2.value);
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
-                                case DB_DataType.DateTime:
+                                case DB_DataType.DATETIME:
                                     customerDate = (DateTime)customerData2.value;
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
-                                case DB_DataType.NChar519:
-                                case DB_DataType.NChar150:
+                                case DB_DataType.NVARCHAR:
                                     string conv2 = customerData2.value as string;
                                     updateFieldsI +=
                                         "N'" + EscStr(conv2) + "'";
                                     break;
 
-                                case DB_DataType.YesNo:
+                                case DB_DataType.BIT:
                                     customerValue = string.Format("{0}", customerData2.value);
                                     updateFieldsI += paramStr;
                                     break;
@@ -1069,44 +1064,42 @@ namespace SydaNix
                         {
                             switch (customerData2.column.type)
                             {
-                                case DB_DataType.Int:
-                                case DB_DataType.Decimal:
-                                case DB_DataType.BigInt:
+                                case DB_DataType.INT:
+                                case DB_DataType.DECIMAL:
+                                case DB_DataType.BIGINT:
                                     dicc.Add(paramStr, customerData2.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
-                                case DB_DataType.VarChar:
-                                case DB_DataType.NVarChar:
+                                case DB_DataType.VARCHAR:
                                     string conv = customerData2.value as string;
                                     updateFields +=
                                         "'" + EscStr(conv) + "',";
                                     break;
 
-                                case DB_DataType.Image:
+                                case DB_DataType.BLOB:
                                     dicc.Add(paramStr, ((byte[])customerData2.value));
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
-                                case DB_DataType.DateTime:
+                                case DB_DataType.DATETIME:
                                     dicc.Add(paramStr, (DateTime)customerData2.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
-                                case DB_DataType.NChar519:
-                                case DB_DataType.NChar150:
+                                case DB_DataType.NVARCHAR:
                                     string conv2 = customerData2.value as string;
                                     updateFields +=
                                         "N'" + EscStr(conv2) + "',";
                                     break;
 
-                                case DB_DataType.YesNo:
+                                case DB_DataType.BIT:
                                     dicc.Add(paramStr, string.Format("{0}", customerData2.value));
                                     updateFields += paramStr + ",";
                                     paramNumb++;
@@ -1166,7 +1159,7 @@ namespace SydaNix
             string updateString =
                         "UPDATE " + dBConfiguration.schema + sCloudServiceTable + " SET " +
                             string.Format("{0}={1},", DBServiceConfig.imgObj,
-                                string.IsNullOrEmpty(img) ? "''" : "@" + ESystemField.IO_Image.ToString()) +
+                                string.IsNullOrEmpty(img) ? "''" : "@" + ESystemField.sys_picture.ToString()) +
                             string.Format("{0}={1} ", DBServiceConfig.requestStatus,
                                 0) +
                         "WHERE " +
@@ -1180,7 +1173,7 @@ namespace SydaNix
             command.CommandText = updateString;
             if (!string.IsNullOrEmpty(img))
             {
-                command.Parameters.AddWithValue("@" + ESystemField.IO_Image.ToString(), img);
+                command.Parameters.AddWithValue("@" + ESystemField.sys_picture.ToString(), img);
             }
 
             try
@@ -1209,7 +1202,7 @@ namespace SydaNix
                 string updateCmd = "UPDATE [" + schema + "].[" + EscStr(tableName) + "] SET ";
                 //Update fields
                 updateCmd += "[" + columnName + "]=";
-                updateCmd += image == null ? "NULL " : "@" + ESystemField.IO_Image.ToString() + " ";
+                updateCmd += image == null ? "NULL " : "@" + ESystemField.sys_picture.ToString() + " ";
                 //Where
                 updateCmd += "WHERE [" + primaryKey + "]=@customerIdent;";
 
@@ -1225,13 +1218,13 @@ namespace SydaNix
                 {
                     if (!isBase64)
                     {
-                        command.Parameters.AddWithValue("@" + ESystemField.IO_Image.ToString(), image);
+                        command.Parameters.AddWithValue("@" + ESystemField.sys_picture.ToString(), image);
                     }
                     else
                     {
                         string imgBase64 = Convert.ToBase64String(image);
 
-                        command.Parameters.AddWithValue("@" + ESystemField.IO_Image.ToString(), imgBase64);
+                        command.Parameters.AddWithValue("@" + ESystemField.sys_picture.ToString(), imgBase64);
                     }
                 }
 
@@ -1262,7 +1255,7 @@ namespace SydaNix
             else
             {
                 string updateCmd = $@"
-MERGE {dBConfiguration.schema}{DB_Tables.customerTableReference} AS target
+MERGE {dBConfiguration.schema}{DB_Tables.IDO360_CustomerTableReference} AS target
 USING (VALUES (@customerId, @mappingId, @picture)) AS src (customerId, mappingId, picture)
     ON target.{CustomerTableReference.customerID} = src.customerId
    AND target.{CustomerTableReference.mappingID} = src.mappingId
@@ -1306,7 +1299,7 @@ WHEN NOT MATCHED THEN
                         }
 
                         //Insert log
-                        string insertString = string.Format("INSERT INTO {0}{1} ", dBConfiguration.schema, DB_Tables.protocol) +
+                        string insertString = string.Format("INSERT INTO {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_Protocol) +
                                            string.Format("({0},", Col_Protocol.userAction) +
                                                   string.Format("{0},", Col_Protocol.userId) +
                                                   string.Format("{0},", Col_Protocol.protocolDate) +
@@ -1322,7 +1315,7 @@ WHEN NOT MATCHED THEN
                                                   string.Format("{0}) ", Col_Protocol.dataJSON) +
                                            string.Format("OUTPUT INSERTED.{0} ", Col_Protocol.protocolId) +
                                            "VALUES " +
-                                           string.Format("({0},", (int)ESyslog.SyLo_ChangeCustomerImage) +
+                                           string.Format("({0},", (int)UserAction.EXT_IMG_INSERT) +
                                                   string.Format("{0},", userid) +
                                                   "GETDATE()," +
                                                   "1," +
@@ -1344,7 +1337,7 @@ WHEN NOT MATCHED THEN
         {
             //find out if there is a reference entry in SP_Customer already
             string searchObjPos = string.Format("SELECT {0} ", CustomerTableReference.referenceID) +
-                                   string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                                   string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                    string.Format("WHERE {0}={1} AND {2}='{3}';",
                                         CustomerTableReference.mappingID, entry.mappingID,
                                         CustomerTableReference.customerID, EscStr(entry.primaryKeyValue ?? ""));
@@ -1357,7 +1350,7 @@ WHEN NOT MATCHED THEN
             {
                 //No reference entry in SP_Customer found, so insert new one
                 updateString =
-                    string.Format("INSERT INTO {0}{1} ({2},{3},", dBConfiguration.schema, DB_Tables.customerTableReference,
+                    string.Format("INSERT INTO {0}{1} ({2},{3},", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference,
                                    CustomerTableReference.mappingID, CustomerTableReference.customerID);
                 foreach (var d in entry.systemDataList)
                 {
@@ -1372,13 +1365,13 @@ WHEN NOT MATCHED THEN
                         case ESystemField.IO_Status:
                             updateString += (customerData.value == null) ? "NULL," : customerData.value + ",";
                             break;
-                        case ESystemField.CardId:
+                        case ESystemField.sys_cardId:
                             updateString += (customerData.value == null) ? "NULL," : customerData.value + ",";
                             break;
-                        case ESystemField.CardType:
+                        case ESystemField.sys_cardType:
                             updateString += (entry.cardtype == 0) ? "NULL," : entry.cardtype.ToString() + ",";
                             break;
-                        case ESystemField.IO_Image:
+                        case ESystemField.sys_picture:
                         case ESystemField.ExtPicture_Data:
                             updateString += (customerData.value == null) ? "NULL," : "@" + customerData.column.systemField.ToString() + ",";
                             break;
@@ -1388,7 +1381,7 @@ WHEN NOT MATCHED THEN
                             break;
                         case ESystemField.IO_ExportDate:
                         case ESystemField.IO_ExportImgDate:
-                        case ESystemField.LastChange:
+                        case ESystemField.sys_updatedDate:
                             updateString += (customerData.value == null) ? "NULL," : "@" + customerData.column.systemField.ToString() + ",";
                             break;
                         case ESystemField.IO_Job:
@@ -1421,7 +1414,7 @@ WHEN NOT MATCHED THEN
             {
                 //Reference entry in SP_Customer already exists, so update the entry
                 int referenceID = (int)res[0];
-                updateString = string.Format("UPDATE {0}{1} SET ", dBConfiguration.schema, DB_Tables.customerTableReference);
+                updateString = string.Format("UPDATE {0}{1} SET ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference);
                 foreach (var customerData in entry.systemDataList)
                 {
                     switch (customerData.column.systemField)
@@ -1430,15 +1423,15 @@ WHEN NOT MATCHED THEN
                             updateString += customerData.column.systemFieldName + "=";
                             updateString += (customerData.value == null) ? "NULL," : customerData.value + ",";
                             break;
-                        case ESystemField.CardId:
+                        case ESystemField.sys_cardId:
                             updateString += customerData.column.systemFieldName + "=";
                             updateString += (customerData.value == null) ? "NULL," : customerData.value + ",";
                             break;
-                        case ESystemField.CardType:
+                        case ESystemField.sys_cardType:
                             updateString += customerData.column.systemFieldName + "=";
                             updateString += (entry.cardtype == 0) ? "NULL," : entry.cardtype.ToString() + ",";
                             break;
-                        case ESystemField.IO_Image:
+                        case ESystemField.sys_picture:
                         case ESystemField.ExtPicture_Data:
                             updateString += customerData.column.systemFieldName + "=";
                             updateString += (customerData.value == null) ? "NULL," : "@" + customerData.column.systemField.ToString() + ",";
@@ -1450,7 +1443,7 @@ WHEN NOT MATCHED THEN
                             break;
                         case ESystemField.IO_ExportDate:
                         case ESystemField.IO_ExportImgDate:
-                        case ESystemField.LastChange:
+                        case ESystemField.sys_updatedDate:
                             updateString += customerData.column.systemFieldName + "=";
                             updateString += (customerData.value == null) ? "NULL," : "@" + customerData.column.systemField.ToString() + ",";
                             break;
@@ -1500,7 +1493,7 @@ WHEN NOT MATCHED THEN
                 {
                     switch (customerData.column.systemField)
                     {
-                        case ESystemField.IO_Image:
+                        case ESystemField.sys_picture:
                             if (customerData.value != null)
                             {
                                 if (pictureConfig.picturesInFile)
@@ -1537,7 +1530,7 @@ WHEN NOT MATCHED THEN
                         case ESystemField.IO_Order:
                         case ESystemField.CustomerHash:
                         case ESystemField.IO_ExportImgDate:
-                        case ESystemField.LastChange:
+                        case ESystemField.sys_updatedDate:
                             if (customerData.value != null)
                             {
                                 command.Parameters.AddWithValue("@" + customerData.column.systemField.ToString(), (DateTime)customerData.value);
@@ -1576,7 +1569,7 @@ WHEN NOT MATCHED THEN
 
         public override void UpdateLicense(IDOLicense license)
         {
-            string updateLicense = string.Format("UPDATE {0}{1} ", dBConfiguration.schema, DB_Tables.license) +
+            string updateLicense = string.Format("UPDATE {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_License) +
                                     "SET " +
                                     string.Format("{0}='{1}',", LicenseTable.hardwareid, EscStr(license.physicalAddr)) +
                                     string.Format("{0}=N'{1}',", LicenseTable.license, EscStr(license.regKey)) +
@@ -1629,13 +1622,14 @@ WHEN NOT MATCHED THEN
 
                 string createTable =
                     "CREATE TABLE " + dBConfiguration.schema + AutoExportLibrary.autoExportTable + "(" +
-                        string.Format("{0} {1},", AutoExportTable.exportActionId, GetDBDataType(DB_DataType.DecimalIdentity)) +
-                        string.Format("{0} {1},", AutoExportTable.cardTypeid, GetDBDataType(DB_DataType.Int)) +
-                        string.Format("{0} {1},", AutoExportTable.mappingid, GetDBDataType(DB_DataType.Int)) +
-                        string.Format("{0} {1},", AutoExportTable.customerID, GetDBDataType(DB_DataType.Int)) +
-                        string.Format("{0} {1},", AutoExportTable.customerOld, GetDBDataType(DB_DataType.NChar150)) +
-                        string.Format("{0} {1},", AutoExportTable.customerNew, GetDBDataType(DB_DataType.NChar150)) +
-                        string.Format("{0} {1}", AutoExportTable.exportStatus, GetDBDataType(DB_DataType.NChar150)) +
+                        string.Format("{0} {1},", AutoExportTable.autoExportID, GetDBDataType(DB_DataType.BIGINT_PRIMARY_KEY)) +
+                        string.Format("{0} {1},", AutoExportTable.exportEvent, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", AutoExportTable.cardtypeID, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", AutoExportTable.mappingID, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", AutoExportTable.customerID, GetDBDataType(DB_DataType.INT)) +
+                        string.Format("{0} {1},", AutoExportTable.oldDataJSON, GetDBDataType(DB_DataType.NVARCHAR_MAX)) +
+                        string.Format("{0} {1},", AutoExportTable.newDataJSON, GetDBDataType(DB_DataType.NVARCHAR_MAX)) +
+                        string.Format("{0} {1}", AutoExportTable.exportStatus, GetDBDataType(DB_DataType.NVARCHAR)) +
                         ");";
 
                 command.CommandText = createTable;
@@ -1670,11 +1664,11 @@ WHEN NOT MATCHED THEN
             SqlCommand command = sqlConnection.CreateCommand();
 
             string insertString = "INSERT INTO " + dBConfiguration.schema + AutoExportLibrary.autoExportTable + " (" +
-                string.Format("{0},", AutoExportTable.cardTypeid) +
-                string.Format("{0},", AutoExportTable.mappingid) +
-                string.Format("{0},", AutoExportTable.customerID) +
-                string.Format("{0},", AutoExportTable.customerOld) +
-                string.Format("{0}", AutoExportTable.customerNew) +
+                string.Format("{0},", AutoExportTable.exportEvent) +
+                string.Format("{0},", AutoExportTable.cardtypeID) +
+                string.Format("{0},", AutoExportTable.mappingID) +
+                string.Format("{0},", AutoExportTable.oldDataJSON) +
+                string.Format("{0}", AutoExportTable.newDataJSON) +
                 ") VALUES (" +
                     string.Format("{0},", (int)action) +
                     string.Format("{0},", cardtypeId) +
@@ -1726,7 +1720,7 @@ WHEN NOT MATCHED THEN
                 {
                     //SELECT MAX(sys_CardID),sys_CardType  FROM [SP_Customer] WHERE sys_MappingID=2 GROUP BY sys_CardType;
                     string getMaxCardNumbers = string.Format("SELECT MAX([{0}]),[{1}] ", RequiredCustomerFields.cardId, RequiredCustomerFields.cardType) +
-                                               string.Format("FROM {0}[{1}] WITH (TABLOCKX, HOLDLOCK) ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                                               string.Format("FROM {0}[{1}] WITH (TABLOCKX, HOLDLOCK) ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                                "WHERE " +
                                                     string.Format("[{0}]={1} ", CustomerTableReference.mappingID, mappingID) +
                                                     string.Format("GROUP BY [{0}];", RequiredCustomerFields.cardType);
@@ -1810,7 +1804,7 @@ WHEN NOT MATCHED THEN
 
                         //Update reference table
                         getMaxCardNumbers = string.Format("SELECT {0} ", CustomerTableReference.referenceID) +
-                                               string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                                               string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                                "WHERE " +
                                                     string.Format("{0}={1} AND {2}='{3}';", CustomerTableReference.mappingID, mappingID,
                                                     CustomerTableReference.customerID, EscStr(customerData.primaryKeyValue ?? ""));
@@ -1820,7 +1814,7 @@ WHEN NOT MATCHED THEN
                         int referenceID = (res != System.DBNull.Value) ? Convert.ToInt32(res) : 0;
                         if (referenceID > 0)
                         {
-                            getMaxCardNumbers = string.Format("UPDATE {0}[{1}] ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                            getMaxCardNumbers = string.Format("UPDATE {0}[{1}] ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                                    "SET " +
                                                         string.Format("{0}={1} WHERE {2}={3};", RequiredCustomerFields.cardId, number,
                                                         CustomerTableReference.referenceID, referenceID);
@@ -1858,7 +1852,7 @@ WHEN NOT MATCHED THEN
                 {
                     //SELECT MAX(sys_CardID) FROM [SP_Customer] WHERE sys_CardType=5 AND sys_MappingID=2
                     string getMaxCardNumber = string.Format("SELECT MAX([{0}]) ", RequiredCustomerFields.cardId) +
-                                              string.Format("FROM {0}[{1}] WITH (TABLOCKX, HOLDLOCK) ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                                              string.Format("FROM {0}[{1}] WITH (TABLOCKX, HOLDLOCK) ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                               "WHERE " +
                                                     string.Format("[{0}]={1} AND [{2}]={3}", RequiredCustomerFields.cardType, cardTypeId,
                                                                     CustomerTableReference.mappingID, mappingID);
@@ -1889,7 +1883,7 @@ WHEN NOT MATCHED THEN
 
                         //Update reference table
                         getMaxCardNumber = string.Format("SELECT {0} ", CustomerTableReference.referenceID) +
-                                               string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                                               string.Format("FROM {0}{1} ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                                "WHERE " +
                                                     string.Format("{0}={1} AND {2}='{3}';", CustomerTableReference.mappingID, mappingID,
                                                     CustomerTableReference.customerID, EscStr(customerData.primaryKeyValue ?? ""));
@@ -1899,7 +1893,7 @@ WHEN NOT MATCHED THEN
                         int referenceID = (res2 != System.DBNull.Value) ? Convert.ToInt32(res2) : 0;
                         if (referenceID > 0)
                         {
-                            getMaxCardNumber = string.Format("UPDATE {0}[{1}] ", dBConfiguration.schema, DB_Tables.customerTableReference) +
+                            getMaxCardNumber = string.Format("UPDATE {0}[{1}] ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                                                    "SET " +
                                                         string.Format("{0}={1} WHERE {2}={3};", RequiredCustomerFields.cardId, number,
                                                         CustomerTableReference.referenceID, referenceID);
@@ -2205,7 +2199,7 @@ WHEN NOT MATCHED THEN
 
             string selectStatement = "SELECT " + cols +
                 " FROM " + (customerTable ? "[" + serviceConfiguration.extraTableConfig.schemaName + "].[" + serviceConfiguration.customerTableName + "]" :
-                    (dBConfiguration.schema + DB_Tables.customerTableReference.ToString())) +
+                    (dBConfiguration.schema + DB_Tables.IDO360_CustomerTableReference.ToString())) +
                 " WHERE " + (customerTable ? "[" + serviceConfiguration.customerPrimaryKey + "]" :
                     CustomerTableReference.customerID.ToString()) + "=@paramIdent" + (customerTable ? "" : string.Format(" AND {0}={1}", CustomerTableReference.mappingID, serviceConfiguration.mappingID)) + ";";
 

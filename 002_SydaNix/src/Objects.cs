@@ -1,9 +1,6 @@
-using IDO_DBSKY_Base.Objects;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using static IDO_DBSKY_Static.Mains;
-using static DRAROTIA.Core.Controllers.AccountController;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace SydaNix
@@ -311,12 +308,6 @@ namespace SydaNix
         public string ExportDBFieldName { get; set; } = "";
         public string FillerCharacter { get; set; } = "";
 
-    }
-
-    public class ExtraTableConfig
-    {
-        public bool isBcom { get; set; } = false;
-        public string schemaName { get; set; } = "dbo";
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using DBServiceSKY_Lib;
 using DRAROTIA.Core;
 using DRAROTIA.Core.Database.Models;
 using DRAROTIA.Core.Enums;
-using DRAROTIA.Core.Helper;
 using DRAROTIA.Core.Models;
 using Oracle.ManagedDataAccess.Client;
 using System;
@@ -334,7 +333,7 @@ namespace SydaNix
                                 case "VARCHAR2":
                                 case "CHAR":
                                 case "CLOB":
-                                    customerField.type = DB_DataType.StringType;
+                                    customerField.type = DB_DataType.VARCHAR;
                                     // data_length is the stored length in bytes, not in
                                     // characters.
                                     customerField.maxLen = maxLength.ToString();
@@ -352,37 +351,37 @@ namespace SydaNix
                                     // NUMBER(9,0). Anything wider maps to Decimal.
                                     if (scale.HasValue && scale.Value > 0)
                                     {
-                                        customerField.type = DB_DataType.DecimalType;
+                                        customerField.type = DB_DataType.DECIMAL;
                                     }
                                     else if (precision.HasValue && precision.Value <= 9)
                                     {
-                                        customerField.type = DB_DataType.Int32Type;
+                                        customerField.type = DB_DataType.INT;
                                     }
                                     else if (precision.HasValue && precision.Value <= 18)
                                     {
-                                        customerField.type = DB_DataType.DecimalType;
+                                        customerField.type = DB_DataType.DECIMAL;
                                     }
                                     else
                                     {
-                                        customerField.type = DB_DataType.DecimalType;
+                                        customerField.type = DB_DataType.DECIMAL;
                                     }
                                     break;
 
                                 case "DATE":
                                 case "TIMESTAMP":
-                                    customerField.type = DB_DataType.DateTimeType;
+                                    customerField.type = DB_DataType.DATETIME;
                                     break;
 
                                 case "BLOB":
                                 case "RAW":
-                                    customerField.type = DB_DataType.ByteArrayType;
+                                    customerField.type = DB_DataType.BLOB;
                                     break;
 
                                 default:
                                     // Setting unknownType causes UpdateCustomerEntry to skip this
                                     // column when writing.
                                     customerField.unknownType = dataType;
-                                    customerField.type = DB_DataType.StringType; // Default to string for unknown types
+                                    customerField.type = DB_DataType.VARCHAR; // Default to string for unknown types
                                     break;
                             }
 
@@ -414,7 +413,7 @@ namespace SydaNix
                 // Skipped columns are left out of the SET list completely, so they keep their
                 // stored value. These are the key column, columns marked as not included, columns
                 // whose database type was not mapped (unknownType is set), and blocked columns.
-                if (d.column.name.Equals(entry.primaryKeyColumn) || d.column.type == DB_DataType.WillNotBeIncludedType || !string.IsNullOrEmpty(d.column.unknownType) || d.column.configuration.isBlocked)
+                if (d.column.name.Equals(entry.primaryKeyColumn) || d.column.type == DB_DataType.NOT_INCLUDED || !string.IsNullOrEmpty(d.column.unknownType) || d.column.configuration.isBlocked)
                 {
                     continue;
                 }
@@ -431,11 +430,11 @@ namespace SydaNix
                     switch (d.column.type)
                     {
                         // Boolean, Int32 and Decimal all fall through to a NUMBER binding.
-                        case DB_DataType.BooleanType:
+                        case DB_DataType.BIT:
 
-                        case DB_DataType.Int32Type:
+                        case DB_DataType.INT:
 
-                        case DB_DataType.DecimalType:
+                        case DB_DataType.DECIMAL:
                             parameters.Add(new OracleParameter(param, OracleDbType.Decimal)
                             {
                                 Value = d.value
@@ -445,15 +444,15 @@ namespace SydaNix
                             break;
                         // Char, Error, Unknown and WillNotBeIncluded fall through to the string
                         // binding, using the value's ToString text.
-                        case DB_DataType.CharType:
+                        case DB_DataType.CHAR:
 
-                        case DB_DataType.ErrorType:
+                        case DB_DataType.ERROR_TYPE:
 
-                        case DB_DataType.UnknownType:
+                        case DB_DataType.UNKNOWN_TYPE:
 
-                        case DB_DataType.WillNotBeIncludedType:
+                        case DB_DataType.NOT_INCLUDED:
 
-                        case DB_DataType.StringType:
+                        case DB_DataType.VARCHAR:
                             parameters.Add(new OracleParameter(param, OracleDbType.Varchar2)
                             {
                                 Value = d.value.ToString()
@@ -461,7 +460,7 @@ namespace SydaNix
                             columns += param + ",";
                             paramsCounter++;
                             break;
-                        case DB_DataType.ByteArrayType:
+                        case DB_DataType.BLOB:
                             parameters.Add(new OracleParameter(param, OracleDbType.Blob)
                             {
                                 Value = (byte[])d.value
@@ -469,7 +468,7 @@ namespace SydaNix
                             columns += param + ",";
                             paramsCounter++;
                             break;
-                        case DB_DataType.DateTimeType:
+                        case DB_DataType.DATETIME:
                             parameters.Add(new OracleParameter(param, OracleDbType.TimeStamp)
                             {
                                 Value = (DateTime)d.value

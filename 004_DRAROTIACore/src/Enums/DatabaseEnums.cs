@@ -233,6 +233,11 @@ namespace DRAROTIA.Core.Enums
         BIT,
         GUID,
         TEXT_PRIMARY_KEY,
+        DECIMAL,
+        CHAR,
+        ERROR_TYPE,
+        UNKNOWN_TYPE,
+        NOT_INCLUDED
     }
 
     public enum DB_TYPE
@@ -390,6 +395,9 @@ namespace DRAROTIA.Core.Enums
         HybridConnect,
         scriptButtons,
         varioITPlugin,
+        RemoveBackground,
+        ContactFinder,
+        BvdBusinessSearch
     }
 
     public enum DRAROTIA_OptionTable
@@ -498,6 +506,7 @@ namespace DRAROTIA.Core.Enums
     {
         Basic_MSAccess,     //Basic station
         SmallBusiness_MSSQL, //Small Business station
+        NONE
     }
 
     public enum SoftwareTypeTable

@@ -438,7 +438,7 @@ namespace DRAROTIA.Core.Extensions
                 }
 
                 command.CommandText = "INSERT INTO CARD (COMBICARDBATCHID, CARDGROUPID, CREATEDDATE, CODEDBYUSER, CARDUID, RESULT, SHORTDESC, PROGVERSION, READERNAME, RESTARTREASON, COMMISSIONVERSIONID, CHIPTYPE, CHIPVERSION) VALUES (" + string.Format("{0}, {1} , {2}, {3}, ", combiCardBatchIDs[i], LinkedCardGroup, now.ToOADate().ToString(CultureInfo.InvariantCulture), codedByUser) + string.Format("'{0}', {1}, '{2}', '{3}', ", MySqlHelper.EscapeString(uid ?? ""), protocolCards[i].codingResult, EscStr(protocolCards[i].shortDesc, 120),
-                                          EscStr(programVersion, 20)) + string.Format("'{0} ', '{1}', {2}, {3}, {4})", EscStr(readerNameString, 50), EscStr(restartReason, 100), protocolCards[i].commissionVersionID, chipType, chipVersion);
+                                          EscStr(programVersion, 20)) + string.Format("'{0}', '{1}', {2}, {3}, {4})", EscStr(readerNameString, 50), EscStr(restartReason, 100), protocolCards[i].commissionVersionID, chipType, chipVersion);
                 command.ExecuteNonQuery();
                 long cardID = command.LastInsertedId;
 

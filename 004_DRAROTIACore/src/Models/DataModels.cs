@@ -10,7 +10,8 @@ namespace DRAROTIA.Core.Models
         mappingID,
         oldDataJSON,
         newDataJSON,
-        exportStatus
+        exportStatus,
+        customerID
     }
 
     /// <summary>

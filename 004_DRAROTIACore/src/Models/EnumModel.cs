@@ -11,7 +11,8 @@ namespace DRAROTIA.Core.Models
     {
         INSERT,
         UPDATE,
-        DELETE
+        DELETE,
+        PictureUpdate
     }
 
     public enum ExportType

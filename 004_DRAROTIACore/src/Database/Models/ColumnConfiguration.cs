@@ -10,5 +10,6 @@ namespace DRAROTIA.Core.Database.Models
         public string name { get; set; }
         public string mapToColumn { get; set; }
         public bool isVisible { get; set; }
+        public bool isBlocked { get; set; }
     }
 }

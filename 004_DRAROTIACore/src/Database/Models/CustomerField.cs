@@ -9,6 +9,8 @@ namespace DRAROTIA.Core.Database.Models
     {
         public string name { get; set; }
         public DB_DataType type { get; set; }
+        public string maxLen { get; set; }
+        public string unknownType { get; set; }
         public ColumnConfiguration configuration { get; set; } = new ColumnConfiguration();
     }
 }

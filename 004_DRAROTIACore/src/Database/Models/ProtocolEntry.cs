@@ -37,7 +37,12 @@ namespace DRAROTIA.Core.Database.Models
         Online_Picture_Service,
         Online_Wallet_Service,
         None,
-        OK
+        OK,
+        walletDelete,
+        manualUpdateRecord,
+        recipe_changed,
+        virtual_image_saved,
+        customer_image
     }
 
     /// <summary>
