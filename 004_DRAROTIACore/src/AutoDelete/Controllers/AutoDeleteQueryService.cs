@@ -134,7 +134,7 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
                             while (reader.Read())
                             {
                                 if (!reader.IsDBNull(0))
-                                    affectedPrimaryKeys.Add(reader.GetString(0));
+                                    affectedPrimaryKeys.Add(reader.GetValue(0).ToString());
                             }
                         }
                     }

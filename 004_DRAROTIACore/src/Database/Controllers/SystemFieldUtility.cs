@@ -63,7 +63,7 @@ namespace DRAROTIA.Core.Database.Controllers
 
                 // Find matching configuration
                 var config = allConfigs.FirstOrDefault(c =>
-         c != null && c.name.Equals(systemField.systemFieldName, StringComparison.OrdinalIgnoreCase));
+         c != null && c.name.Equals(systemField.systemField.ToString(), StringComparison.OrdinalIgnoreCase));
 
                 // A field with no matching configuration keeps its current configuration, so an
                 // earlier assignment is not cleared.
