@@ -2,6 +2,8 @@
 -- plainest form with the column types the readers expect (they unbox int, tinyint as byte,
 -- bigint, datetime, varbinary as byte[]). The service creates its own tables (DorleLor_Config,
 -- ID_CloudService, ID_AutoExport) itself. No licence rows: a licence is registered, never seeded.
+-- Rows the service only reads (licence, card types, users, mappings) carry the ids they are
+-- given; rows the code inserts get theirs from IDENTITY.
 
 -- Schema version, one row (versionId 1). From 26 on card types carry settingsJSON, from 43 on the
 -- reference table has PhotoTakenDate, printedDate and printedByUser.
@@ -12,7 +14,7 @@ CREATE TABLE dbo.IDO360_DBVersion (
 INSERT INTO dbo.IDO360_DBVersion (versionId, versionNumber) VALUES (1, 43);
 
 CREATE TABLE dbo.IDO360_License (
-    licenseId INT IDENTITY(1,1) PRIMARY KEY,
+    licenseId INT NOT NULL PRIMARY KEY,
     hardwareid NVARCHAR(250),
     license NVARCHAR(MAX),
     date_reg DATETIME,
@@ -23,7 +25,7 @@ CREATE TABLE dbo.IDO360_License (
 
 -- Card types; settingsJSON holds the rest of IDO360_CardType.
 CREATE TABLE dbo.IDO360_CardType (
-    cardTypeId INT IDENTITY(1,1) PRIMARY KEY,
+    cardTypeId INT NOT NULL PRIMARY KEY,
     name NVARCHAR(250) NOT NULL,
     settingsJSON NVARCHAR(MAX),
     catId INT NOT NULL DEFAULT 0
@@ -40,7 +42,7 @@ CREATE TABLE dbo.IDO360_CardTypeVersion (
 
 -- Users; loginPassword is stored encrypted, the flags are 0/1.
 CREATE TABLE dbo.IDO360_User (
-    userId INT IDENTITY(1,1) PRIMARY KEY,
+    userId INT NOT NULL PRIMARY KEY,
     loginName NVARCHAR(250) NOT NULL,
     loginPassword NVARCHAR(MAX) NOT NULL,
     roleId INT NOT NULL,
@@ -76,7 +78,7 @@ CREATE TABLE dbo.IDO360_Configuration (
 
 -- Customer tables the system knows; extraConfigJSON holds ExtraTableConfig.
 CREATE TABLE dbo.IDO360_CustomerTableMapping (
-    mappingID INT IDENTITY(1,1) PRIMARY KEY,
+    mappingID INT NOT NULL PRIMARY KEY,
     customerTableName NVARCHAR(250) NOT NULL,
     customerPrimaryKey NVARCHAR(250),
     isReadOnly TINYINT NOT NULL DEFAULT 0,

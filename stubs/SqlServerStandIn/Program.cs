@@ -45,14 +45,20 @@ namespace SqlServerStandIn
                         continue;
                     }
                     Store.CreateDatabase(db);
+                    string error;
                     using (var store = new Store(db))
                     {
-                        var error = store.Execute(File.ReadAllText(args[i + 1].Substring(db.Length + 1)), null, new TokenWriter(), false);
-                        if (error != null)
+                        error = store.Execute(File.ReadAllText(args[i + 1].Substring(db.Length + 1)), null, new TokenWriter(), false);
+                    }
+                    if (error != null)
+                    {
+                        // No half-loaded database is left behind for the next start.
+                        foreach (var f in Directory.GetFiles(Store.DataFolder, Path.GetFileName(Store.FileOf(db)) + "*"))
                         {
-                            Console.Error.WriteLine(args[i + 1] + ": " + error);
-                            return 1;
+                            File.Delete(f);
                         }
+                        Console.Error.WriteLine(args[i + 1] + ": " + error);
+                        return 1;
                     }
                 }
             }

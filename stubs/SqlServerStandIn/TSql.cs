@@ -56,15 +56,17 @@ namespace SqlServerStandIn
             new Rule(@"\b(?:BIG|SMALL|TINY)?INT\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?(?:\s+NOT\s+NULL)?(?:\s+PRIMARY\s+KEY)?(?:\s+(?:NON)?CLUSTERED)?",
                 "INTEGER PRIMARY KEY AUTOINCREMENT"),
             // Text columns compare ignoring case, as with SQL Server's default collation.
-            new Rule(@"(?<=^\s*(?:CREATE|ALTER)\s+TABLE\b.*)\b(?:N?VARCHAR|N?CHAR|N?TEXT|SYSNAME|UNIQUEIDENTIFIER)\b(?:\s*\(\s*-?\d+\s*\))?",
+            new Rule(@"\b(?:N?VARCHAR|N?CHAR|N?TEXT|SYSNAME|UNIQUEIDENTIFIER)\b(?:\s*\(\s*-?\d+\s*\))?(?<=^\s*(?:CREATE|ALTER)\s+TABLE\b.*)",
                 "$0 COLLATE NOCASE"),
-            // DATEADD(day, n, d): the unit becomes text for the DATEADD function (Store.Functions).
+            // DATEADD(day, n, d): the unit becomes text for the DATEADD function (Store.cs).
             new Rule(@"\bDATEADD\s*\(\s*(\w+)\s*,", "DATEADD('$1',"),
             // OBJECT_ID('dbo.t', 'U') or OBJECT_ID(@name, 'U'): 1 when the table exists, else NULL.
             new Rule(@"\bOBJECT_ID\s*\(\s*([^,()]+?)\s*(?:,\s*\x01(\d+)\x02\s*)?\)", (m, s) =>
-                "(SELECT 1 FROM sqlite_master WHERE name = OBJECT_NAME_PART(" + m.Groups[1].Value + ") COLLATE NOCASE AND type IN (" +
-                (m.Groups[2].Success && s.Literal(m.Groups[2].Value).Trim().ToUpperInvariant() == "V" ? "'view'" :
-                 m.Groups[2].Success && s.Literal(m.Groups[2].Value).Trim().ToUpperInvariant() == "U" ? "'table'" : "'table','view'") + "))"),
+            {
+                var type = m.Groups[2].Success ? s.Literal(m.Groups[2].Value).Trim().ToUpperInvariant() : "";
+                return "(SELECT 1 FROM sqlite_master WHERE name = OBJECT_NAME_PART(" + m.Groups[1].Value + ") COLLATE NOCASE AND type IN (" +
+                    (type == "U" ? "'table'" : type == "V" ? "'view'" : "'table', 'view'") + "))";
+            }),
             // Names in table positions: schema prefixes dropped, [db].dbo.t to an attached file,
             // sys.databases, sysdatabases and INFORMATION_SCHEMA views to filled temp tables.
             new Rule(@"\b(FROM|JOIN|INTO|UPDATE|TABLE|MERGE)(\s+)(" + Part + @"(?:\s*\.\s*" + Part + @"){0,3})", (m, s) =>
