@@ -55,8 +55,8 @@ namespace Backend.Tests
             // The service creates the export table itself (as MS_SQL does); the customer table is
             // the customer's.
             Exec(SystemDb, "CREATE TABLE dbo.ID_AutoExport (autoExportID BIGINT IDENTITY(1,1) PRIMARY KEY, exportEvent INT, cardtypeID INT, mappingID INT, customerID INT, oldDataJSON NVARCHAR(MAX), newDataJSON NVARCHAR(MAX), exportStatus NVARCHAR(255))");
-            Exec(SystemDb, "INSERT INTO dbo.IDO360_User (loginName, loginPassword, roleId, name) VALUES ('admin', '', 1, 'Admin'), ('service', '', 1, 'Service')");
-            Exec(SystemDb, "INSERT INTO dbo.IDO360_CardType (name, settingsJSON) VALUES ('Staff', '{}')");
+            Exec(SystemDb, "INSERT INTO dbo.IDO360_User (userId, loginName, loginPassword, roleId, name) VALUES (1, 'admin', '', 1, 'Admin'), (2, 'service', '', 1, 'Service')");
+            Exec(SystemDb, "INSERT INTO dbo.IDO360_CardType (cardTypeId, name, settingsJSON) VALUES (1, 'Staff', '{}')");
             Exec(SystemDb, "INSERT INTO dbo.IDO360_CardTypeVersion (cardTypeId, versionNumber) VALUES (1, 2), (1, 3)");
             Exec(SystemDb, "INSERT INTO dbo.IDO_ColumnConfiguration (mappingID, columnName, columnJSON) VALUES (1, 'sys_picture', '{\"mapToColumn\":\"Photo\"}'), " +
                 "(1, 'sys_updatedDate', '{\"mapToColumn\":\"ChangedAt\"}'), (1, 'sys_updatedByUser', '{\"mapToColumn\":\"ChangedBy\"}')");

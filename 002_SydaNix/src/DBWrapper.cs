@@ -641,8 +641,8 @@ namespace SydaNix
             CustomerField target = null;
             database.Connect();
             // Looks in the schema of the database configuration, not the schema of the extra table
-            // config used elsewhere.
-            List<CustomerField> customerFields = database.GetCustomerColums(table, database.dBConfiguration.schema);
+            // config used elsewhere. That schema is stored with a trailing dot ("dbo.").
+            List<CustomerField> customerFields = database.GetCustomerColums(table, database.dBConfiguration.schema.TrimEnd('.'));
             database.Disconnect();
 
             foreach (CustomerField field in customerFields)

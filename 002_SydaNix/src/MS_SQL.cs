@@ -1405,6 +1405,10 @@ WHEN NOT MATCHED THEN
                         case ESystemField.CardUpdateRequired:
                             updateString += "NULL,";
                             break;
+                        // every listed column needs a value; fields not written here start empty
+                        default:
+                            updateString += "NULL,";
+                            break;
                     }
                 }
                 updateString = updateString.Substring(0, updateString.Length - 1);
