@@ -120,7 +120,7 @@ namespace GarleVik
         /// </summary>
         private void InitializeComponent()
         {
-            this.ServiceName = "GarleVik";
+            this.ServiceName = "DorleLor";
         }
     }
 }

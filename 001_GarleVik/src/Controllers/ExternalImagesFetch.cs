@@ -53,7 +53,7 @@ namespace GarleVik.Controllers
                 var dbWrapper = new DBWrapper(_serviceConfiguration);
                 var dbWrapperNeutral = new DBWrapper(_serviceConfiguration, true);
 
-                var configurationExtImg = dbWrapperNeutral.GetServiceConfiguration(DBServiceConfig.ExternalImage);
+                var configurationExtImg = dbWrapperNeutral.GetServiceConfiguration(DBServiceConfig.onlinePicture);
                 var onlinePictureConfiguration = FunctionsWrapper.GetOnlinePictureConfiguration(configurationExtImg);
                 // No configuration or a disabled feature ends the run before any cloud call, so
                 // nothing is fetched, charged or cleaned up.
@@ -88,7 +88,7 @@ namespace GarleVik.Controllers
                 // mapping, pictures are never written to the customer table.
                 foreach (var systemField in systemFields)
                 {
-                    if (systemField.systemField == ESystemField.Picture)
+                    if (systemField.systemField == ESystemField.sys_picture)
                     {
                         if (!string.IsNullOrEmpty(systemField.configuration.mapToColumn))
                         {
@@ -289,7 +289,7 @@ namespace GarleVik.Controllers
                                 // copy is always written.
                                 if (pictureColumnEnabled && !_serviceConfiguration.isCustomerReadOnly)
                                 {
-                                    dbWrapper.InsertExtImg(imgRequest.customerId, _serviceConfiguration.mappingID, imgRequest.imgObj, pictureColumnEnabled, pictureColumnName, isVarbinaryType, 1);
+                                    dbWrapper.InsertExtImg(imgRequest.customerId, _serviceConfiguration.mappingID, imgRequest.imgObj, pictureColumnEnabled, pictureColumnName, !isVarbinaryType, 1);
                                 }
                             }
 

@@ -14,10 +14,10 @@ namespace GarleVik.Controllers
     public class ExternalImagesRequest
     {
         bool _stopExternalImagesRequest;
-        private GarleVik_Lib.ServiceConfiguration _serviceConfiguration;
+        private DBServiceSKY_Lib.ServiceConfiguration _serviceConfiguration;
         private int _dBVersion;
 
-        public ExternalImagesRequest(GarleVik_Lib.ServiceConfiguration serviceConfiguration, int DBVersion)
+        public ExternalImagesRequest(DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration, int DBVersion)
         {
             _serviceConfiguration = serviceConfiguration;
             _dBVersion = DBVersion;
@@ -57,7 +57,7 @@ namespace GarleVik.Controllers
                 List<SystemField> systemFields = dBWrapperDesign.GetSystemFields(_dBVersion);
 
                 //udaje tykajici se online sluzeb
-                C_DBServiceConfig externalService = dBWrapperDesign.GetServiceConfiguration(DBServiceConfig.BConfigurationOfficePictures);
+                C_DBServiceConfig externalService = dBWrapperDesign.GetServiceConfiguration(DBServiceConfig.onlinePicture);
                 OnlinePictureConfiguration onlinePictureConfiguration = FunctionsWrapper.GetOnlinePictureConfiguration(externalService);
                 AdvancedSettings advancedSettings = dBWrapperDesign.GetSystemConfiguration().advancedSettings;
 
@@ -71,7 +71,7 @@ namespace GarleVik.Controllers
                 DBServiceLogger.Instance.WriteEntry("Ext. image request started.", EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
 
 
-                List<ExternalImageRequest> externalImageRequests = dBWrapperDesign.GetRequests(RequestType.ExtImage);
+                List<ExternalImageRequest> externalImageRequests = dBWrapperDesign.GetRequests(RequestType.ExtImg);
                 DBServiceLogger.Instance.WriteEntry(string.Format("Ext. image requests to process: {0}.", externalImageRequests.Count), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
 
                 foreach (ExternalImageRequest request in externalImageRequests)
