@@ -26,4 +26,5 @@ bash .ci/mariadb-setup.sh
 export BACKEND_CLOUD_URL=http://127.0.0.1:18080/
 start cloud mono stubs/CloudStandIn/bin/Debug/net48/CloudStandIn.exe "$BACKEND_CLOUD_URL"
 
-dotnet test tests/Tests.csproj --no-build -nologo
+# the configuration program's tests need a display
+xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo

@@ -28,7 +28,7 @@ namespace SyvoRa
             this.UC_SystemMSSQL.Enabled = false;
 
             //MSSQL
-            if (config.customerDatabase.databaseType != SydaNix.DB_TYPE.MSSQL)
+            if (config.customerDatabase.dbType != DRAROTIA.Core.Enums.DB_TYPE.MS_SQL)
                 return;
 
             // JSON snapshot of the loaded customer connection; SettingsChanged compares it with
@@ -102,14 +102,14 @@ namespace SyvoRa
 
         public void SaveSettings()
         {
-            new DBServiceSKY_Lib.ConfigWrapper().SaveConfiguration(GetCurrentConfig());
+            DBServiceSKY_Lib.ConfigWrapper.SaveConfiguration(GetCurrentConfig());
         }
 
         private DBServiceSKY_Lib.ServiceConfiguration GetCurrentConfig()
         {
             DBServiceSKY_Lib.ServiceConfiguration config = new DBServiceSKY_Lib.ServiceConfiguration();
 
-            config.customerDatabase.databaseType = SydaNix.DB_TYPE.MSSQL;
+            config.customerDatabase.dbType = DRAROTIA.Core.Enums.DB_TYPE.MS_SQL;
             config.customerDatabase.server = tbServerCust.Text;
             config.customerDatabase.port = tbPortCust.Text;
             config.customerDatabase.useEncryptedConnection = chbEncCust.Checked;
@@ -132,7 +132,7 @@ namespace SyvoRa
             else
             {
                 //copy from customer server
-                config.systemDatabase.databaseType = SydaNix.DB_TYPE.MSSQL;
+                config.systemDatabase.dbType = DRAROTIA.Core.Enums.DB_TYPE.MS_SQL;
                 config.systemDatabase.databaseName = cbDbCust.Text;
                 config.systemDatabase.server = tbServerCust.Text;
                 config.systemDatabase.port = tbPortCust.Text;

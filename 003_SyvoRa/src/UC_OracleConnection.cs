@@ -25,7 +25,7 @@ namespace SyvoRa
             this.UC_SystemMSSQL.Enabled = true;
 
             //Oracle
-            if (config.customerDatabase.databaseType != SydaNix.DB_TYPE.Oracle)
+            if (config.customerDatabase.dbType != DRAROTIA.Core.Enums.DB_TYPE.ORACLE)
                 return;
 
             loadedTableName = config.customerTableName;
@@ -70,7 +70,7 @@ namespace SyvoRa
         {
             DBServiceSKY_Lib.ServiceConfiguration config = new DBServiceSKY_Lib.ServiceConfiguration();
 
-            config.customerDatabase.databaseType = SydaNix.DB_TYPE.Oracle;
+            config.customerDatabase.dbType = DRAROTIA.Core.Enums.DB_TYPE.ORACLE;
             config.customerDatabase.server = tbServerCust.Text;
             config.customerDatabase.dbUserName = tbUserCust.Text;
             config.customerDatabase.dbUserPassword = tbPassCust.Text;
@@ -100,7 +100,7 @@ namespace SyvoRa
         }
         public void SaveSettings()
         {
-            new DBServiceSKY_Lib.ConfigWrapper().SaveConfiguration(GetCurrentConfig());
+            DBServiceSKY_Lib.ConfigWrapper.SaveConfiguration(GetCurrentConfig());
         }
 
         private void btnTestConnection_Click(object sender, EventArgs e)

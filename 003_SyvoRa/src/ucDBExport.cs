@@ -1,7 +1,7 @@
-using DataGridViewDisableButtonColumnSpace;
 using DBServiceSKY_Lib;
 using SydaNix;
 using DRAROTIA.Core;
+using DRAROTIA.Core.Enums;
 using DRAROTIA.Core.Database.Models;
 using DRAROTIA.Core.Models;
 using Newtonsoft.Json;
@@ -127,11 +127,10 @@ namespace SyvoRa
             }
 
             // This runs after the connection handler above, so the stored export type wins over
-            // the customer database type in the combo. The combo index and DB_TYPE are cast to
-            // each other here and in GetCurrentDBConfiguration, so the item order of cbDbType (0
-            // MS SQL, 1 Oracle) must follow DB_TYPE. A changed index raises SelectedIndexChanged
-            // and so runs InitDatabaseType.
-            cbDbType.SelectedIndex = (int)DatabaseExportSettings.ExportConnection.databaseType;
+            // the customer database type in the combo. The combo items (0 MS SQL, 1 Oracle) are
+            // DB_TYPE minus one (MS_SQL=1, ORACLE=2), here and in GetCurrentDBConfiguration. A
+            // changed index raises SelectedIndexChanged and so runs InitDatabaseType.
+            cbDbType.SelectedIndex = (int)DatabaseExportSettings.ExportConnection.dbType - 1;
 
 
             chbOnInsert.Checked = DatabaseExportSettings.OnInsert;
@@ -236,7 +235,7 @@ namespace SyvoRa
             gbDatabaseConnection.Enabled = cbDbType.Enabled = !chbSameConnection.Checked;
             if (chbSameConnection.Checked)
             {
-                cbDbType.SelectedIndex = (int)serviceConfiguration.customerDatabase.databaseType;
+                cbDbType.SelectedIndex = (int)serviceConfiguration.customerDatabase.dbType - 1;
             }
         }
 
@@ -331,7 +330,7 @@ namespace SyvoRa
             // other types with no database chosen, the list is reloaded. Index 1 is the first real
             // name, since index 0 is the empty entry. With only the empty entry there is nothing
             // to load tables from, so the method stops.
-            if (string.IsNullOrEmpty(exportConnection.databaseName) && exportConnection.databaseType != DB_TYPE.ORACLE)
+            if (string.IsNullOrEmpty(exportConnection.databaseName) && exportConnection.dbType != DB_TYPE.ORACLE)
             {
                 List<string> dbNames = GetDatabaseNames(dbWrapper);
                 cbExportDatabase.Items.Clear();
@@ -446,7 +445,7 @@ namespace SyvoRa
             DBConfiguration exportConnection = new DBConfiguration();
             if (chbSameConnection.Checked)
             {
-                exportConnection.databaseType = serviceConfiguration.customerDatabase.databaseType;
+                exportConnection.dbType = serviceConfiguration.customerDatabase.dbType;
                 exportConnection.server = serviceConfiguration.customerDatabase.server;
                 exportConnection.port = serviceConfiguration.customerDatabase.port;
                 exportConnection.dbUserName = serviceConfiguration.customerDatabase.dbUserName;
@@ -456,7 +455,7 @@ namespace SyvoRa
             }
             else
             {
-                exportConnection.databaseType = (DB_TYPE)cbDbType.SelectedIndex;
+                exportConnection.dbType = (DB_TYPE)(cbDbType.SelectedIndex + 1);
                 exportConnection.server = tbServerCust.Text;
                 exportConnection.port = string.IsNullOrEmpty(tbPortCust.Text) ? "" : tbPortCust.Text;
                 exportConnection.dbUserName = tbUserCust.Text;

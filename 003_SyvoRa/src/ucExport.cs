@@ -9,7 +9,7 @@ namespace SyvoRa
 {
     public partial class ucExport : UserControl
     {
-        GarleVik_Lib.ServiceConfiguration serviceConfiguration = null;
+        DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration = null;
         List<ExportSettings> exportSettings = null;
         DatabaseExportSettings databaseExportSettings = null;
         List<DRAROTIA.Core.Database.Models.CustomerField> customerFields = new List<DRAROTIA.Core.Database.Models.CustomerField>();
@@ -23,7 +23,7 @@ namespace SyvoRa
             InitializeComponent();
         }
 
-        public void SetServiceConfig(GarleVik_Lib.ServiceConfiguration serviceConfiguration)
+        public void SetServiceConfig(DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration)
         {
             this.serviceConfiguration = serviceConfiguration;
 
@@ -53,7 +53,7 @@ namespace SyvoRa
             customerFields = DBCust.GetCustomerFields();
             cardtypes = DBsys.GetCardTypeList();
 
-            export = DBsys.GetServiceConfiguration(DBServiceConfig.Exports);
+            export = DBsys.GetServiceConfiguration(DBServiceConfig.autoExport);
             var exportObjects = FunctionsWrapper.GetExportSettings(export);
             this.exportSettings = new List<ExportSettings>();
             for (int i = 0; i < 5; i++)
@@ -71,7 +71,7 @@ namespace SyvoRa
             // server, credentials or auth values are replaced.
             if (databaseExportSettings.UseCustomerServerConnection)
             {
-                databaseExportSettings.ExportConnection.databaseType = serviceConfiguration.customerDatabase.databaseType;
+                databaseExportSettings.ExportConnection.dbType = serviceConfiguration.customerDatabase.dbType;
                 databaseExportSettings.ExportConnection.server = serviceConfiguration.customerDatabase.server;
                 databaseExportSettings.ExportConnection.port = serviceConfiguration.customerDatabase.port;
                 databaseExportSettings.ExportConnection.dbUserName = serviceConfiguration.customerDatabase.dbUserName;

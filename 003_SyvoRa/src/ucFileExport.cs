@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using DRAROTIA.Core.Utility.UI;
 using Newtonsoft.Json.Linq;
 
 namespace SyvoRa
 {
   public partial class ucFileExport : UserControl
   {
-    private GarleVik_Lib.ServiceConfiguration serviceConfiguration;
+    private DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration;
     private List<DRAROTIA.Core.Database.Models.CustomerField> customerFields = new List<DRAROTIA.Core.Database.Models.CustomerField>();
     private List<DRAROTIA.Core.Database.Models.SystemField> systemFields = new List<DRAROTIA.Core.Database.Models.SystemField>();
     private List<DRAROTIA.Core.Models.IDO360_CardType> cardtypes = new List<DRAROTIA.Core.Models.IDO360_CardType>();
@@ -20,7 +19,7 @@ namespace SyvoRa
       InitializeComponent();
     }
 
-    public void SetServiceConfig(GarleVik_Lib.ServiceConfiguration serviceConfiguration)
+    public void SetServiceConfig(DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration)
     {
       this.serviceConfiguration = serviceConfiguration;
     }

@@ -56,7 +56,7 @@ namespace SyvoRa
             cardtypes = wrapper3.GetCardTypeList();
             users = wrapper3.GetUsers();
 
-            import = wrapper3.GetServiceConfiguration(SydaNix.DBServiceConfig.ImportSettings);
+            import = wrapper3.GetServiceConfiguration(SydaNix.DBServiceConfig.autoImport);
             importSettings = SydaNix.FunctionsWrapper.GetImportSettings(import);
 
             loadedImport = Newtonsoft.Json.JsonConvert.SerializeObject(importSettings);

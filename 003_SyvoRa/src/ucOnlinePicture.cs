@@ -1,4 +1,4 @@
-using GarleVik_Lib;
+using DBServiceSKY_Lib;
 using SydaNix;
 using DRAROTIA.Core.Database.Models;
 using DRAROTIA.Core.Models;
@@ -214,13 +214,13 @@ public class ucOnlinePicture : UserControl
     private void BgWorker_DoWork(object sender, DoWorkEventArgs e)
     {
         // Customer fields come from the local connection, everything else from the online one.
-        DBWrapper dBWrapper = new DBWrapper(serviceConfiguration, useOnlineConnection: false);
-        DBWrapper dBWrapper2 = new DBWrapper(serviceConfiguration, useOnlineConnection: true);
+        DBWrapper dBWrapper = new DBWrapper(serviceConfiguration, isSystem: false);
+        DBWrapper dBWrapper2 = new DBWrapper(serviceConfiguration, isSystem: true);
         int dBVersion = dBWrapper2.GetDBVersion();
         systemFields = dBWrapper2.GetSystemFields(dBVersion);
         customerFields = dBWrapper.GetCustomerFields();
         users = dBWrapper2.GetUsers();
-        pictureConfig = dBWrapper2.GetServiceConfiguration(DBServiceConfig.OnlinePicture);
+        pictureConfig = dBWrapper2.GetServiceConfiguration(DBServiceConfig.onlinePicture);
         pictureConfiguration = FunctionsWrapper.GetOnlinePictureConfiguration(pictureConfig);
         // This JSON snapshot is the baseline for ConfigModified, which compares whole serialized
         // strings.
@@ -317,7 +317,7 @@ public class ucOnlinePicture : UserControl
 
     private void SaveConfigToDB()
     {
-        DBWrapper dBWrapper = new DBWrapper(serviceConfiguration, useOnlineConnection: true);
+        DBWrapper dBWrapper = new DBWrapper(serviceConfiguration, isSystem: true);
         // Writes into the record read during loading, so LoadData must have completed first.
         pictureConfig.value = JsonConvert.SerializeObject(pictureConfiguration);
         dBWrapper.SaveServiceConfig(pictureConfig);

@@ -34,13 +34,13 @@ namespace SyvoRa
 
         #endregion
 
-        private GarleVik_Lib.ServiceConfiguration serviceConfiguration;
+        private DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration;
 
         public ucWallet()
         {
             InitializeComponent();
         }
-        public void SetServiceConfig(GarleVik_Lib.ServiceConfiguration serviceConfiguration)
+        public void SetServiceConfig(DBServiceSKY_Lib.ServiceConfiguration serviceConfiguration)
         {
             this.serviceConfiguration = serviceConfiguration;
         }
@@ -80,7 +80,7 @@ namespace SyvoRa
             int dbVersion = dbWrapperWrite.GetDBVersion();
             systemFields = dbWrapperWrite.GetSystemFields(dbVersion);
             customerFields = dbWrapperRead.GetCustomerFields();
-            walletConfigGeneral = dbWrapperWrite.GetServiceConfiguration(SydaNix.DBServiceConfig.WalletConfiguration);
+            walletConfigGeneral = dbWrapperWrite.GetServiceConfiguration(SydaNix.DBServiceConfig.wallet);
             walletConfig = FunctionsWrapper.GetWalletConfiguration(walletConfigGeneral);
             loadedConfig = JsonConvert.SerializeObject(walletConfig);
             advancedSettings = dbWrapperWrite.GetSystemConfiguration().advancedSettings;
@@ -128,8 +128,9 @@ namespace SyvoRa
         private void InitControl()
         {
             #region initcontrol
-            // Items are appended, not replaced, so calling InitControl twice duplicates the
-            // columns.
+            // Cleared first, because the main window loads again after the connection changes.
+            this.listColumns.Items.Clear();
+            cbMailField.Items.Clear();
             foreach (string name in this.columnNames)
             {
                 this.listColumns.Items.Add(name);
