@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using DBServiceSKY_Lib;
 using DRAROTIA.Core.AutoDelete.Controllers;
 using DRAROTIA.Core.AutoDelete.Interfaces;
@@ -22,112 +19,63 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// Runs its own SQL Server stand-in (port 14331, temporary data folder) with a system database
-    /// and a customer database holding the tables the auto-delete job reads and writes.
+    /// The auto-delete job and the core library's database helpers against the shared SQL Server
+    /// stand-in: a system database (AutoDelete) and a customer database (AutoDeleteCustomers)
+    /// holding the tables the auto-delete job reads and writes.
     /// </summary>
-    public class AutoDeleteFixture : IDisposable
-    {
-        private readonly Process standIn;
-        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "autodelete-" + Guid.NewGuid().ToString("N"));
-        public readonly DBConfiguration SystemDb = Db("SystemDb"), CustomerDb = Db("CustomerDb");
-        public readonly SystemConfiguration SysConfig = new SystemConfiguration { activeTableID = 1, customerTable = "Customers", customerPrimaryKey = "ID" };
-
-        private static DBConfiguration Db(string name)
-        {
-            return new DBConfiguration { dbType = DB_TYPE.MS_SQL, server = "127.0.0.1", port = "14331", databaseName = name, dbUserName = "sa", dbUserPassword = "sa", schema = "dbo." };
-        }
-
-        public AutoDeleteFixture()
-        {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Backend.sln")))
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            Directory.CreateDirectory(dataDir);
-            var listening = new ManualResetEventSlim();
-            standIn = new Process { StartInfo = new ProcessStartInfo("mono", $"\"{root}/stubs/SqlServerStandIn/bin/Debug/net48/SqlServerStandIn.exe\" 127.0.0.1,14331 \"{dataDir}\" --init SystemDb=\"{root}/002_SydaNix/sql/SystemDatabase.sql\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true } };
-            standIn.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("listening")) listening.Set(); };
-            standIn.Start();
-            standIn.BeginOutputReadLine();
-            standIn.BeginErrorReadLine();
-            if (!listening.Wait(30000))
-                throw new InvalidOperationException("SQL Server stand-in did not start");
-
-            // The service creates the export table itself (as MS_SQL does); the customer table is
-            // the customer's.
-            Exec(SystemDb, "CREATE TABLE dbo.ID_AutoExport (autoExportID BIGINT IDENTITY(1,1) PRIMARY KEY, exportEvent INT, cardtypeID INT, mappingID INT, customerID INT, oldDataJSON NVARCHAR(MAX), newDataJSON NVARCHAR(MAX), exportStatus NVARCHAR(255))");
-            Exec(SystemDb, "INSERT INTO dbo.IDO360_User (userId, loginName, loginPassword, roleId, name) VALUES (1, 'admin', '', 1, 'Admin'), (2, 'service', '', 1, 'Service')");
-            Exec(SystemDb, "INSERT INTO dbo.IDO360_CardType (cardTypeId, name, settingsJSON) VALUES (1, 'Staff', '{}')");
-            Exec(SystemDb, "INSERT INTO dbo.IDO360_CardTypeVersion (cardTypeId, versionNumber) VALUES (1, 2), (1, 3)");
-            Exec(SystemDb, "INSERT INTO dbo.IDO_ColumnConfiguration (mappingID, columnName, columnJSON) VALUES (1, 'sys_picture', '{\"mapToColumn\":\"Photo\"}'), " +
-                "(1, 'sys_updatedDate', '{\"mapToColumn\":\"ChangedAt\"}'), (1, 'sys_updatedByUser', '{\"mapToColumn\":\"ChangedBy\"}')");
-            Exec(Db("master"), "CREATE DATABASE CustomerDb");
-            Exec(CustomerDb, "CREATE TABLE dbo.Customers (ID INT PRIMARY KEY, Name NVARCHAR(100), Photo VARBINARY(MAX), ChangedAt DATETIME, ChangedBy NVARCHAR(50), Created DATETIME)");
-        }
-
-        public object Scalar(DatabaseConfiguration db, string sql, params object[] args)
-        {
-            IDbProvider provider = DbProviderFactory.Create(db);
-            using (var conn = provider.CreateConnection())
-            {
-                conn.Open();
-                using (var cmd = conn.CreateCommand())
-                {
-                    cmd.CommandText = sql;
-                    for (int i = 0; i < args.Length; i++)
-                        cmd.Parameters.Add(provider.CreateParameter("p" + i, args[i]));
-                    return cmd.ExecuteScalar();
-                }
-            }
-        }
-
-        public void Exec(DatabaseConfiguration db, string sql, params object[] args)
-        {
-            Scalar(db, sql, args);
-        }
-
-        public void Dispose()
-        {
-            standIn.Kill();
-            standIn.WaitForExit();
-            Directory.Delete(dataDir, true);
-        }
-    }
-
-    /// <summary>
-    /// The auto-delete job and the core library's database helpers against the stand-in.
-    /// </summary>
-    public class AutoDeleteTests : IClassFixture<AutoDeleteFixture>
+    [Collection(SqlStandInFixture.Collection)]
+    public class AutoDeleteTests
     {
         private static readonly byte[] Photo = { 1, 2, 3 };
-        private readonly AutoDeleteFixture fx;
+        private static readonly SystemConfiguration SysConfig = new SystemConfiguration { activeTableID = 1, customerTable = "Customers", customerPrimaryKey = "ID" };
+        private static bool created;
+        private readonly SqlStandInFixture db;
+        private readonly DBConfiguration SystemDb, CustomerDb;
         private readonly IDbProvider sysDb, custDb;
 
-        public AutoDeleteTests(AutoDeleteFixture fixture)
+        public AutoDeleteTests(SqlStandInFixture db)
         {
-            fx = fixture;
-            sysDb = DbProviderFactory.Create(fx.SystemDb);
-            custDb = DbProviderFactory.Create(fx.CustomerDb);
+            this.db = db;
+            SystemDb = db.Database("AutoDelete");
+            CustomerDb = db.Database("AutoDeleteCustomers");
+            sysDb = DbProviderFactory.Create(SystemDb);
+            custDb = DbProviderFactory.Create(CustomerDb);
+            if (!created)
+            {
+                created = true;
+                db.CreateSystemDatabase(SystemDb.databaseName);
+                // The service creates the export table itself (as MS_SQL does); the customer table is
+                // the customer's.
+                db.Sql(SystemDb, "CREATE TABLE dbo.ID_AutoExport (autoExportID BIGINT IDENTITY(1,1) PRIMARY KEY, exportEvent INT, cardtypeID INT, mappingID INT, customerID INT, oldDataJSON NVARCHAR(MAX), newDataJSON NVARCHAR(MAX), exportStatus NVARCHAR(255))");
+                db.Sql(SystemDb, "INSERT INTO dbo.IDO360_User (userId, loginName, loginPassword, roleId, name) VALUES (1, 'admin', '', 1, 'Admin'), (2, 'service', '', 1, 'Service')");
+                db.Sql(SystemDb, "INSERT INTO dbo.IDO360_CardType (cardTypeId, name, settingsJSON) VALUES (1, 'Staff', '{}')");
+                db.Sql(SystemDb, "INSERT INTO dbo.IDO360_CardTypeVersion (cardTypeId, versionNumber) VALUES (1, 2), (1, 3)");
+                db.Sql(SystemDb, "INSERT INTO dbo.IDO_ColumnConfiguration (mappingID, columnName, columnJSON) VALUES (1, 'sys_picture', '{\"mapToColumn\":\"Photo\"}'), " +
+                    "(1, 'sys_updatedDate', '{\"mapToColumn\":\"ChangedAt\"}'), (1, 'sys_updatedByUser', '{\"mapToColumn\":\"ChangedBy\"}')");
+                db.Sql("CREATE DATABASE " + CustomerDb.databaseName);
+                db.Sql(CustomerDb, "CREATE TABLE dbo.Customers (ID INT PRIMARY KEY, Name NVARCHAR(100), Photo VARBINARY(MAX), ChangedAt DATETIME, ChangedBy NVARCHAR(50), Created DATETIME)");
+            }
             foreach (string table in new[] { "IDO360_CustomerTableReference", "IDO360_Protocol", "ID_AutoExport" })
-                fx.Exec(fx.SystemDb, "DELETE FROM dbo." + table);
-            fx.Exec(fx.CustomerDb, "DELETE FROM dbo.Customers");
+                db.Sql(SystemDb, "DELETE FROM dbo." + table);
+            db.Sql(CustomerDb, "DELETE FROM dbo.Customers");
         }
 
         // A customer row and its reference row, with photo, dates and card type 1; ageDays dates them.
         private void AddCustomer(int id, int ageDays)
         {
             DateTime date = DateTime.Now.AddDays(-ageDays);
-            fx.Exec(fx.CustomerDb, "INSERT INTO Customers (ID, Name, Photo, ChangedAt, ChangedBy, Created) VALUES (@p0, @p1, @p2, @p3, 'anna', @p3)", id, "Name" + id, Photo, date);
-            fx.Exec(fx.SystemDb, "INSERT INTO IDO360_CustomerTableReference (mappingID, customerID, cardType, picture, PhotoTakenDate, updatedDate, updatedByUser) VALUES (1, @p0, 1, @p1, @p2, @p2, 1)", id.ToString(), Photo, date);
+            db.Sql(CustomerDb, "INSERT INTO Customers (ID, Name, Photo, ChangedAt, ChangedBy, Created) VALUES (@p0, @p1, @p2, @p3, 'anna', @p3)", id, "Name" + id, Photo, date);
+            db.Sql(SystemDb, "INSERT INTO IDO360_CustomerTableReference (mappingID, customerID, cardType, picture, PhotoTakenDate, updatedDate, updatedByUser) VALUES (1, @p0, 1, @p1, @p2, @p2, 1)", id.ToString(), Photo, date);
         }
 
         // Runs the rules as the service's autoDelete tag stores them (JSON).
         private OperationResult Run(params string[] rules)
         {
-            return new AutoDeleteService().Run(AutoDeleteConfigUtility.FromJson("{'Rules':[" + string.Join(",", rules) + "]}"), fx.SysConfig, fx.SystemDb, fx.CustomerDb);
+            return new AutoDeleteService().Run(AutoDeleteConfigUtility.FromJson("{'Rules':[" + string.Join(",", rules) + "]}"), SysConfig, SystemDb, CustomerDb);
         }
 
-        private object Sys(string sql, params object[] args) { return fx.Scalar(fx.SystemDb, sql, args); }
-        private object Cust(string sql, params object[] args) { return fx.Scalar(fx.CustomerDb, sql, args); }
+        private object Sys(string sql, params object[] args) { return db.Sql(SystemDb, sql, args)[0][0]; }
+        private object Cust(string sql, params object[] args) { return db.Sql(CustomerDb, sql, args)[0][0]; }
 
         private static JToken Column(object json, string name)
         {
@@ -184,7 +132,7 @@ namespace Backend.Tests
             AddCustomer(5, 400);
             AutoDeleteConfig config = AutoDeleteConfigUtility.FromJson("");
             config.Rules.ForEach(r => r.DateColumn = "sys_PhotoTakenDate");
-            OperationResult result = new AutoDeleteService().Run(config, fx.SysConfig, fx.SystemDb, fx.CustomerDb);
+            OperationResult result = new AutoDeleteService().Run(config, SysConfig, SystemDb, CustomerDb);
 
             Assert.True(result.Success);
             Assert.Empty(result.Errors);
@@ -209,15 +157,15 @@ namespace Backend.Tests
             SystemField mapped = SystemFieldUtility.CreateFromEnum(ESystemField.IO_Status);
             mapped.configuration.mapToColumn = "Name";
 
-            Assert.Equal(1, FieldValueService.GetFieldValue("6", SystemFieldUtility.CreateFromEnum(ESystemField.sys_cardType), fx.SysConfig, sysDb, custDb));
-            Assert.Equal("Name6", FieldValueService.GetFieldValue("6", mapped, fx.SysConfig, sysDb, custDb));
+            Assert.Equal(1, FieldValueService.GetFieldValue("6", SystemFieldUtility.CreateFromEnum(ESystemField.sys_cardType), SysConfig, sysDb, custDb));
+            Assert.Equal("Name6", FieldValueService.GetFieldValue("6", mapped, SysConfig, sysDb, custDb));
         }
 
         [Fact]
         public void CustomerRecordLoadsBothTablesWithDisplayNames()
         {
             AddCustomer(7, 1);
-            CustomerRecord record = CustomerRecordLoader.LoadCustomerRecord("7", fx.SysConfig, sysDb, custDb, SystemFieldUtility.GetAllSystemFields(), custDb.GetCustomerFields("Customers"));
+            CustomerRecord record = CustomerRecordLoader.LoadCustomerRecord("7", SysConfig, sysDb, custDb, SystemFieldUtility.GetAllSystemFields(), custDb.GetCustomerFields("Customers"));
 
             Assert.Equal("Name7", record.customerDataList.Single(d => d.column.name == "Name").value);
             SystemDBData cardType = record.systemDataList.Single(d => d.column.systemField == ESystemField.sys_cardType);
@@ -241,7 +189,7 @@ namespace Backend.Tests
         [Fact]
         public void ProtocolEntryCarriesCardTypeVersionDbVersionAndData()
         {
-            ProtocolService.InsertProtocolEntry(Record("Anna"), sysDb, fx.SysConfig, CardTypeLoader.LoadCardTypes(sysDb));
+            ProtocolService.InsertProtocolEntry(Record("Anna"), sysDb, SysConfig, CardTypeLoader.LoadCardTypes(sysDb));
 
             Assert.Equal((int)UserAction.UPDATE_VIA_SERVICE, Sys("SELECT userAction FROM IDO360_Protocol WHERE customerId = '8' AND userId = 1 AND result = 1 AND mappingID = 1"));
             Assert.Equal(3, Sys("SELECT cardtypeVer FROM IDO360_Protocol WHERE cardtypeId = 1 AND cardtypeName = 'Staff' AND description = ''"));

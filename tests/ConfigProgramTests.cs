@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -42,11 +41,10 @@ namespace Backend.Tests
             if (created)
                 return;
             created = true;
-            db.Sql("CREATE DATABASE " + Database);
-            Sql(File.ReadAllText(Path.Combine(SqlStandInFixture.Root, "002_SydaNix", "sql", "SystemDatabase.sql")));
-            Sql("CREATE TABLE dbo.Kunden (id INT NOT NULL PRIMARY KEY, Name NVARCHAR(100), Email NVARCHAR(100))");
+            db.CreateSystemDatabase(Database);
+            db.Sql(config.systemDatabase, "CREATE TABLE dbo.Kunden (id INT NOT NULL PRIMARY KEY, Name NVARCHAR(100), Email NVARCHAR(100))");
             // The program only reads the commission name of the licence row (for the cloud token).
-            Sql("INSERT INTO dbo.IDO360_License (licenseId, license, commissionName) VALUES (1, '', @p0)", "Kommission Konfiguration");
+            db.Sql(config.systemDatabase, "INSERT INTO dbo.IDO360_License (licenseId, license, commissionName) VALUES (1, '', @p0)", "Kommission Konfiguration");
             // What the service does on start: its configuration table and rows.
             DBWrapper system = new DBWrapper(config, true);
             system.CreateServiceConfiguration();
@@ -250,23 +248,6 @@ namespace Backend.Tests
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        /// <summary>
-        /// Runs one batch on this class's database (values bind as @p0, @p1, ...).
-        /// </summary>
-        private void Sql(string sql, params object[] values)
-        {
-            DBConfiguration conf = db.Database(Database);
-            using (SqlConnection connection = new SqlConnection($"Data Source={conf.server},{conf.port};Initial Catalog={Database};User id={conf.dbUserName};Password={conf.dbUserPassword}"))
-            using (SqlCommand command = connection.CreateCommand())
-            {
-                connection.Open();
-                command.CommandText = sql;
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                command.ExecuteNonQuery();
-            }
         }
     }
 }

@@ -360,17 +360,18 @@ namespace Backend.Tests
                 settings.ExportTable = "EXPORTTARGET";
                 db.Sql("CREATE TABLE dbo.EXPORTTARGET (EXTID NVARCHAR(20), NAME NVARCHAR(100), PHOTO VARBINARY(MAX))");
                 stored = () => db.Sql("SELECT NAME, PHOTO FROM dbo.EXPORTTARGET");
-                new DBWrapper(settings.ExportConnection).ExportToDatabase(settings, Row("Anna"), "E1", true);
-                Assert.Equal("Anna", Assert.Single(stored())[0]);
             }
             else
             {
                 settings.ExportConnection = OracleDatabase();
                 settings.ExportTable = "CUST.EXPORTTARGET";
                 Oracle("CREATE TABLE CUST.EXPORTTARGET (EXTID VARCHAR2(20), NAME VARCHAR2(100), PHOTO BLOB)");
-                Oracle("INSERT INTO CUST.EXPORTTARGET (EXTID, NAME) VALUES ('E1', 'Anna')");
                 stored = () => OracleRows("SELECT NAME, PHOTO FROM CUST.EXPORTTARGET");
             }
+
+            // the first export creates the row, the second updates it
+            new DBWrapper(settings.ExportConnection).ExportToDatabase(settings, Row("Anna"), "E1", true);
+            Assert.Equal("Anna", Assert.Single(stored())[0]);
 
             new DBWrapper(settings.ExportConnection).ExportToDatabase(settings, Row("Anne"), "E1", true);
             var row = Assert.Single(stored());

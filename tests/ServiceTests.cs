@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -50,8 +49,7 @@ namespace Backend.Tests
             if (created)
                 return;
             created = true;
-            Sql("CREATE DATABASE " + Db, "master");
-            Sql(File.ReadAllText(Path.Combine(SqlStandInFixture.Root, "002_SydaNix", "sql", "SystemDatabase.sql")));
+            db.CreateSystemDatabase(Db);
             var system = new DBWrapper(conf, true);
             system.CreateServiceConfiguration();
             system.InitServiceConfiguration();
@@ -65,22 +63,9 @@ namespace Backend.Tests
                 "INSERT INTO dbo.IDO360_User (userId, loginName, loginPassword, roleId, name) VALUES (1, 'admin', '', 1, 'Admin')");
         }
 
-        private List<object[]> Sql(string sql, string database = Db, params object[] values)
+        private List<object[]> Sql(string sql, params object[] values)
         {
-            var rows = new List<object[]>();
-            using (var connection = new SqlConnection($"Data Source=127.0.0.1,{SqlStandInFixture.Port};Initial Catalog={database};User id={SqlStandInFixture.User};Password={SqlStandInFixture.Password}"))
-            using (var command = new SqlCommand(sql, connection))
-            {
-                connection.Open();
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                using (var reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                        rows.Add(Enumerable.Range(0, reader.FieldCount).Select(reader.GetValue).ToArray());
-                }
-            }
-            return rows;
+            return db.Sql(conf.systemDatabase, sql, values);
         }
 
         /// <summary>
@@ -134,7 +119,7 @@ namespace Backend.Tests
             string token = await UseCloudClient();
             int serviceId = Convert.ToInt32(await IDCloudServices.RequestExtImage(token, new CustomerRecord { primaryKeyValue = "1" }, "", "", "anna@example.org", new CloudServiceOption(), adv));
             (await cloud.PutAsync("test/image/" + serviceId, new StringContent("AQID"))).EnsureSuccessStatusCode();
-            Sql("DELETE FROM dbo.ID_CloudService; INSERT INTO dbo.ID_CloudService (customerId, requestStatus, requestType, cloudServiceId) VALUES (1, 0, 0, @p0)", Db, serviceId);
+            Sql("DELETE FROM dbo.ID_CloudService; INSERT INTO dbo.ID_CloudService (customerId, requestStatus, requestType, cloudServiceId) VALUES (1, 0, 0, @p0)", serviceId);
 
             await Fetch();
 

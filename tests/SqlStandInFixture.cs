@@ -70,13 +70,30 @@ namespace Backend.Tests
         }
 
         /// <summary>
+        /// Creates database name with the system schema loaded.
+        /// </summary>
+        public void CreateSystemDatabase(string name)
+        {
+            Sql("CREATE DATABASE " + name);
+            Sql(Database(name), File.ReadAllText(Path.Combine(Root, "002_SydaNix", "sql", "SystemDatabase.sql")));
+        }
+
+        /// <summary>
         /// Runs one statement on the system database (values bind as @p0, @p1, ...) and returns
         /// its rows.
         /// </summary>
         public List<object[]> Sql(string sql, params object[] values)
         {
+            return Sql(Database(), sql, values);
+        }
+
+        /// <summary>
+        /// The same on the given database.
+        /// </summary>
+        public List<object[]> Sql(DBConfiguration database, string sql, params object[] values)
+        {
             var rows = new List<object[]>();
-            using (var connection = new SqlConnection($"Data Source=127.0.0.1,{Port};Initial Catalog={SystemDb};User id={User};Password={Password}"))
+            using (var connection = new SqlConnection($"Data Source=127.0.0.1,{Port};Initial Catalog={database.databaseName};User id={User};Password={Password}"))
             using (var command = connection.CreateCommand())
             {
                 connection.Open();

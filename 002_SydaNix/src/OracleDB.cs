@@ -689,9 +689,8 @@ namespace SydaNix
                 {
                     var primaryKeyValue = "";
                     // The existing row is located only when both an identifier value and an
-                    // identifier column are given. Otherwise primaryKeyValue stays empty, no
-                    // update runs, and the transaction commits with no change. CanCreateEntries is
-                    // not read in this method.
+                    // identifier column are given. Otherwise primaryKeyValue stays empty, and a
+                    // new row is inserted when CanCreateEntries allows it.
                     if (!string.IsNullOrEmpty(IdentifierValue) && !string.IsNullOrEmpty(databaseExportSettings.ExportIdentifier))
                     {
                         var selectStmt = "SELECT " + databaseExportSettings.ExportIdentifier + " FROM " + databaseExportSettings.ExportTable + " WHERE " + databaseExportSettings.ExportIdentifier + "= :WhereValue";
@@ -726,7 +725,8 @@ namespace SydaNix
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(primaryKeyValue))
+                    bool create = string.IsNullOrEmpty(primaryKeyValue);
+                    if (!create || CanCreateEntries)
                     {
                         var keyValuePairs = new List<string>();
                         foreach (var col in columns)
@@ -746,6 +746,11 @@ namespace SydaNix
                         var params_str = string.Join(",", keyValuePairs);
 
                         var updateStatement = "UPDATE " + databaseExportSettings.ExportTable + " SET " + params_str + " WHERE " + databaseExportSettings.ExportIdentifier + "=:WhereValue";
+                        if (create)
+                        {
+                            var names = columns.Where(x => x.value != null).Select(x => x.columnName).ToList();
+                            updateStatement = "INSERT INTO " + databaseExportSettings.ExportTable + " (" + string.Join(",", names) + ") VALUES (" + string.Join(",", names.Select(x => ":p" + x)) + ")";
+                        }
                         using (OracleCommand updateCmd = this.OracleConnection.CreateCommand())
                         {
                             updateCmd.Transaction = transaction;
@@ -775,7 +780,8 @@ namespace SydaNix
                                     }
                                 }
                             }
-                            updateCmd.Parameters.Add(":WhereValue", OracleDbType.Varchar2).Value = IdentifierValue;
+                            if (!create)
+                                updateCmd.Parameters.Add(":WhereValue", OracleDbType.Varchar2).Value = IdentifierValue;
                             int rows = updateCmd.ExecuteNonQuery();
                             // Zero rows here means the row that was found earlier is no longer
                             // present. This throws so the transaction rolls back instead of
