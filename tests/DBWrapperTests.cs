@@ -443,6 +443,20 @@ namespace Backend.Tests
             var pictureConfig = new PictureConfiguration { pictureField = "PICNAME" };
             customer.UpdatePictureNameInCustomerTable(id, "PICNAME", "anna.jpg");
             Assert.Equal("anna.jpg", customer.GetPictureNameFromCustomerTable(id, pictureConfig));
+
+            // Pictures kept in files: the file's bytes and their text form replace the stored picture.
+            string imageDir = Path.Combine(db.DataDir, "images" + type);
+            Directory.CreateDirectory(imageDir);
+            File.WriteAllBytes(Path.Combine(imageDir, "anna.jpg"), new byte[] { 7, 8 });
+            db.Sql("INSERT INTO dbo.IDO360_Configuration (config_tag, config_value) VALUES ('imageDir', @p0), ('pictureConfig', '{\"picturesInFile\":true,\"pictureField\":\"PICNAME\"}')", imageDir);
+            try
+            {
+                Assert.Equal("Bwg=", Field(Read(customer, system, conf, id), ESystemField.sys_picture).displayValue);
+            }
+            finally
+            {
+                db.Sql("DELETE FROM dbo.IDO360_Configuration WHERE config_tag IN ('imageDir', 'pictureConfig')");
+            }
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 -- System database: the tables the code reads that nothing in the project creates, in their
 -- plainest form with the column types the readers expect (they unbox int, tinyint as byte,
 -- bigint, datetime, varbinary as byte[]). The service creates its own tables (DorleLor_Config,
--- ID_CloudService, ID_AutoExport) itself. No licence rows: a licence is registered, never seeded.
+-- ID_CloudService) itself. ID_AutoExport is made only by DBWrapper.CreateAutoExportTable, which
+-- nothing in the service calls; without it DBWrapper skips the auto-export entries.
+-- No licence rows: a licence is registered, never seeded.
 -- Rows the service only reads (licence, card types, users, mappings) carry the ids they are
 -- given; rows the code inserts get theirs from IDENTITY.
 

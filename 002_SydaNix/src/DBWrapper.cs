@@ -564,7 +564,7 @@ namespace SydaNix
                 // Without stored JSON, conf.extraTableConfig keeps whatever it held before.
                 if (values.Count > 0 && values[0] != null)
                 {
-                    ExtraTableConfig extraConfig = (ExtraTableConfig)Newtonsoft.Json.JsonConvert.DeserializeObject(values[0] as string, typeof(ExtraTableConfig));
+                    DRAROTIA.Core.Models.ExtraTableConfig extraConfig = (DRAROTIA.Core.Models.ExtraTableConfig)Newtonsoft.Json.JsonConvert.DeserializeObject(values[0] as string, typeof(DRAROTIA.Core.Models.ExtraTableConfig));
                     conf.extraTableConfig = extraConfig;
                 }
 

@@ -310,6 +310,12 @@ namespace SydaNix
 
     }
 
+    public class ExtraTableConfig
+    {
+        public bool isBcom { get; set; } = false;
+        public string schemaName { get; set; } = "dbo";
+    }
+
     /// <summary>
     /// A default DateTime stands for "no lock time recorded".
     /// </summary>

@@ -29,7 +29,10 @@ namespace SydaNix
             SystemDBData picture = customerData.systemDataList.FirstOrDefault(x => x.column.systemField == ESystemField.sys_picture);
             string file = GetPictureFile(customerData);
             if (picture != null && file != null && File.Exists(file))
+            {
                 picture.value = File.ReadAllBytes(file);
+                picture.displayValue = Convert.ToBase64String((byte[])picture.value);
+            }
         }
 
         /// <summary>
