@@ -19,7 +19,8 @@ namespace Backend.Tests
     /// The configuration program's main window, driven through its controls on a UI thread of
     /// its own (needs a display; the test run uses xvfb-run). Its database is a system database
     /// of its own on the SQL Server stand-in, holding the customer table Kunden; the cloud is the
-    /// stand-in at BACKEND_CLOUD_URL. Message boxes are closed as they open and their texts
+    /// stand-in at BACKEND_CLOUD_URL. The service never runs on it: the program prepares the
+    /// service's tables itself. Message boxes are closed as they open and their texts
     /// collected.
     /// </summary>
     [Collection(SqlStandInFixture.Collection)]
@@ -45,23 +46,22 @@ namespace Backend.Tests
             db.Sql(config.systemDatabase, "CREATE TABLE dbo.Kunden (id INT NOT NULL PRIMARY KEY, Name NVARCHAR(100), Email NVARCHAR(100))");
             // The program only reads the commission name of the licence row (for the cloud token).
             db.Sql(config.systemDatabase, "INSERT INTO dbo.IDO360_License (licenseId, license, commissionName) VALUES (1, '', @p0)", "Kommission Konfiguration");
-            // What the service does on start: its configuration table and rows.
-            DBWrapper system = new DBWrapper(config, true);
-            system.CreateServiceConfiguration();
-            system.InitServiceConfiguration();
-            system.UpdateServiceConfiguration();
         }
 
         [Fact]
         public void ConnectionTestListsDatabasesAndTablesAndSaveStoresTheConfiguration()
         {
+            // A system database on which the service never ran: saving prepares its tables.
+            const string fresh = Database + "Neu";
+            db.CreateSystemDatabase(fresh);
+            db.Sql(db.Database(fresh), "CREATE TABLE dbo.Kunden (id INT NOT NULL PRIMARY KEY, Name NVARCHAR(100))");
             OnUi((form, messages) =>
             {
                 Control panel = Login(form, db.Database().dbUserPassword);
                 Assert.Equal(new[] { "OK!" }, messages);
                 ComboBox databases = Find<ComboBox>(panel, "cbDbCust");
-                Assert.Contains(Database, databases.Items.Cast<string>());
-                databases.SelectedItem = Database;
+                Assert.Contains(fresh, databases.Items.Cast<string>());
+                databases.SelectedItem = fresh;
                 ComboBox tables = Find<ComboBox>(panel, "cbTableCust");
                 Assert.Contains("Kunden", tables.Items.Cast<string>());
                 tables.SelectedItem = "Kunden";
@@ -69,9 +69,11 @@ namespace Backend.Tests
             });
 
             ServiceConfiguration saved = ConfigWrapper.LoadConfiguration();
-            Assert.Equal(Database, saved.customerDatabase.databaseName);
+            Assert.Equal(fresh, saved.customerDatabase.databaseName);
             Assert.Equal("Kunden", saved.customerTableName);
-            Assert.Equal(Database, saved.systemDatabase.databaseName);
+            Assert.Equal(fresh, saved.systemDatabase.databaseName);
+            Assert.Equal(new[] { "autoDelete", "autoExport", "autoImport", "onlinePicture", "serviceVersion", "wallet" },
+                db.Sql(saved.systemDatabase, "SELECT configTag FROM dbo.DorleLor_Config ORDER BY configTag").Select(r => r[0]));
         }
 
         [Fact]
@@ -112,6 +114,7 @@ namespace Backend.Tests
             Assert.Equal("Ihr Foto", picture.mailSubject);
             Assert.NotEmpty(picture.token);
             Assert.Equal("Mitgliedskarte", FunctionsWrapper.GetWalletConfiguration(system.GetServiceConfiguration(DBServiceConfig.wallet)).walletName);
+            Assert.Empty(db.Sql(config.systemDatabase, "SELECT configId FROM dbo.DorleLor_Config WHERE configTag = ''"));
 
             // Opened again, the tabs show what was saved.
             OnUi((form, messages) =>

@@ -38,6 +38,7 @@ namespace SyvoRa
 
         private void ConfigGui_Load(object sender, EventArgs e)
         {
+            ScrollPages(tabMain);
             LoadConfiguration();
             serviceStatus = new ServiceStatusThread(SynchronizationContext.Current, status => lbStatus.Text = "Dienst: " + status, error => lbStatus.Text = "Dienst: " + error);
             serviceStatus.Start();
@@ -85,12 +86,18 @@ namespace SyvoRa
         }
 
         /// <summary>
-        /// SetServiceConfig comes first, because the controls' loads read it. The commission
-        /// name (from the licence row of the system database) is set before the online picture
-        /// and wallet loads, which pass it on.
+        /// The service's tables are prepared first, as the service does on its start, so that the
+        /// tabs load and save their tagged rows before the service has ever run. SetServiceConfig
+        /// comes next, because the controls' loads read it. The commission name (from the licence
+        /// row of the system database) is set before the online picture and wallet loads, which
+        /// pass it on.
         /// </summary>
         private async void LoadTabs()
         {
+            SydaNix.DBWrapper system = new SydaNix.DBWrapper(serviceConfiguration, true);
+            system.CreateServiceConfiguration();
+            system.InitServiceConfiguration();
+            system.UpdateServiceConfiguration();
             ucImport.SetServiceConfig(serviceConfiguration);
             ucExport.SetServiceConfig(serviceConfiguration);
             ucOnlinePicture.SetServiceConfig(serviceConfiguration);
@@ -237,6 +244,27 @@ namespace SyvoRa
             Load += ConfigGui_Load;
             FormClosing += ConfigGui_FormClosing;
             ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Every page that holds a user control, also the pages inside the tabs' controls, scrolls
+        /// when what that control holds (at its size for the current font) reaches beyond it.
+        /// </summary>
+        private static void ScrollPages(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                ScrollPages(child);
+                Rectangle extent = Rectangle.Empty;
+                foreach (Control inner in child.Controls)
+                    if (inner.Dock == DockStyle.None)
+                        extent = Rectangle.Union(extent, inner.Bounds);
+                if (parent is TabPage page && child is UserControl && child.Dock == DockStyle.Fill && !extent.IsEmpty)
+                {
+                    page.AutoScroll = true;
+                    page.AutoScrollMinSize = new Size(extent.Right + child.Padding.Right, extent.Bottom + child.Padding.Bottom);
+                }
+            }
         }
 
         private void AddTab(string text, Control control, string name)
