@@ -255,11 +255,13 @@ namespace SyvoRa
             foreach (Control child in parent.Controls)
             {
                 ScrollPages(child);
+                if (!(parent is TabPage page && child is UserControl && child.Dock == DockStyle.Fill))
+                    continue;
                 Rectangle extent = Rectangle.Empty;
                 foreach (Control inner in child.Controls)
                     if (inner.Dock == DockStyle.None)
                         extent = Rectangle.Union(extent, inner.Bounds);
-                if (parent is TabPage page && child is UserControl && child.Dock == DockStyle.Fill && !extent.IsEmpty)
+                if (!extent.IsEmpty)
                 {
                     page.AutoScroll = true;
                     page.AutoScrollMinSize = new Size(extent.Right + child.Padding.Right, extent.Bottom + child.Padding.Bottom);
