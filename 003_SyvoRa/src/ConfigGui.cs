@@ -264,7 +264,7 @@ namespace SyvoRa
                 if (!extent.IsEmpty)
                 {
                     page.AutoScroll = true;
-                    page.AutoScrollMinSize = new Size(extent.Right + child.Padding.Right, extent.Bottom + child.Padding.Bottom);
+                    page.AutoScrollMinSize = new Size(extent.Right + child.Padding.Right + page.Padding.Horizontal, extent.Bottom + child.Padding.Bottom + page.Padding.Vertical);
                 }
             }
         }
