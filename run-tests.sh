@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Builds everything and runs all tests; starts the stand-ins the tests use and stops them after.
+# Builds everything and runs all tests (arguments go to dotnet test, e.g. --filter); starts the stand-ins the tests use and stops them after.
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -27,4 +27,4 @@ export BACKEND_CLOUD_URL=http://127.0.0.1:18080/
 start cloud mono stubs/CloudStandIn/bin/Debug/net48/CloudStandIn.exe "$BACKEND_CLOUD_URL"
 
 # the configuration program's tests need a display
-xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo
+xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo "$@"
