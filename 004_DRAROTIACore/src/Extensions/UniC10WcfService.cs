@@ -4,6 +4,7 @@ using DRAROTIA.Core.UniC10_Plugin_CRC;
 using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Text;
 using System.Linq;
 using System.Globalization;
@@ -15,10 +16,10 @@ namespace DRAROTIA.Core.Extensions
     public class UniC10WcfService : IUniC10WcfService
     {
         /// <summary>
-        /// sets the server address, port, username and password for the database connection
-        /// used in the other methods
+        /// the connection string used in the other methods: the appSetting UniC10Connection
+        /// of the program's .config file until SetUniC10Connection sets it
         /// </summary>
-        private static string UniC10Server = "Server=localhost;Port=3306;Database=unic10;Uid=root;password=<db-password>;";
+        private static string UniC10Server = ConfigurationManager.AppSettings["UniC10Connection"];
 
         public int GetTransponderId (string TransponderName)
         {
