@@ -247,6 +247,9 @@ namespace Backend.Tests
             List<ProductionBatch> all = service.GetProductionBatches();
             Assert.Equal(new[] { listed, ranged }, all.Select(p => p.productionBatchId));
             Assert.Equal(new object[] { ProductionMode.RANGE, "100", "200", (uint)Mifare }, new object[] { all[1].config.mode, all[1].config.numFrom.ToString(), all[1].config.numTo.ToString(), all[1].commissions[0].transponderID });
+
+            Insert("UPDATE COMMISSION SET ACTIVE=NULL WHERE COMMISSIONID=@p0", commission);
+            Assert.Null(service.GetProductionBatch(listed));
         }
 
         [Fact]

@@ -352,6 +352,8 @@ namespace DRAROTIA.Core.Extensions
 
             if (commissionIDs.Count != protocolCards.Count)
             {
+                transaction.Rollback();
+                connection.Close();
                 errorCode = 1;
                 return false;
             }
@@ -363,6 +365,9 @@ namespace DRAROTIA.Core.Extensions
                 read = command.ExecuteReader();
                 if (!read.Read() || read.GetUInt32("commissionid") != commissionIDs[i])
                 {
+                    read.Close();
+                    transaction.Rollback();
+                    connection.Close();
                     errorCode = 1;
                     return false;
                 }
@@ -1478,6 +1483,8 @@ namespace DRAROTIA.Core.Extensions
             else
             {
                 read.Close();
+                transaction.Commit();
+                connection.Close();
                 return customers;
             }
 
@@ -1819,6 +1826,14 @@ namespace DRAROTIA.Core.Extensions
                 }
 
                 List<uint> allCommissionIDsFromProductionBatch = new List<uint>();
+
+                //no active commission: error
+                if (commissions.Count == 0)
+                {
+                    transaction.Commit();
+                    connection.Close();
+                    return null;
+                }
 
                 if (string.IsNullOrEmpty(commissions[0].commissionLink))
                 {
