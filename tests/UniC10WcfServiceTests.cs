@@ -158,7 +158,9 @@ namespace Backend.Tests
             uint v1 = Version(Commission(customer, "A", "L", 0), 1), v2 = Version(Commission(customer, "B", "L", 1), 1);
             ProtocolSelection protocol = NewProtocol("batch", v1, v2);
 
-            List<ProtocolRow> saved = Save(protocol.codingBatchID, Card(v1, "AA", "007"), Card(v2, "BB", "7"));
+            ProtocolCard first = Card(v1, "AA", "007");
+            first.userInputs.Add(new UserInput { fieldType = UserInputFieldTypeEnum.VarData, fieldName = "name", value = "Anna" });
+            List<ProtocolRow> saved = Save(protocol.codingBatchID, first, Card(v2, "BB", "7"));
             List<ProtocolRow> rows;
             int error;
             Assert.False(service.SaveCardToProtocol(new List<ProtocolCard> { Card(v1, "CC", "8"), Card(v2, "DD", "9") }, protocol.codingBatchID, 1, "1.0", "R", "", out rows, out error));

@@ -970,7 +970,7 @@ namespace DRAROTIA.Core.Extensions
             read.Close();
 
             List<List<ProtocolRow>> tempList = new List<List<ProtocolRow>>();
-            string command1 = "SELECT C.CARDID, C.CARDUID, C.CREATEDDATE, C.RESULT, C.SHORTDESC, C.CHIPTYPE, C.CHIPVERSION, C.CARDGROUPID, U.INPUTVALUE FROM CARD C JOIN USERINPUT U ON C.CARDID=U.CARDID WHERE";
+            string command1 = "SELECT C.CARDID, C.CARDUID, C.CREATEDDATE, C.RESULT, C.SHORTDESC, C.CHIPTYPE, C.CHIPVERSION, C.CARDGROUPID, U.INPUTVALUE FROM CARD C LEFT JOIN USERINPUT U ON C.CARDID=U.CARDID AND U.INPUTFIELDTYPE=0 WHERE";
             foreach (uint combiBatchID in combiBatchIDs)
             {
                 List<ProtocolRow> tempList2 = new List<ProtocolRow>();
@@ -981,7 +981,7 @@ namespace DRAROTIA.Core.Extensions
                 {
                     ProtocolRow r = new ProtocolRow();
                     r.cardId = read.GetUInt64(0);
-                    r.cardIDNumber = read.GetString(8);
+                    r.cardIDNumber = read.IsDBNull(8) ? "" : read.GetString(8);
                     if (!read.IsDBNull(7))
                     {
                         r.cardGroupId = read.GetUInt64("CARDGROUPID");
