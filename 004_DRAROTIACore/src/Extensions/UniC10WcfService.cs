@@ -666,6 +666,10 @@ namespace DRAROTIA.Core.Extensions
 
         private bool GetSkipCodingParam(string xml)
         {
+            if (!xml.Contains("skipCoding="))
+            {
+                return false;
+            }
 
             int firstIndex = xml.IndexOf(
                 "skipCoding=") +
@@ -1290,7 +1294,7 @@ namespace DRAROTIA.Core.Extensions
                     for (int j = 0; j < exportList[i].Count; j++)     //iterate through all the entries with input value within export list
                     {
                         if (exportList[i][j].cardUID.Equals("00"))
-                            break;
+                            continue;
 
                         bool insertActualRecordToConflictList = false;
                         ConflictData conflictData = new ConflictData();
