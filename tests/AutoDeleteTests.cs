@@ -175,6 +175,9 @@ namespace Backend.Tests
             Assert.Equal(Photo, record.systemDataList.Single(d => d.column.systemField == ESystemField.sys_picture).value);
             Assert.Equal(1, record.cardtype);
             Assert.Equal("ID", record.primaryKeyColumn);
+            // the bulk load reads the key column even when it is not among the customer fields
+            CustomerRecord bulk = Assert.Single(CustomerRecordLoader.LoadBulk(new List<string> { "7" }, SysConfig, sysDb, custDb, null, custDb.GetCustomerFields("Customers").Where(f => f.name != "ID").ToList()));
+            Assert.Equal("Name7", bulk.customerDataList.Single(d => d.column.name == "Name").value);
         }
 
         // A record of card type 1 with a customer name and a picture.

@@ -408,7 +408,7 @@ namespace DRAROTIA.Core.Database.Controllers
                         var columnNames = string.Join(", ", allCustomerFields.Select(f => customerDb.QuoteIdentifier(f.name)));
 
                         cmd.CommandText = $@"
-                    SELECT {columnNames}
+                    SELECT {customerDb.QuoteIdentifier(systemConfig.customerPrimaryKey)}, {columnNames}
                     FROM {systemConfig.customerTable}
                     WHERE {systemConfig.customerPrimaryKey} IN ({parameterString})";
 
@@ -416,9 +416,8 @@ namespace DRAROTIA.Core.Database.Controllers
                         {
                             while (reader.Read())
                             {
-                                // The key column must be readable from the reader, yet it is not
-                                // added to the SELECT list unless it is also one of the customer
-                                // fields.
+                                // The key column is selected ahead of the customer fields, so it
+                                // can be read even when it is not one of them.
                                 var customerId = reader[systemConfig.customerPrimaryKey]?.ToString();
 
                                 if (!string.IsNullOrEmpty(customerId))
