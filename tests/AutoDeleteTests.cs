@@ -234,7 +234,7 @@ namespace Backend.Tests
             SystemFieldUtility.SetImageField(record, ESystemField.sys_picture, Photo);
             SystemFieldUtility.SetDateField(record, ESystemField.sys_updatedDate, date);
             SystemFieldUtility.SetUserField(record, ESystemField.sys_updatedByUser, new IDO360_User { userId = 2, userName = "service" });
-            SystemFieldUtility.SetFieldValue(record, ESystemField.sys_uid1, "04A1", null);
+            SystemFieldUtility.SetFieldValue(record, ESystemField.sys_uid1, "04A1");
             Assert.Equal("AQID", data(ESystemField.sys_picture).displayValue);
             Assert.Equal(date, data(ESystemField.sys_updatedDate).value);
             Assert.Equal(2, data(ESystemField.sys_updatedByUser).value);

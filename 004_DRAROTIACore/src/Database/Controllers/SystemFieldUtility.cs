@@ -656,7 +656,7 @@ namespace DRAROTIA.Core.Database.Controllers
                  CustomerRecord record,
                   ESystemField systemField,
                   object value,
-                  string displayValue = "")
+                  string displayValue = null)
         {
             if (record?.systemDataList == null)
                 throw new ArgumentException("systemDataList ist null");
@@ -664,8 +664,7 @@ namespace DRAROTIA.Core.Database.Controllers
             var field = record.systemDataList.FirstOrDefault(s => s?.column?.systemField == systemField);
             if (field != null)
             {
-                // Because displayValue defaults to "" rather than null, the value.ToString()
-                // fallback only applies when null is passed explicitly.
+                // Without a display value the value's text is shown.
                 field.value = value;
                 field.displayValue = displayValue ?? value?.ToString() ?? "";
             }
