@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 
 namespace DRAROTIA.Core.AutoDelete.Controllers
 {
@@ -47,10 +48,11 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
             // the per-record try, so the exception reaches the caller.
             var oldLookup = oldRecords?.ToDictionary(r => r.primaryKeyValue) ?? new Dictionary<string, CustomerRecord>();
 
+            ExceptionDispatchInfo failure = null;
             foreach (CustomerRecord dataNew in newRecords)
             {
-                // Errors for single records are swallowed, so one bad record does not stop the
-                // others. A failed insert leaves no trace here.
+                // One bad record does not stop the others; the first failure is rethrown once
+                // all records have been tried.
                 try
                 {
                     // A record with no old counterpart gets an empty old-data list, serialized as
@@ -67,11 +69,12 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
 
                     ExecuteInsert(systemDb, action, dataNew.cardtype, dataNew.mappingID, oldDataJSON, newDataJSON);
                 }
-                catch (Exception)
-                { 
-
+                catch (Exception ex)
+                {
+                    failure = failure ?? ExceptionDispatchInfo.Capture(ex);
                 }
             }
+            failure?.Throw();
         }
 
         /// <summary>
