@@ -120,6 +120,9 @@ namespace Backend.Tests
             int serviceId = Convert.ToInt32(await IDCloudServices.RequestExtImage(token, new CustomerRecord { primaryKeyValue = "1" }, "", "", "anna@example.org", new CloudServiceOption(), adv));
             (await cloud.PutAsync("test/image/" + serviceId, new StringContent("AQID"))).EnsureSuccessStatusCode();
             Sql("DELETE FROM dbo.ID_CloudService; INSERT INTO dbo.ID_CloudService (customerId, requestStatus, requestType, cloudServiceId) VALUES (1, 0, 0, @p0)", serviceId);
+            // The file log creates its folder when it is missing.
+            if (Directory.Exists(logDir))
+                Directory.Delete(logDir, true);
 
             await Fetch();
 

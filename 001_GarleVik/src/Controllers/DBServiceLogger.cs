@@ -45,7 +45,7 @@ namespace GarleVik.Controllers
                     return;
                 }
                 // One file per local date, matching the cleanup pattern "DBService_*.log".
-                // AppendAllText does not create the directory.
+                // AppendAllText does not create the directory, so it is created first.
                 string logPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "ID.DBService", string.Format("DBService_{0:yyyy-MM-dd}.log", DateTime.Now));
                 string logEntry = string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] [{2}] {3}{4}",
                                     DateTime.Now,
@@ -54,6 +54,7 @@ namespace GarleVik.Controllers
                                     message,
                                     Environment.NewLine);
 
+                Directory.CreateDirectory(Path.GetDirectoryName(logPath));
                 File.AppendAllText(logPath, logEntry);
             }
         }

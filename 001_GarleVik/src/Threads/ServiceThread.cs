@@ -68,7 +68,7 @@ namespace GarleVik.Threads
         {
             try
             {
-                // The folder of the file log; DBServiceLogger does not create it.
+                // The folder of the file log; the log cleanup reads it even before a first entry.
                 Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "ID.DBService"));
 
                 ServiceConfiguration config = ConfigWrapper.LoadConfiguration();
