@@ -59,7 +59,7 @@ namespace GarleVik.Controllers
                 //udaje tykajici se online sluzeb
                 C_DBServiceConfig externalService = dBWrapperDesign.GetServiceConfiguration(DBServiceConfig.onlinePicture);
                 OnlinePictureConfiguration onlinePictureConfiguration = FunctionsWrapper.GetOnlinePictureConfiguration(externalService);
-                AdvancedSettings advancedSettings = dBWrapperDesign.GetSystemConfiguration().advancedSettings;
+                AdvancedSettings advancedSettings = systemConfiguration.advancedSettings;
 
                 // A missing or disabled configuration ends the run before any request is read, so
                 // queued requests stay untouched.
