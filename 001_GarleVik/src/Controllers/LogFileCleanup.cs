@@ -23,13 +23,20 @@ namespace GarleVik.Controllers
                 // ago is deleted, one written six days ago is kept.
                 DateTime cutoffDate = DateTime.Now.AddDays(-7);
 
-                // A failing delete leaves the loop, so the remaining files are not checked. A
-                // missing directory also lands in the catch.
+                // A failing delete is logged and the remaining files are still checked. A
+                // missing directory lands in the outer catch.
                 foreach (string file in logFiles)
                 {
-                    if (File.GetLastWriteTime(file) < cutoffDate)
+                    try
                     {
-                        File.Delete(file);
+                        if (File.GetLastWriteTime(file) < cutoffDate)
+                        {
+                            File.Delete(file);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        DBServiceLogger.Instance.WriteEntry("Error cleaning old log files: " + ex.Message, EventLogEntryType.Error, LogComponent.ServiceRun);
                     }
                 }
             }
