@@ -460,6 +460,18 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void PictureTheSystemTableRefusesFailsWithoutAProtocolEntry()
+        {
+            db.CreateSystemDatabase("PICTUREREFUSED");
+            var refusing = db.Database("PICTUREREFUSED");
+            db.Sql(refusing, "ALTER TABLE dbo.IDO360_CustomerTableReference ALTER COLUMN picture VARBINARY(MAX) NOT NULL");
+            var system = new DBWrapper(new ServiceConfiguration { systemDatabase = refusing, customerDatabase = refusing, mappingID = 90 }, true);
+
+            Assert.ThrowsAny<Exception>(() => system.InsertExtImg("P1", 90, ""));
+            Assert.Empty(db.Sql(refusing, "SELECT protocolId FROM dbo.IDO360_Protocol"));
+        }
+
+        [Fact]
         public void LicenceWithoutAValidKeyIsRefusedAndItsRowUpdated()
         {
             db.Sql("DELETE FROM dbo.IDO360_License");

@@ -1296,6 +1296,7 @@ WHEN NOT MATCHED THEN
                             }
                             catch
                             { }
+                            throw;
                         }
 
                         //Insert log
