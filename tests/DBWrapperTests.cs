@@ -64,7 +64,7 @@ namespace Backend.Tests
             {
                 conf.customerTableName = "CUST." + table;
                 conf.customerDatabase = OracleDatabase();
-                Oracle($"CREATE TABLE CUST.{table} (ID NUMBER(9) PRIMARY KEY, NAME VARCHAR2(100), BORN DATE, PHOTO BLOB, PHOTOTXT CLOB, CARDTYPE NUMBER(9), NOTE VARCHAR2(100), PICNAME VARCHAR2(100))");
+                Oracle($"CREATE TABLE CUST.{table} (ID NUMBER(9) PRIMARY KEY, NAME VARCHAR2(100), BORN TIMESTAMP(6), PHOTO BLOB, PHOTOTXT CLOB, CARDTYPE NUMBER(9), NOTE VARCHAR2(100), PICNAME VARCHAR2(100))");
             }
             db.Sql("INSERT INTO dbo.IDO360_CustomerTableMapping (mappingID, customerTableName, customerPrimaryKey, isReadOnly, extraConfigJSON) VALUES (@p0, @p1, 'ID', 1, '{\"isBcom\":true}')",
                 mapping, conf.customerTableName);
@@ -348,9 +348,11 @@ namespace Backend.Tests
         {
             var settings = new DatabaseExportSettings { ExportIdentifier = "EXTID" };
             var photo = Convert.ToBase64String(new byte[] { 9, 8 });
+            var seen = new DateTime(2024, 5, 17, 10, 30, 0);
             List<ExportColumn> Row(string name) => new List<ExportColumn>
             {
                 new ExportColumn { columnName = "EXTID", value = "E1" }, new ExportColumn { columnName = "NAME", value = name }, new ExportColumn { columnName = "PHOTO", value = photo },
+                new ExportColumn { columnName = "SEEN", value = seen },
             };
             Func<List<object[]>> stored;
             if (type == DB_TYPE.MS_SQL)
@@ -358,15 +360,15 @@ namespace Backend.Tests
                 settings.ExportConnection = db.Database();
                 settings.ExportConnection.schema = "dbo";
                 settings.ExportTable = "EXPORTTARGET";
-                db.Sql("CREATE TABLE dbo.EXPORTTARGET (EXTID NVARCHAR(20), NAME NVARCHAR(100), PHOTO VARBINARY(MAX))");
-                stored = () => db.Sql("SELECT NAME, PHOTO FROM dbo.EXPORTTARGET");
+                db.Sql("CREATE TABLE dbo.EXPORTTARGET (EXTID NVARCHAR(20), NAME NVARCHAR(100), PHOTO VARBINARY(MAX), SEEN DATETIME)");
+                stored = () => db.Sql("SELECT NAME, PHOTO, SEEN FROM dbo.EXPORTTARGET");
             }
             else
             {
                 settings.ExportConnection = OracleDatabase();
                 settings.ExportTable = "CUST.EXPORTTARGET";
-                Oracle("CREATE TABLE CUST.EXPORTTARGET (EXTID VARCHAR2(20), NAME VARCHAR2(100), PHOTO BLOB)");
-                stored = () => OracleRows("SELECT NAME, PHOTO FROM CUST.EXPORTTARGET");
+                Oracle("CREATE TABLE CUST.EXPORTTARGET (EXTID VARCHAR2(20), NAME VARCHAR2(100), PHOTO BLOB, SEEN TIMESTAMP(6))");
+                stored = () => OracleRows("SELECT NAME, PHOTO, SEEN FROM CUST.EXPORTTARGET");
             }
 
             // the first export creates the row, the second updates it
@@ -377,6 +379,7 @@ namespace Backend.Tests
             var row = Assert.Single(stored());
             Assert.Equal("Anne", row[0]);
             Assert.Equal(new byte[] { 9, 8 }, row[1]);
+            Assert.Equal(seen, row[2]);
         }
 
         private List<object[]> OracleRows(string sql)

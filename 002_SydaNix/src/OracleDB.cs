@@ -326,9 +326,10 @@ namespace SydaNix
                                 name = columnName
                             };
 
-                            // Oracle type names are matched exactly. Variants such as
-                            // "TIMESTAMP(6)" or NVARCHAR2 fall to the default branch.
-                            switch (dataType)
+                            // Oracle type names are matched exactly, except that a timestamp
+                            // with its precision, such as "TIMESTAMP(6)", counts as TIMESTAMP.
+                            // Other variants such as NVARCHAR2 fall to the default branch.
+                            switch (dataType.StartsWith("TIMESTAMP") ? "TIMESTAMP" : dataType)
                             {
                                 case "VARCHAR2":
                                 case "CHAR":
@@ -832,7 +833,7 @@ namespace SydaNix
                         if (reader.Read())
                         {
                             var dataType = reader.GetString(1);
-                            if (dataType.Equals("DATE") || dataType.Equals("TIMESTAMP"))
+                            if (dataType.Equals("DATE") || dataType.StartsWith("TIMESTAMP"))
                             {
                                 success = true;
                             }
