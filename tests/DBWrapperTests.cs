@@ -358,7 +358,7 @@ namespace Backend.Tests
             if (type == DB_TYPE.MS_SQL)
             {
                 settings.ExportConnection = db.Database();
-                settings.ExportConnection.schema = "dbo";
+                settings.ExportConnection.schema = null;
                 settings.ExportTable = "EXPORTTARGET";
                 db.Sql("CREATE TABLE dbo.EXPORTTARGET (EXTID NVARCHAR(20), NAME NVARCHAR(100), PHOTO VARBINARY(MAX), SEEN DATETIME)");
                 stored = () => db.Sql("SELECT NAME, PHOTO, SEEN FROM dbo.EXPORTTARGET");

@@ -1928,7 +1928,7 @@ WHEN NOT MATCHED THEN
         private bool IsView(string table, string schema)
         {
             bool isView = false;
-            string command = "select TABLE_TYPE from INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = '" + schema.Replace(".", "") + "' AND TABLE_NAME = '" + EscStr(table) + "'";
+            string command = "select TABLE_TYPE from INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = '" + (string.IsNullOrEmpty(schema) ? "dbo" : schema.Replace(".", "")) + "' AND TABLE_NAME = '" + EscStr(table) + "'";
             try
             {
                 var result = SingleSelect(command);
