@@ -247,6 +247,7 @@ namespace Backend.Tests
             Assert.Equal("vip", Field(record, ESystemField.sys_addinfo).value);
             record.cardtype = 4;
             Field(record, ESystemField.sys_addinfo).value = "guest";
+            Field(record, ESystemField.IO_Order).value = "2024-05-17";
             DBWrapper.MapSystemValuesToCustomer(ref record);
             Field(record, "NAME").value = "Anne";
             customer.UpdateCustomerData(record);

@@ -1538,7 +1538,7 @@ WHEN NOT MATCHED THEN
                         case ESystemField.sys_updatedDate:
                             if (customerData.value != null)
                             {
-                                command.Parameters.AddWithValue("@" + customerData.column.systemField.ToString(), (DateTime)customerData.value);
+                                command.Parameters.AddWithValue("@" + customerData.column.systemField.ToString(), customerData.value);
                             }
                             break;
 
