@@ -255,6 +255,7 @@ namespace SydaNix
             }
             catch (Exception)
             {
+                database.Disconnect();
             }
         }
 
@@ -342,6 +343,7 @@ namespace SydaNix
             }
             catch (Exception)
             {
+                database.Disconnect();
             }
         }
 
@@ -433,6 +435,7 @@ namespace SydaNix
             }
             catch (Exception)
             {
+                database.Disconnect();
             }
         }
 

@@ -1015,14 +1015,16 @@ namespace SydaNix
             var entryPrimaryKey = "SELECT " + primaryKey + " FROM " + tableName + " WHERE " + columnName + "= :paramIdent" + (mappingID == 0 ? "" : string.Format(" AND mappingID={0}", mappingID));
             try
             {
-                OracleCommand command = this.OracleConnection.CreateCommand();
-                command.CommandText = entryPrimaryKey;
-                command.Parameters.Add(":paramIdent", OracleDbType.Varchar2).Value = value;
-                using (OracleDataReader dr = command.ExecuteReader())
+                using (OracleCommand command = this.OracleConnection.CreateCommand())
                 {
-                    if (dr.Read())
+                    command.CommandText = entryPrimaryKey;
+                    command.Parameters.Add(":paramIdent", OracleDbType.Varchar2).Value = value;
+                    using (OracleDataReader dr = command.ExecuteReader())
                     {
-                        result = dr.IsDBNull(0) ? "" : dr.GetValue(0).ToString();
+                        if (dr.Read())
+                        {
+                            result = dr.IsDBNull(0) ? "" : dr.GetValue(0).ToString();
+                        }
                     }
                 }
             }
