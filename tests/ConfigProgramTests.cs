@@ -29,6 +29,7 @@ namespace Backend.Tests
         private const string Database = "ConfigProgram";
         private static bool created;
         private static readonly List<string> messages = new List<string>();
+        private static readonly HashSet<Form> boxes = new HashSet<Form>();
         private static readonly Control ui = StartUi();
         private readonly SqlStandInFixture db;
         private readonly ServiceConfiguration config;
@@ -150,6 +151,21 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void TabsReportALoadThatFails()
+        {
+            // A semicolon in the password breaks the customer connection string, so the load of
+            // each of the four tabs throws; each tab shows that error.
+            ServiceConfiguration broken = new ServiceConfiguration { systemDatabase = config.systemDatabase, customerDatabase = db.Database(Database), customerTableName = "Kunden" };
+            broken.customerDatabase.dbUserPassword = "geheim;1";
+            ConfigWrapper.SaveConfiguration(broken);
+            OnUi((form, messages) =>
+            {
+                Until(() => messages.Count == 4);
+                Assert.Single(messages.Distinct());
+            });
+        }
+
         /// <summary>
         /// Enters the stand-in's address and login on the customer MS SQL panel and presses Test.
         /// </summary>
@@ -206,7 +222,8 @@ namespace Backend.Tests
         /// <summary>
         /// One UI thread for the whole run: Mono ties WinForms' posting back to the UI
         /// (WindowsFormsSynchronizationContext) to the first thread that uses it. A timer there
-        /// closes message boxes (Mono's MessageBoxForm, text in msgbox_text) as they open.
+        /// closes message boxes (Mono's MessageBoxForm, text in msgbox_text) as they open. A box
+        /// under another one closes only after it, so each box's text is taken once.
         /// </summary>
         private static Control StartUi()
         {
@@ -222,7 +239,8 @@ namespace Backend.Tests
                 {
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                     {
-                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        if (boxes.Add(box))
+                            messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                         box.Close();
                     }
                 };

@@ -10,9 +10,7 @@ namespace SyvoRa
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // ucImport and ucExport fill their tabs without checking whether the load worked, so
-            // a failed load (e.g. no database reachable) ends up here instead of closing the
-            // program.
+            // An error that no control handles ends up here instead of closing the program.
             Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
             Application.Run(new ConfigGui());
         }

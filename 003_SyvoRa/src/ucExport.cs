@@ -97,6 +97,11 @@ namespace SyvoRa
         /// </summary>
         private void BgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             ucFileExport1.SetServiceConfig(serviceConfiguration);
             ucFileExport1.SetConfig(customerFields, systemFields,cardtypes, exportSettings[0]);
 

@@ -81,6 +81,11 @@ namespace SyvoRa
 
         private void BgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             // Needs at least five stored imports; entry n goes to tab n+1, and a shorter list
             // throws here.
             ucImportSettings1.LoadImportSettings(importSettings.imports[0], customerFields, systemFields, cardtypes, users);

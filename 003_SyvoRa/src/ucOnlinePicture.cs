@@ -141,6 +141,11 @@ public class ucOnlinePicture : UserControl
 
     private void BgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
+        if (e.Error != null)
+        {
+            MessageBox.Show(e.Error.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            return;
+        }
         // Both lists are cleared so a repeated LoadData does not add duplicates.
         cbMailField.Items.Clear();
         cbUser.Items.Clear();

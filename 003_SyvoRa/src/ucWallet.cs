@@ -60,6 +60,11 @@ namespace SyvoRa
         }
         private void BgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
             List<String> columns = new List<string>();
             foreach (CustomerField c in customerFields)
             {
