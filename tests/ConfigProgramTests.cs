@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -21,7 +23,7 @@ namespace Backend.Tests
     /// of its own on the SQL Server stand-in, holding the customer table Kunden; the cloud is the
     /// stand-in at BACKEND_CLOUD_URL. The service never runs on it: the program prepares the
     /// service's tables itself. Message boxes are closed as they open and their texts
-    /// collected.
+    /// collected; a file dialog is answered with the file in pick.
     /// </summary>
     [Collection(SqlStandInFixture.Collection)]
     public class ConfigProgramTests
@@ -30,6 +32,7 @@ namespace Backend.Tests
         private static bool created;
         private static readonly List<string> messages = new List<string>();
         private static readonly HashSet<Form> boxes = new HashSet<Form>();
+        private static string pick;
         private static readonly Control ui = StartUi();
         private readonly SqlStandInFixture db;
         private readonly ServiceConfiguration config;
@@ -166,6 +169,63 @@ namespace Backend.Tests
             });
         }
 
+        [Fact]
+        public void WalletLogoPickedBeforeAnyWalletConfigurationIsSaved()
+        {
+            StoreRow(DBServiceConfig.wallet, "");
+            string logo = Path.Combine(db.DataDir, "logo.png");
+            using (Bitmap bitmap = new Bitmap(8, 8))
+                bitmap.Save(logo, ImageFormat.Png);
+            OnUi((form, messages) =>
+            {
+                Loaded(form);
+                Find<TabControl>(form, "tabMain").SelectedIndex = 4;
+                pick = logo;
+                Find<Button>(Find<Control>(form, "ucWallet"), "button1").PerformClick();
+                Save(form);
+                Assert.Empty(messages);
+            });
+
+            Assert.NotEmpty(FunctionsWrapper.GetWalletConfiguration(new DBWrapper(config, true).GetServiceConfiguration(DBServiceConfig.wallet)).logoBase64);
+        }
+
+        [Fact]
+        public void WalletWithoutLogoShowsItsSettings()
+        {
+            StoreRow(DBServiceConfig.wallet, "{\"walletName\":\"Ohne Logo\",\"logoBase64\":null}");
+            OnUi((form, messages) =>
+            {
+                Loaded(form);
+                Assert.Equal("Ohne Logo", Find<TextBox>(Find<Control>(form, "ucWallet"), "tbWalletName").Text);
+            });
+        }
+
+        /// <summary>
+        /// Saves the test's configuration, prepares the service's tables as the program does and
+        /// stores value in the configuration row tag.
+        /// </summary>
+        private void StoreRow(DBServiceConfig tag, string value)
+        {
+            ConfigWrapper.SaveConfiguration(config);
+            DBWrapper system = new DBWrapper(config, true);
+            system.CreateServiceConfiguration();
+            system.InitServiceConfiguration();
+            system.UpdateServiceConfiguration();
+            C_DBServiceConfig row = system.GetServiceConfiguration(tag);
+            row.value = value;
+            system.SaveServiceConfig(row);
+        }
+
+        /// <summary>
+        /// Presses Save and waits until the save has finished.
+        /// </summary>
+        private static void Save(ConfigGui form)
+        {
+            Button save = Find<Button>(form, "btnSave");
+            save.PerformClick();
+            Until(() => save.Enabled);
+        }
+
         /// <summary>
         /// Enters the stand-in's address and login on the customer MS SQL panel and presses Test.
         /// </summary>
@@ -222,8 +282,11 @@ namespace Backend.Tests
         /// <summary>
         /// One UI thread for the whole run: Mono ties WinForms' posting back to the UI
         /// (WindowsFormsSynchronizationContext) to the first thread that uses it. A timer there
-        /// closes message boxes (Mono's MessageBoxForm, text in msgbox_text) as they open. A box
-        /// under another one closes only after it, so each box's text is taken once.
+        /// closes message boxes (Mono's MessageBoxForm, text in msgbox_text) as they open, and
+        /// opens pick in a file dialog (Mono's DialogForm of a FileDialog; pressing Open hangs it
+        /// while it still makes thumbnails of PNG files in the folder it shows, which here is the
+        /// test's output folder). A box under another one closes only after it, so each box's
+        /// text is taken once.
         /// </summary>
         private static Control StartUi()
         {
@@ -242,6 +305,13 @@ namespace Backend.Tests
                         if (boxes.Add(box))
                             messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                         box.Close();
+                    }
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm" && pick != null).ToList())
+                    {
+                        FileDialog owner = (FileDialog)dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).Text = pick;
+                        pick = null;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).PerformClick();
                     }
                 };
                 closer.Start();

@@ -106,16 +106,18 @@ namespace SyvoRa
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             e.Graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 
-            System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
-
-            gp.AddArc(0, 0, radius, radius, 180, 90);
-            gp.AddArc(control.Width - radius - 2, 0, radius, radius, 270, 90);
-            gp.AddArc(control.Width - radius - 2, control.Height - radius - 2, radius, radius, 0, 90);
-            gp.AddArc(0, control.Height - radius - 2, radius, radius, 90, 90);
-            // The arcs are joined automatically; this line adds the missing left edge from bottom
-            // back to top.
-            gp.AddLine(0, control.Height - radius, 0, radius / 2);
-            e.Graphics.DrawPath(new System.Drawing.Pen(Color.LightGray, 1), gp);
+            using (System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath())
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.LightGray, 1))
+            {
+                gp.AddArc(0, 0, radius, radius, 180, 90);
+                gp.AddArc(control.Width - radius - 2, 0, radius, radius, 270, 90);
+                gp.AddArc(control.Width - radius - 2, control.Height - radius - 2, radius, radius, 0, 90);
+                gp.AddArc(0, control.Height - radius - 2, radius, radius, 90, 90);
+                // The arcs are joined automatically; this line adds the missing left edge from
+                // bottom back to top.
+                gp.AddLine(0, control.Height - radius, 0, radius / 2);
+                e.Graphics.DrawPath(pen, gp);
+            }
         }
         
         public void InitUserControl(string commissionName, List<string> columnNames, WalletConfiguration pictureConfiguration, Lang language)
@@ -162,25 +164,25 @@ namespace SyvoRa
                 this.pnTextColor.BackColor = this.walletConfig.textColor;
                 this.pnBackgroundColor.BackColor = this.walletConfig.backgroundColor;
 
-                byte[] imagebytes = Convert.FromBase64String(this.walletConfig.logoBase64);
-                if (imagebytes != null)
+                try
                 {
-                    try
+                    byte[] imagebytes = Convert.FromBase64String(this.walletConfig.logoBase64);
+                    if (imagebytes != null)
                     {
                         using (MemoryStream stream = new MemoryStream(imagebytes, 0, imagebytes.Length))
+                        using (Image img = Image.FromStream(stream, true))
                         {
-                            Image img = Image.FromStream(stream, true);
                             // Image.FromStream needs its stream open for the whole life of the
                             // image. The clone does not depend on the stream, so it outlives the
-                            // using block. Decode errors are swallowed, and the panel then shows
-                            // no logo.
+                            // using block. Decode errors (also of the Base64 text) are swallowed,
+                            // and the panel then shows no logo.
                             pnLogo.BackgroundImage = ((Image)img.Clone());
                         }
 
                     }
-                    catch (Exception ex)
-                    {
-                    }
+                }
+                catch (Exception ex)
+                {
                 }
 
                 tbBackText.Text = this.walletConfig.backText;
@@ -469,31 +471,39 @@ namespace SyvoRa
 
         private void button1_Click(object sender, EventArgs e)
         {
-            OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Filter = "Image Files (*.png) | *.png";
-            dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (OpenFileDialog dialog = new OpenFileDialog())
             {
-                try
+                dialog.Filter = "Image Files (*.png) | *.png";
+                dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    Image img = Image.FromFile(dialog.FileName);
-                    if (img != null)
+                    try
                     {
-                        pnLogo.BackgroundImage = img;
-                        using (var ms = new MemoryStream())
+                        // Read into memory, so the file is not locked while the logo is shown.
+                        Image img = Image.FromStream(new MemoryStream(File.ReadAllBytes(dialog.FileName)));
+                        if (img != null)
                         {
-                            var pngFormat = System.Drawing.Imaging.ImageFormat.Png;
-                            // The logo is re-encoded as PNG and written straight into
-                            // walletConfig, so ConfigChanged detects it without SetCurrentConfig.
-                            img.Save(ms, pngFormat);
-                            var base64String = Convert.ToBase64String(ms.ToArray());
-                            this.walletConfig.logoBase64 = base64String;
+                            pnLogo.BackgroundImage = img;
+                            using (var ms = new MemoryStream())
+                            {
+                                var pngFormat = System.Drawing.Imaging.ImageFormat.Png;
+                                // The logo is re-encoded as PNG and written straight into
+                                // walletConfig, so ConfigChanged detects it without
+                                // SetCurrentConfig.
+                                img.Save(ms, pngFormat);
+                                var base64String = Convert.ToBase64String(ms.ToArray());
+                                if (this.walletConfig == null)
+                                {
+                                    this.walletConfig = new SydaNix.WalletConfiguration();
+                                }
+                                this.walletConfig.logoBase64 = base64String;
+                            }
                         }
                     }
-                }
-                catch (Exception exception)
-                {
-                    MessageBox.Show(exception.Message);
+                    catch (Exception exception)
+                    {
+                        MessageBox.Show(exception.Message);
+                    }
                 }
             }
         }
