@@ -170,6 +170,26 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void OnlinePictureMailServerChangeAloneGoesOnline()
+        {
+            // A token the cloud does not know: the online update shows as a failed save.
+            StoreRow(DBServiceConfig.onlinePicture, "{\"token\":\"unbekannt\",\"linkValidDays\":7}");
+            List<string> shown = null;
+            OnUi((form, messages) =>
+            {
+                Loaded(form);
+                Control picture = Find<Control>(form, "ucOnlinePicture");
+                Find<CheckBox>(picture, "chbCustomerMailServer").Checked = true;
+                Find<TextBox>(picture, "tbHost").Text = "smtp.example.org";
+                Save(form);
+                shown = messages.ToList();
+            });
+            StoreRow(DBServiceConfig.onlinePicture, "");
+
+            Assert.Equal(new[] { "Online-Bild oder Wallet wurde nicht gespeichert." }, shown);
+        }
+
+        [Fact]
         public void WalletLogoPickedBeforeAnyWalletConfigurationIsSaved()
         {
             StoreRow(DBServiceConfig.wallet, "");

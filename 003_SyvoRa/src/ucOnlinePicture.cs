@@ -246,9 +246,9 @@ public class ucOnlinePicture : UserControl
         {
             SaveConfigToDB();
         }
-        // Only the subject, sender, body and link validity go to the online service, so changes to
-        // the user, mail field or server settings are saved locally but do not trigger an online
-        // update.
+        // Only the subject, sender, body, link validity and server settings go to the online
+        // service, so changes to the user or mail field are saved locally but do not trigger an
+        // online update.
         if (OnlineConfigModified() && !(await UpdateClientSettingsOnline()))
         {
             return false;
@@ -357,6 +357,10 @@ public class ucOnlinePicture : UserControl
             return true;
         }
         if (onlinePictureConfiguration.linkValidDays != onlinePictureConfiguration2.linkValidDays)
+        {
+            return true;
+        }
+        if (!JsonConvert.SerializeObject(onlinePictureConfiguration.serverConfiguration).Equals(JsonConvert.SerializeObject(onlinePictureConfiguration2.serverConfiguration)))
         {
             return true;
         }
