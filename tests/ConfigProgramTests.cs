@@ -155,6 +155,23 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ConnectionSaveStoresTheSystemDatabaseChoiceAlone()
+        {
+            // The system data on a database of their own: the panel loads with that option ticked.
+            const string own = Database + "System";
+            db.CreateSystemDatabase(own);
+            ConfigWrapper.SaveConfiguration(new ServiceConfiguration { systemDatabase = db.Database(own), customerDatabase = db.Database(Database), customerTableName = "Kunden" });
+            OnUi((form, messages) =>
+            {
+                Loaded(form);
+                Find<CheckBox>(form, "chbSystemDBSeparate").Checked = false;
+                Save(form);
+            });
+
+            Assert.Equal(Database, ConfigWrapper.LoadConfiguration().systemDatabase.databaseName);
+        }
+
+        [Fact]
         public void TabsReportALoadThatFails()
         {
             // A semicolon in the password breaks the customer connection string, so the load of

@@ -16,6 +16,7 @@ namespace SyvoRa
         string newConfigString = "";
         string loadedConfig = "";
         string loadedTablename = "";
+        bool loadedSystemDBSeparate;
 
         /// <summary>
         /// Fills the panel from a saved configuration. The system panel reference is stored and
@@ -75,6 +76,7 @@ namespace SyvoRa
                 sameSystemDBServer = false;
             }
             chbSystemDBSeparate.Checked = !sameSystemDBServer;
+            loadedSystemDBSeparate = chbSystemDBSeparate.Checked;
             chbSystemDBSeparate_CheckedChanged(this, new EventArgs());
 
             // Schema is stored with a trailing dot and shown without it, e.g. "dbo." becomes
@@ -89,6 +91,8 @@ namespace SyvoRa
             // Called only to refresh newConfigString before the comparison below.
             GetCurrentConfig();
 
+            if (chbSystemDBSeparate.Checked != loadedSystemDBSeparate)
+                return true;
             if (chbSystemDBSeparate.Checked && UC_SystemMSSQL.SettingsChanged())
                 return true;
             // The table name is not part of the serialized customerDatabase, so it is compared on
