@@ -44,10 +44,12 @@ namespace SyvoRa
                 // sleep ends, up to about five seconds late.
                 while (!ShutdownEvt.WaitOne(0))
                 {
-                    ServiceController sc = new ServiceController("DorleLor");
-                    // Post queues the status onto the GUI context and returns without waiting, so
-                    // the callback runs on the UI thread.
-                    configGui.Post(callback, sc.Status);
+                    using (ServiceController sc = new ServiceController("DorleLor"))
+                    {
+                        // Post queues the status onto the GUI context and returns without waiting,
+                        // so the callback runs on the UI thread.
+                        configGui.Post(callback, sc.Status);
+                    }
 
                     Thread.Sleep(5000);
                 }

@@ -515,9 +515,9 @@ namespace SyvoRa
         }
 
         /// <summary>
-        /// Index 0 (MS SQL) enables port, encryption, Windows auth, database and schema, and leaves
-        /// the login panel as the Windows auth box set it. Index 1 (Oracle) disables those and
-        /// forces the login panel on. The Windows auth box keeps its checked state and is still
+        /// Index 0 (MS SQL) enables port, encryption, Windows auth, database and schema, and sets
+        /// the login panel from the Windows auth box. Index 1 (Oracle) disables those and forces
+        /// the login panel on. The Windows auth box keeps its checked state and is still
         /// read when saving.
         /// </summary>
         private void InitDatabaseType()
@@ -527,6 +527,7 @@ namespace SyvoRa
             {
                 case 0:
                     lbPort.Enabled = tbPortCust.Enabled = chbEncCust.Enabled = chbWinAuth.Enabled = true;
+                    pnUserLogin.Enabled = !chbWinAuth.Checked;
                     lbDb.Enabled = cbExportDatabase.Enabled = true;
                     lbSchema.Enabled = tbExportSchema.Enabled = true;
                     break;

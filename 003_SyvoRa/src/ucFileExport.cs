@@ -179,19 +179,23 @@ namespace SyvoRa
 
     private void btnBrowseDir_Click(object sender, EventArgs e)
     {
-      FolderBrowserDialog fbd = new FolderBrowserDialog();
-      if (fbd.ShowDialog() == DialogResult.OK)
+      using (FolderBrowserDialog fbd = new FolderBrowserDialog())
       {
-        tbExportFile.Text = fbd.SelectedPath;
+        if (fbd.ShowDialog() == DialogResult.OK)
+        {
+          tbExportFile.Text = fbd.SelectedPath;
+        }
       }
     }
 
     private void button1_Click(object sender, EventArgs e)
     {
-      FolderBrowserDialog fbd = new FolderBrowserDialog();
-      if (fbd.ShowDialog() == DialogResult.OK)
+      using (FolderBrowserDialog fbd = new FolderBrowserDialog())
       {
-        tbImageDir.Text = fbd.SelectedPath;
+        if (fbd.ShowDialog() == DialogResult.OK)
+        {
+          tbImageDir.Text = fbd.SelectedPath;
+        }
       }
     }
 
