@@ -25,4 +25,4 @@ CREATE USER IF NOT EXISTS 'unic10'@'127.0.0.1' IDENTIFIED BY 'unic10';
 GRANT ALL PRIVILEGES ON unic10.* TO 'unic10'@'localhost';
 GRANT ALL PRIVILEGES ON unic10.* TO 'unic10'@'127.0.0.1';
 SQL
-mysql < "$ROOT/004_DRAROTIACore/sql/unic10.sql"
+mysql < "$ROOT/DRAROTIA.Core/sql/unic10.sql"

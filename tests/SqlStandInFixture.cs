@@ -12,7 +12,7 @@ namespace Backend.Tests
 {
     /// <summary>
     /// Runs stubs/SqlServerStandIn on 127.0.0.1,14332 with a temporary data folder, a password, and
-    /// the system schema (002_SydaNix/sql/SystemDatabase.sql) loaded as database IDO360; stopped on
+    /// the system schema (SydaNix/sql/SystemDatabase.sql) loaded as database IDO360; stopped on
     /// Dispose.
     /// Test classes share one instance through [Collection(SqlStandInFixture.Collection)].
     /// </summary>
@@ -32,7 +32,7 @@ namespace Backend.Tests
         {
             Directory.CreateDirectory(DataDir);
             var exe = Path.Combine(Root, "stubs", "SqlServerStandIn", "bin", "Debug", "net48", "SqlServerStandIn.exe");
-            var schema = Path.Combine(Root, "002_SydaNix", "sql", "SystemDatabase.sql");
+            var schema = Path.Combine(Root, "SydaNix", "sql", "SystemDatabase.sql");
             process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" 127.0.0.1,{Port} \"{DataDir}\" --password {Password} --init {SystemDb}=\"{schema}\"")
             {
                 UseShellExecute = false,
@@ -75,7 +75,7 @@ namespace Backend.Tests
         public void CreateSystemDatabase(string name)
         {
             Sql("CREATE DATABASE " + name);
-            Sql(Database(name), File.ReadAllText(Path.Combine(Root, "002_SydaNix", "sql", "SystemDatabase.sql")));
+            Sql(Database(name), File.ReadAllText(Path.Combine(Root, "SydaNix", "sql", "SystemDatabase.sql")));
         }
 
         /// <summary>
