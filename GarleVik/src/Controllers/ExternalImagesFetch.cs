@@ -247,20 +247,20 @@ namespace GarleVik.Controllers
                         // This record is read before any change and serves as the previous state
                         // for the export entry. Read failures are swallowed, so the export may get
                         // a partly filled record.
-                        var customerRecord = dbWrapperNeutral.InitCustomerDataObject(_serviceConfiguration, systemFields);
+                        var previousRecord = dbWrapperNeutral.InitCustomerDataObject(_serviceConfiguration, systemFields);
                         try
                         {
-                            DBWrapper.MatchSystemColumnConfigs(columnConfiguration, ref customerRecord.systemDataList);
-                            customerRecord.primaryKeyValue = imgRequest.customerId;
+                            DBWrapper.MatchSystemColumnConfigs(columnConfiguration, ref previousRecord.systemDataList);
+                            previousRecord.primaryKeyValue = imgRequest.customerId;
                             foreach (var customerField in customerFields)
                             {
                                 var customerDBData = new DRAROTIA.Core.Database.Models.CustomerDBData();
                                 customerDBData.column = customerField;
-                                customerRecord.customerDataList.Add(customerDBData);
+                                previousRecord.customerDataList.Add(customerDBData);
                             }
-                            dbWrapper.GetCustomerEntryData(ref customerRecord);
-                            dbWrapperNeutral.GetSystemEntryData(ref customerRecord);
-                            DRAROTIA.Core.Database.Controllers.SystemFieldUtility.MapCustomerValuesToSystem(ref customerRecord, cardTypeList, userList);
+                            dbWrapper.GetCustomerEntryData(ref previousRecord);
+                            dbWrapperNeutral.GetSystemEntryData(ref previousRecord);
+                            DRAROTIA.Core.Database.Controllers.SystemFieldUtility.MapCustomerValuesToSystem(ref previousRecord, cardTypeList, userList);
                         }
                         catch (Exception ex)
                         { }
@@ -294,33 +294,33 @@ namespace GarleVik.Controllers
                             }
 
                             // update picture date and username into drarotia360 db
-                            var customerRecord2 = dbWrapperNeutral.InitCustomerDataObject(_serviceConfiguration, systemFields);
-                            DBWrapper.MatchSystemColumnConfigs(columnConfiguration, ref customerRecord2.systemDataList);
-                            customerRecord2.primaryKeyValue = imgRequest.customerId;
+                            var updatedRecord = dbWrapperNeutral.InitCustomerDataObject(_serviceConfiguration, systemFields);
+                            DBWrapper.MatchSystemColumnConfigs(columnConfiguration, ref updatedRecord.systemDataList);
+                            updatedRecord.primaryKeyValue = imgRequest.customerId;
                             foreach (var customerField in customerFields)
                             {
                                 var customerDBData = new DRAROTIA.Core.Database.Models.CustomerDBData();
                                 customerDBData.column = customerField;
-                                customerRecord2.customerDataList.Add(customerDBData);
+                                updatedRecord.customerDataList.Add(customerDBData);
                             }
-                            dbWrapper.GetCustomerEntryData(ref customerRecord2);
-                            dbWrapperNeutral.GetSystemEntryData(ref customerRecord2);
-                            DRAROTIA.Core.Database.Controllers.SystemFieldUtility.MapCustomerValuesToSystem(ref customerRecord2, cardTypeList, userList);
+                            dbWrapper.GetCustomerEntryData(ref updatedRecord);
+                            dbWrapperNeutral.GetSystemEntryData(ref updatedRecord);
+                            DRAROTIA.Core.Database.Controllers.SystemFieldUtility.MapCustomerValuesToSystem(ref updatedRecord, cardTypeList, userList);
                             // Local time is used for both the update stamp and the photo-taken
                             // date. They come from two separate Now calls.
-                            DBWrapper.SetUpdated(onlinePictureConfiguration.userName, onlinePictureConfiguration.userId, DateTime.Now, ref customerRecord2);
-                            DBWrapper.SetPhotoTaken(DateTime.Now, ref customerRecord2);
-                            DBWrapper.MapSystemValuesToCustomer(ref customerRecord2);
+                            DBWrapper.SetUpdated(onlinePictureConfiguration.userName, onlinePictureConfiguration.userId, DateTime.Now, ref updatedRecord);
+                            DBWrapper.SetPhotoTaken(DateTime.Now, ref updatedRecord);
+                            DBWrapper.MapSystemValuesToCustomer(ref updatedRecord);
                             if (!_serviceConfiguration.isCustomerReadOnly)
                             {
                                 // Read-only customer databases skip this write. The system data
                                 // and the export entry are still written.
-                                dbWrapper.UpdateCustomerData(customerRecord2);
+                                dbWrapper.UpdateCustomerData(updatedRecord);
                             }
-                            dbWrapperNeutral.InsertSystemData(customerRecord2);
+                            dbWrapperNeutral.InsertSystemData(updatedRecord);
 
                             // Write export file
-                            dbWrapperNeutral.InsertAutoExportEntry(customerRecord2, DRAROTIA.Core.Models.ExportAction.PictureUpdate, customerRecord);
+                            dbWrapperNeutral.InsertAutoExportEntry(updatedRecord, DRAROTIA.Core.Models.ExportAction.PictureUpdate, previousRecord);
 
                             // Marked finished only after every step above has succeeded. If any
                             // step throws, the request stays open and is worked in again on the
