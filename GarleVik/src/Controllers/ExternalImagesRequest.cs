@@ -86,77 +86,77 @@ namespace GarleVik.Controllers
                         DBServiceLogger.Instance.WriteEntry("Fetch record for ID: " + request.customerId + ".", EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
                         // Column configs are matched and the key is set before the loads below, which
                         // receive this record by reference.
-                        CustomerRecord cards = dBWrapperDesign.InitCustomerDataObject(_serviceConfiguration, systemFields);
-                        DBWrapper.MatchSystemColumnConfigs(columnConfigs, ref cards.systemDataList);
-                        cards.primaryKeyValue = request.customerId;
+                        CustomerRecord customerRecord = dBWrapperDesign.InitCustomerDataObject(_serviceConfiguration, systemFields);
+                        DBWrapper.MatchSystemColumnConfigs(columnConfigs, ref customerRecord.systemDataList);
+                        customerRecord.primaryKeyValue = request.customerId;
                         // Adds one empty entry per customer field, with only the column set;
                         // GetCustomerEntryData receives the record with these entries in place.
                         foreach (CustomerField field in dbFields)
                         {
                             CustomerDBData data = new CustomerDBData();
                             data.column = field;
-                            cards.customerDataList.Add(data);
+                            customerRecord.customerDataList.Add(data);
                         }
 
-                        dBWrapper.GetCustomerEntryData(ref cards);
-                        dBWrapperDesign.GetSystemEntryData(ref cards);
+                        dBWrapper.GetCustomerEntryData(ref customerRecord);
+                        dBWrapperDesign.GetSystemEntryData(ref customerRecord);
                         // Must run before the card type checks, because the card type can come from a
                         // mapped customer field.
-                        SystemFieldUtility.MapCustomerValuesToSystem(ref cards, cardtypes, users); // Map customer fields (cardtype, user, operator) to system fields
+                        SystemFieldUtility.MapCustomerValuesToSystem(ref customerRecord, cardtypes, users); // Map customer fields (cardtype, user, operator) to system fields
 
                         // The default applies only when it is enabled, its id is positive and the
                         // record has no card type (0).
-                        if (systemConfiguration.useDefaultCardtype && systemConfiguration.defaultCardtypeId > 0 && cards.cardtype == 0)
+                        if (systemConfiguration.useDefaultCardtype && systemConfiguration.defaultCardtypeId > 0 && customerRecord.cardtype == 0)
                         {
-                            cards.cardtype = systemConfiguration.defaultCardtypeId;
+                            customerRecord.cardtype = systemConfiguration.defaultCardtypeId;
                         }
                         DBServiceLogger.Instance.WriteEntry("Fetch record for ID (done): " + request.customerId + ".", EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
 
                         // A card type of 0 means none was found. Such requests are marked finished so
                         // they are not processed again.
-                        if (cards.cardtype == 0)
+                        if (customerRecord.cardtype == 0)
                         {
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} skipped, no cardtype found for record {1}", request.id, cards.primaryKeyValue), EventLogEntryType.Warning, LogComponent.ExtImagePOST, true);
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} skipped, no cardtype found for record {1}", request.id, customerRecord.primaryKeyValue), EventLogEntryType.Warning, LogComponent.ExtImagePOST, true);
                             dBWrapperDesign.SetRequestFinished(request.id);
                             continue;
                         }
 
                         string frontPrintLayout = ""; string rearPrintLayout = "";
-                        dBWrapperDesign.GetCardLayouts(ref frontPrintLayout, ref rearPrintLayout, cards.cardtype);
-                        IDO360_CardType cardtypeDetails = dBWrapperDesign.GetCardtype(cards.cardtype);
+                        dBWrapperDesign.GetCardLayouts(ref frontPrintLayout, ref rearPrintLayout, customerRecord.cardtype);
+                        IDO360_CardType cardtypeDetails = dBWrapperDesign.GetCardtype(customerRecord.cardtype);
                         // Strips one leading '?' from each layout: "?abc" becomes "abc", "??abc"
                         // becomes "?abc".
                         ClearLayouts(ref frontPrintLayout, ref rearPrintLayout);
 
-                        string mailAddr = FindMailAddr(onlinePictureConfiguration.mailColumn, cards);
+                        string mailAddr = FindMailAddr(onlinePictureConfiguration.mailColumn, customerRecord);
                         // Unlike the missing card type case, the request is not marked finished here.
                         if (string.IsNullOrEmpty(mailAddr))
                         {
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} skipped, no mail address found for record {1}", request.id, cards.primaryKeyValue) + " in " + onlinePictureConfiguration.mailColumn, EventLogEntryType.Warning, LogComponent.ExtImagePOST, true);
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} skipped, no mail address found for record {1}", request.id, customerRecord.primaryKeyValue) + " in " + onlinePictureConfiguration.mailColumn, EventLogEntryType.Warning, LogComponent.ExtImagePOST, true);
                             continue;
                         }
 
                         try
                         {
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} is being processed. ", request.id, cards.primaryKeyValue) + string.Format("Proxy active: {0}.", advancedSettings.useProxyForOnlineServices), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} is being processed. ", request.id, customerRecord.primaryKeyValue) + string.Format("Proxy active: {0}.", advancedSettings.useProxyForOnlineServices), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
                             // The service reply is converted to an int. A reply that cannot be
                             // converted throws, and the catch below leaves the request without a
                             // service ID.
-                            int serviceId = Convert.ToInt32(await IDCloudServices.RequestExtImage(onlinePictureConfiguration.token, cards, frontPrintLayout, rearPrintLayout, mailAddr, cardtypeDetails.cloudServiceOption, advancedSettings));
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} processed successfully. ", request.id, cards.primaryKeyValue) + string.Format("Service ID: {0}.", serviceId), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
+                            int serviceId = Convert.ToInt32(await IDCloudServices.RequestExtImage(onlinePictureConfiguration.token, customerRecord, frontPrintLayout, rearPrintLayout, mailAddr, cardtypeDetails.cloudServiceOption, advancedSettings));
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} processed successfully. ", request.id, customerRecord.primaryKeyValue) + string.Format("Service ID: {0}.", serviceId), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
                             // Runs only after a successful call, so failed requests never get a
                             // service ID stored.
                             dBWrapperDesign.SetExtImgRequestID(serviceId, request.id, onlinePictureConfiguration.linkValidDays, cardtypeDetails.cloudServiceOption.removeImageBackground);
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} updated with Service ID: {2}.", request.id, cards.primaryKeyValue, serviceId), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Request ID {0} for record {1} updated with Service ID: {2}.", request.id, customerRecord.primaryKeyValue, serviceId), EventLogEntryType.Information, LogComponent.ExtImagePOST, true);
                         }
                         catch (Exception ex)
                         {
                             // The inner message is appended only when it is non-empty.
                             string innerEx = string.IsNullOrEmpty(ex.InnerException?.Message) ? "" : " Inner exception: " + ex.InnerException.Message;
-                            DBServiceLogger.Instance.WriteEntry(string.Format("Error processing request {0} for record {1}: ", request.id, cards.primaryKeyValue) + ex.Message + " " + innerEx, EventLogEntryType.Error, LogComponent.ExtImagePOST, true);
+                            DBServiceLogger.Instance.WriteEntry(string.Format("Error processing request {0} for record {1}: ", request.id, customerRecord.primaryKeyValue) + ex.Message + " " + innerEx, EventLogEntryType.Error, LogComponent.ExtImagePOST, true);
                         }
 
-                        cards = null;
+                        customerRecord = null;
                         cardtypeDetails = null;
                     }
                     catch (Exception ex)
