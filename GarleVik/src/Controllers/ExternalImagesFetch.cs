@@ -277,8 +277,7 @@ namespace GarleVik.Controllers
                                 pictureRecord.primaryKeyValue = imgRequest.customerId;
                                 DBWrapper.SetPicture(imgRequest.imgObj, ref pictureRecord);
                                 dbWrapperNeutral.InsertExtImg(imgRequest.customerId, _serviceConfiguration.mappingID, "1", false, "", false, user.userId);
-                                var pictureFromFileWrapper = new PictureFromFileWrapper(_serviceConfiguration);
-                                pictureFromFileWrapper.SavePictureToFile(pictureRecord, false);
+                                new PictureFromFileWrapper(_serviceConfiguration).SavePictureToFile(pictureRecord, false);
                             }
                             else
                             {
