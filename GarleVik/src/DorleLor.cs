@@ -82,8 +82,8 @@ namespace GarleVik
         /// <summary>
         /// Process delegate message from working thread
         /// </summary>
-        /// <param name="sender">(<see cref="string"/>) message payload</param>
-        private void ProcessMessage(object sender)
+        /// <param name="message">(<see cref="string"/>) message payload</param>
+        private void ProcessMessage(object message)
         {
 
 
