@@ -1104,14 +1104,14 @@ namespace SydaNix
         {
             // True means this call opened the connection. Only then is it closed, so a connection
             // opened by the caller stays open.
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
                 database.Connect();
-                hadConnection = true;
+                openedConnection = true;
             }
             database.GetCustomerEntry(ref customerData, this.serviceConfiguration.extraTableConfig.schemaName);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -1134,11 +1134,11 @@ namespace SydaNix
             query = string.Format("{0} FROM {1}{2} WHERE ", query, dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
                 string.Format("({0}={1} AND {2}='{3}');", CustomerTableReference.mappingID, customerData.mappingID, CustomerTableReference.customerID, EscStr(customerData.primaryKeyValue ?? ""));
 
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
                 database.Connect();
-                hadConnection = true;
+                openedConnection = true;
             }
             var results = database.SingleSelect(query);
             if (results.Count > 0)
@@ -1320,7 +1320,7 @@ namespace SydaNix
                     }
                 }
             }
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -1702,14 +1702,14 @@ namespace SydaNix
             }
             try
             {
-                bool hadConnection = false;
+                bool openedConnection = false;
                 if (!database.isConnected())
                 {
-                    hadConnection = true;
+                    openedConnection = true;
                     database.Connect();
                 }
                 List<String> values = database.SelectValues(colums, customerId, customerTable, serviceConfiguration);
-                if (hadConnection)
+                if (openedConnection)
                 {
                     database.Disconnect();
                 }
@@ -1744,14 +1744,14 @@ namespace SydaNix
         /// <returns>the picture name</returns>
         public string GetPictureNameFromCustomerTable(string customerID, PictureConfiguration config)
         {
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
                 database.Connect();
-                hadConnection = true;
+                openedConnection = true;
             }
             string Picture = database.GetPictureNameFromCustomerTable(customerID, config, this.serviceConfiguration);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -1918,14 +1918,14 @@ namespace SydaNix
         /// <returns>true if the value is not out of bounds</returns>
         public bool GetMaxCardnumberCard(int cardTypeId, ref CustomerRecord customerData, System.Numerics.BigInteger from, System.Numerics.BigInteger to)
         {
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
                 database.Connect();
-                hadConnection = true;
+                openedConnection = true;
             }
             bool result = database.GetMaxCardnumber(cardTypeId, ref customerData, from, to);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -1942,14 +1942,14 @@ namespace SydaNix
         /// <returns>true if the value is not out of bounds</returns>
         public bool GetGlobalMaxNumber(List<IDO360_CardType> layouts, ref CustomerRecord customerData, System.Numerics.BigInteger from, System.Numerics.BigInteger to)
         {
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
                 database.Connect();
-                hadConnection = true;
+                openedConnection = true;
             }
             bool result = database.GetGlobalMaxNumber(layouts, ref customerData, from, to);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -1969,14 +1969,14 @@ namespace SydaNix
                 $"FROM {dBConfiguration.schema}{DB_Tables.IDO_ColumnConfiguration} " +
                 $"WHERE {Col_Protocol.mappingID}={serviceConfiguration.mappingID};";
 
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
-                hadConnection = true;
+                openedConnection = true;
                 database.Connect();
             }
             var results = database.Select(query);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -2791,14 +2791,14 @@ namespace SydaNix
             string query = string.Format("delete from {0}{1} where {2}={3};",
                 dBConfiguration.schema, AutoExportLibrary.autoExportTable, AutoExportTable.autoExportID, id);
 
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
-                hadConnection = true;
+                openedConnection = true;
                 database.Connect();
             }
             database.ExecuteSQLQuery(query);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -2822,14 +2822,14 @@ namespace SydaNix
                 string.Format("{0} ", AutoExportTable.exportStatus) +
                 "FROM " + dBConfiguration.schema + AutoExportLibrary.autoExportTable + ";";
 
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
-                hadConnection = true;
+                openedConnection = true;
                 database.Connect();
             }
             var results = database.Select(query);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -2901,10 +2901,10 @@ namespace SydaNix
         /// <param name="dataOld">old cardholder data (Only at updates)</param>
         public void InsertAutoExportEntry(CustomerRecord dataNew, ExportAction action, CustomerRecord dataOld = null)
         {
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
-                hadConnection = true;
+                openedConnection = true;
                 database.Connect();
             }
 
@@ -2958,7 +2958,7 @@ namespace SydaNix
                 database.InsertAutoExportValues(action, cardType, mappingID, oldValuesJson, newValuesJson);
             }
 
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
@@ -2984,14 +2984,14 @@ namespace SydaNix
                 string.Format("{0} ", DB_ColumnNames.active) +
                 "FROM " + string.Format("{0}{1}", dBConfiguration.schema, DB_Tables.IDO360_User);
 
-            bool hadConnection = false;
+            bool openedConnection = false;
             if (!database.isConnected())
             {
-                hadConnection = true;
+                openedConnection = true;
                 database.Connect();
             }
             var results = database.Select(query);
-            if (hadConnection)
+            if (openedConnection)
             {
                 database.Disconnect();
             }
