@@ -157,22 +157,22 @@ namespace SydaNix
         /// <returns>list of databases</returns>
         public List<string> GetAvailableDatabases()
         {
-            List<string> list = new List<string>();
+            List<string> databases = new List<string>();
             try
             {
                 // Database listing is only done for MS SQL. Oracle always gets an empty list.
                 if (database.dbType == DB_TYPE.ORACLE)
                 {
-                    return list;
+                    return databases;
                 }
                 database.ConnectToMasterDB();
-                list = database.GetSystemDatabases();
+                databases = database.GetSystemDatabases();
                 database.Disconnect();
             }
             catch (Exception)
             {
             }
-            return list;
+            return databases;
         }
 
         /// <summary>
@@ -446,7 +446,7 @@ namespace SydaNix
         /// <returns>list of system fields</returns>
         public List<SystemField> GetSystemFields(int DBVersion)
         {
-            List<SystemField> list = new List<SystemField>();
+            List<SystemField> systemFields = new List<SystemField>();
 
             foreach (ESystemField sys in Enum.GetValues(typeof(ESystemField)))
             {
@@ -467,9 +467,9 @@ namespace SydaNix
                 sysField.systemFieldName = sys.ToString().Replace("sys_", "");
                 sysField.systemField = sys;
                 AddSystemType(ref sysField);
-                list.Add(sysField);
+                systemFields.Add(sysField);
             }
-            return list;
+            return systemFields;
         }
 
         /// <summary>
@@ -534,21 +534,21 @@ namespace SydaNix
             try
             {
                 database.Connect();
-                List<Object> test = database.SingleSelect(query);
+                List<Object> mappingRow = database.SingleSelect(query);
                 database.Disconnect();
-                if (test.Count > 0)
+                if (mappingRow.Count > 0)
                 {
                     // mappingID must come back as an int; any other type throws and the first
                     // catch leaves conf unchanged.
-                    conf.mappingID = (int)test[0];
+                    conf.mappingID = (int)mappingRow[0];
                     conf.customerPrimaryKey = "";
                     // Columns 1 and 2 may be NULL. Only a stored byte value of 1 marks the table
                     // read-only; any other value, or NULL, leaves it writable.
-                    if (test[1] != null)
-                        conf.customerPrimaryKey = (string)test[1];
+                    if (mappingRow[1] != null)
+                        conf.customerPrimaryKey = (string)mappingRow[1];
                     conf.isCustomerReadOnly = false;
-                    if (test[2] != null)
-                        conf.isCustomerReadOnly = ((byte)test[2] == 1);
+                    if (mappingRow[2] != null)
+                        conf.isCustomerReadOnly = ((byte)mappingRow[2] == 1);
                 }
             }
             catch (Exception)
@@ -1393,7 +1393,7 @@ namespace SydaNix
         /// <returns>Instance of <see cref="IDO360_CardType"/></returns>
         public IDO360_CardType GetCardtype(int id)
         {
-            IDO360_CardType props = new IDO360_CardType();
+            IDO360_CardType cardType = new IDO360_CardType();
             string query =
                 "SELECT settingsJSON " +
                 $"FROM {dBConfiguration.schema}{DB_Tables.IDO360_CardType} " +
@@ -1402,14 +1402,14 @@ namespace SydaNix
             {
                 database.Connect();
                 // Throws if no card type row exists. The catch returns an empty IDO360_CardType.
-                props = (IDO360_CardType)Newtonsoft.Json.JsonConvert.DeserializeObject((database.SingleSelect(query)[0] as string), typeof(IDO360_CardType));
+                cardType = (IDO360_CardType)Newtonsoft.Json.JsonConvert.DeserializeObject((database.SingleSelect(query)[0] as string), typeof(IDO360_CardType));
                 database.Disconnect();
             }
             catch (Exception)
             {
                 database.Disconnect();
             }
-            return props;
+            return cardType;
         }
 
         /// <summary>
@@ -1419,9 +1419,9 @@ namespace SydaNix
         public List<IDO360_CardType> GetCardTypeList()
         {
             database.Connect();
-            List<IDO360_CardType> props = database.GetCardTypes();
+            List<IDO360_CardType> cardTypes = database.GetCardTypes();
             database.Disconnect();
-            return props;
+            return cardTypes;
         }
 
         /// <summary>
@@ -2970,7 +2970,7 @@ namespace SydaNix
         /// <returns>list of <see cref="IDO360_User"/></returns>
         public List<IDO360_User> GetUsers()
         {
-            List<IDO360_User> list = new List<IDO360_User>();
+            List<IDO360_User> users = new List<IDO360_User>();
 
             string query = "SELECT " +
                 string.Format("{0},", DB_ColumnNames.userId) +
@@ -3021,9 +3021,9 @@ namespace SydaNix
                 // The role object is left empty; only roleId is filled.
                 user.userRole = new IDO360_UserGroup();
 
-                list.Add(user);
+                users.Add(user);
             }
-            return list;
+            return users;
         }
 
         /// <summary>
