@@ -567,8 +567,7 @@ namespace SydaNix
                 // Without stored JSON, conf.extraTableConfig keeps whatever it held before.
                 if (values.Count > 0 && values[0] != null)
                 {
-                    DRAROTIA.Core.Models.ExtraTableConfig extraConfig = (DRAROTIA.Core.Models.ExtraTableConfig)Newtonsoft.Json.JsonConvert.DeserializeObject(values[0] as string, typeof(DRAROTIA.Core.Models.ExtraTableConfig));
-                    conf.extraTableConfig = extraConfig;
+                    conf.extraTableConfig = (DRAROTIA.Core.Models.ExtraTableConfig)Newtonsoft.Json.JsonConvert.DeserializeObject(values[0] as string, typeof(DRAROTIA.Core.Models.ExtraTableConfig));
                 }
 
             }
@@ -748,8 +747,7 @@ namespace SydaNix
                         // A NULL request type is treated as ExtImg.
                         if (result[2] != null)
                         {
-                            int requestType = (byte)result[2];
-                            request.requestType = (RequestType)requestType;
+                            request.requestType = (RequestType)(byte)result[2];
                         }
                         else
                         {
@@ -994,8 +992,7 @@ namespace SydaNix
                         request.sigObj = row[3] == null ? "" : row[3].ToString();
                         if (row[4] != null)
                         {
-                            var numeric = (byte)row[4];
-                            request.requestType = (RequestType)numeric;
+                            request.requestType = (RequestType)(byte)row[4];
                         }
                         else
                         {
@@ -1195,8 +1192,7 @@ namespace SydaNix
                                 {
                                     try
                                     {
-                                        string image = Convert.ToBase64String(data);
-                                        systemData.displayValue = image;
+                                        systemData.displayValue = Convert.ToBase64String(data);
                                     }
                                     catch (Exception)
                                     {
@@ -1552,8 +1548,7 @@ namespace SydaNix
             }
             entry.customerId = customerData == null ? "" : customerData.primaryKeyValue;
             entry.result = 1;
-            string swVersion = "";
-            entry.swVersion = swVersion;
+            entry.swVersion = "";
             // Wallet deletions are always recorded under user id 1.
             entry.userId = 1;
 
@@ -1646,8 +1641,7 @@ namespace SydaNix
             }
             entry.customerId = customerData == null ? "" : customerData.primaryKeyValue;
             entry.result = 1;
-            string swVersion = "";
-            entry.swVersion = swVersion;
+            entry.swVersion = "";
             entry.userId = userId;
 
             this.database.Connect();
@@ -2851,8 +2845,7 @@ namespace SydaNix
                 {
                     try
                     {
-                        string exportStatusString = result[6].ToString();
-                        entry.exportStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<ExportStatus>(exportStatusString);
+                        entry.exportStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<ExportStatus>(result[6].ToString());
                     }
                     catch (Exception)
                     {
@@ -2952,10 +2945,8 @@ namespace SydaNix
 
                 string newValuesJson = Newtonsoft.Json.JsonConvert.SerializeObject(newValues);
                 string oldValuesJson = Newtonsoft.Json.JsonConvert.SerializeObject(oldValues);
-                int cardType = dataNew.cardtype;
-                int mappingID = dataNew.mappingID;
 
-                database.InsertAutoExportValues(action, cardType, mappingID, oldValuesJson, newValuesJson);
+                database.InsertAutoExportValues(action, dataNew.cardtype, dataNew.mappingID, oldValuesJson, newValuesJson);
             }
 
             if (openedConnection)
