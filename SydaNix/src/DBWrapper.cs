@@ -1618,7 +1618,7 @@ namespace SydaNix
 
             ProtocolEntry entry = new ProtocolEntry();
             // 31 and 32 are the user action codes stored in the protocol.
-            entry.userAction = create ? 31 : 32; //NEW or UPDATE
+            entry.userAction = create ? (int)UserAction.CREATE_VIA_SERVICE : (int)UserAction.UPDATE_VIA_SERVICE; //NEW or UPDATE
             entry.mappingID = customerData == null ? 0 : customerData.mappingID;
             entry.desc = ProtocolDesc.manualUpdateRecord;
             entry.additionalDesc = "";
