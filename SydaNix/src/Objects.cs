@@ -14,7 +14,7 @@ namespace SydaNix
         public string imgObj = "";
         public string sigObj = "";
 
-        public RequestType requestType = 0;
+        public RequestType requestType = RequestType.ExtImg;
     }
 
     /// <summary>
