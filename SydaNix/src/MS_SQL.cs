@@ -491,9 +491,9 @@ namespace SydaNix
             }
 
             string qCustomerNames = "";
-            foreach (var customerData2 in customerData.customerDataList)
+            foreach (var field in customerData.customerDataList)
             {
-                qCustomerNames += "[" + customerData2.column.name + "],";
+                qCustomerNames += "[" + field.column.name + "],";
             }
 
             if (!string.IsNullOrEmpty(qCustomerNames))
@@ -925,58 +925,58 @@ namespace SydaNix
                 // Start a local transaction.
                 SqlTransaction trans = sqlConnection.BeginTransaction();
                 bool fail = false;
-                foreach (var customerData2 in customerData.customerDataList)
+                foreach (var field in customerData.customerDataList)
                 {
                     //autoincrement column name = value comparison is only precaution, an autoincrement column should always have value null
-                    if (!customerData2.column.name.Equals(customerData.primaryKeyColumn) &&
-                            !customerData2.column.configuration.isBlocked &&
-                            customerData2.column.type != DB_DataType.GUID &&
-                            string.IsNullOrEmpty(customerData2.column.unknownType))
+                    if (!field.column.name.Equals(customerData.primaryKeyColumn) &&
+                            !field.column.configuration.isBlocked &&
+                            field.column.type != DB_DataType.GUID &&
+                            string.IsNullOrEmpty(field.column.unknownType))
                     {
-                        string updateFieldsI = "[" + customerData2.column.name + "]=";
+                        string updateFieldsI = "[" + field.column.name + "]=";
                         string paramStr = "@p_1";
                         DateTime? customerDate = null;
                         byte[] customerBytes = null;
                         object customerValue = null;
 
-                        if (customerData2.value != null)
+                        if (field.value != null)
                         {
-                            switch (customerData2.column.type)
+                            switch (field.column.type)
                             {
                                 case DB_DataType.INT:
                                 case DB_DataType.DECIMAL:
                                 case DB_DataType.BIGINT:
-                                    customerValue = customerData2.value;
+                                    customerValue = field.value;
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
                                 case DB_DataType.VARCHAR:
-                                    string conv = customerData2.value as string;
+                                    string conv = field.value as string;
                                     updateFieldsI +=
                                         "'" + EscStr(conv) + "'";
                                     break;
 
                                 case DB_DataType.BLOB:
-                                    customerBytes = ((byte[])customerData2.value);
+                                    customerBytes = ((byte[])field.value);
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
                                 case DB_DataType.DATETIME:
-                                    customerDate = (DateTime)customerData2.value;
+                                    customerDate = (DateTime)field.value;
                                     updateFieldsI +=
                                         paramStr;
                                     break;
 
                                 case DB_DataType.NVARCHAR:
-                                    string conv2 = customerData2.value as string;
+                                    string conv2 = field.value as string;
                                     updateFieldsI +=
                                         "N'" + EscStr(conv2) + "'";
                                     break;
 
                                 case DB_DataType.BIT:
-                                    customerValue = string.Format("{0}", customerData2.value);
+                                    customerValue = string.Format("{0}", field.value);
                                     updateFieldsI += paramStr;
                                     break;
                             }
@@ -991,24 +991,24 @@ namespace SydaNix
                                 updateFieldsI + " WHERE [" + customerData.primaryKeyColumn + "]=@paramIdent;";
                         try
                         {
-                            SqlCommand command2 = sqlConnection.CreateCommand();
-                            command2.Transaction = trans;
-                            command2.CommandText = updateString;
+                            SqlCommand command = sqlConnection.CreateCommand();
+                            command.Transaction = trans;
+                            command.CommandText = updateString;
 
                             if (customerDate != null)
                             {
-                                command2.Parameters.AddWithValue(paramStr, customerDate);
+                                command.Parameters.AddWithValue(paramStr, customerDate);
                             }
                             if (customerBytes != null)
                             {
-                                command2.Parameters.AddWithValue(paramStr, customerBytes);
+                                command.Parameters.AddWithValue(paramStr, customerBytes);
                             }
                             if (customerValue != null)
                             {
-                                command2.Parameters.AddWithValue(paramStr, customerValue);
+                                command.Parameters.AddWithValue(paramStr, customerValue);
                             }
-                            command2.Parameters.AddWithValue("@paramIdent", customerData.primaryKeyValue);
-                            command2.ExecuteNonQuery();
+                            command.Parameters.AddWithValue("@paramIdent", customerData.primaryKeyValue);
+                            command.ExecuteNonQuery();
                         }
                         catch (Exception e)
                         {
@@ -1051,56 +1051,56 @@ namespace SydaNix
             {
                 Dictionary<string, object> dicc = new Dictionary<string, object>();
                 int paramNumb = 1;
-                foreach (var customerData2 in customerData.customerDataList)
+                foreach (var field in customerData.customerDataList)
                 {
                     //autoincrement column name = value comparison is only precaution, an autoincrement column should always have value null
-                    if (!customerData2.column.name.Equals(customerData.primaryKeyColumn) && !customerData2.column.configuration.isBlocked &&
-                                customerData2.column.type != DB_DataType.GUID &&
-                                string.IsNullOrEmpty(customerData2.column.unknownType))
+                    if (!field.column.name.Equals(customerData.primaryKeyColumn) && !field.column.configuration.isBlocked &&
+                                field.column.type != DB_DataType.GUID &&
+                                string.IsNullOrEmpty(field.column.unknownType))
                     {
-                        updateFields += "[" + customerData2.column.name + "]=";
+                        updateFields += "[" + field.column.name + "]=";
                         string paramStr = string.Format("@p_{0}", paramNumb);
-                        if (customerData2.value != null)
+                        if (field.value != null)
                         {
-                            switch (customerData2.column.type)
+                            switch (field.column.type)
                             {
                                 case DB_DataType.INT:
                                 case DB_DataType.DECIMAL:
                                 case DB_DataType.BIGINT:
-                                    dicc.Add(paramStr, customerData2.value);
+                                    dicc.Add(paramStr, field.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
                                 case DB_DataType.VARCHAR:
-                                    string conv = customerData2.value as string;
+                                    string conv = field.value as string;
                                     updateFields +=
                                         "'" + EscStr(conv) + "',";
                                     break;
 
                                 case DB_DataType.BLOB:
-                                    dicc.Add(paramStr, ((byte[])customerData2.value));
+                                    dicc.Add(paramStr, ((byte[])field.value));
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
                                 case DB_DataType.DATETIME:
-                                    dicc.Add(paramStr, (DateTime)customerData2.value);
+                                    dicc.Add(paramStr, (DateTime)field.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
                                 case DB_DataType.NVARCHAR:
-                                    string conv2 = customerData2.value as string;
+                                    string conv2 = field.value as string;
                                     updateFields +=
                                         "N'" + EscStr(conv2) + "',";
                                     break;
 
                                 case DB_DataType.BIT:
-                                    dicc.Add(paramStr, string.Format("{0}", customerData2.value));
+                                    dicc.Add(paramStr, string.Format("{0}", field.value));
                                     updateFields += paramStr + ",";
                                     paramNumb++;
                                     break;
