@@ -599,7 +599,7 @@ namespace SydaNix
             string columNames = "";
             string newEntryValStr = "";
 
-            Dictionary<string, object> dicc = new Dictionary<string, object>();
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
 
             int paramNumb = 1;
             string paramStr = string.Format("@p_{0}", paramNumb);
@@ -620,7 +620,7 @@ namespace SydaNix
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
-                            dicc.Add(paramStr, string.Format("{0}", customerData.value));
+                            parameters.Add(paramStr, string.Format("{0}", customerData.value));
                             newEntryValStr += paramStr + ",";
                         }
                         else if (customerData.column.type == DB_DataType.INT ||
@@ -629,7 +629,7 @@ namespace SydaNix
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
-                            dicc.Add(paramStr, customerData.value);
+                            parameters.Add(paramStr, customerData.value);
                             newEntryValStr += paramStr + ",";
                         }
                         else if (customerData.column.type == DB_DataType.VARCHAR ||
@@ -642,14 +642,14 @@ namespace SydaNix
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
-                            dicc.Add(paramStr, (DateTime)customerData.value);
+                            parameters.Add(paramStr, (DateTime)customerData.value);
                             newEntryValStr += paramStr + ",";
                         }
                         else if (customerData.column.type == DB_DataType.BLOB)
                         {
                             paramStr = string.Format("@p_{0}", paramNumb);
                             paramNumb++;
-                            dicc.Add(paramStr, ((byte[])customerData.value));
+                            parameters.Add(paramStr, ((byte[])customerData.value));
                             newEntryValStr += paramStr + ",";
                         }
                         else if (customerData.column.type == DB_DataType.NVARCHAR ||
@@ -694,7 +694,7 @@ namespace SydaNix
             command.Transaction = trans;
             command.CommandText = identCmd;
 
-            foreach (var d in dicc)
+            foreach (var d in parameters)
             {
                 command.Parameters.AddWithValue(d.Key, d.Value);
             }
@@ -1049,7 +1049,7 @@ namespace SydaNix
             }
             else
             {
-                Dictionary<string, object> dicc = new Dictionary<string, object>();
+                Dictionary<string, object> parameters = new Dictionary<string, object>();
                 int paramNumb = 1;
                 foreach (var field in customerData.customerDataList)
                 {
@@ -1067,7 +1067,7 @@ namespace SydaNix
                                 case DB_DataType.INT:
                                 case DB_DataType.DECIMAL:
                                 case DB_DataType.BIGINT:
-                                    dicc.Add(paramStr, field.value);
+                                    parameters.Add(paramStr, field.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
@@ -1080,14 +1080,14 @@ namespace SydaNix
                                     break;
 
                                 case DB_DataType.BLOB:
-                                    dicc.Add(paramStr, ((byte[])field.value));
+                                    parameters.Add(paramStr, ((byte[])field.value));
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
                                     break;
 
                                 case DB_DataType.DATETIME:
-                                    dicc.Add(paramStr, (DateTime)field.value);
+                                    parameters.Add(paramStr, (DateTime)field.value);
                                     updateFields +=
                                         paramStr + ",";
                                     paramNumb++;
@@ -1100,7 +1100,7 @@ namespace SydaNix
                                     break;
 
                                 case DB_DataType.BIT:
-                                    dicc.Add(paramStr, string.Format("{0}", field.value));
+                                    parameters.Add(paramStr, string.Format("{0}", field.value));
                                     updateFields += paramStr + ",";
                                     paramNumb++;
                                     break;
@@ -1129,7 +1129,7 @@ namespace SydaNix
                     command.Transaction = trans;
                     command.CommandText = updateString;
 
-                    foreach (var d in dicc)
+                    foreach (var d in parameters)
                     {
                         command.Parameters.AddWithValue(d.Key, d.Value);
                     }
