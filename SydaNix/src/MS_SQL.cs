@@ -1893,9 +1893,9 @@ WHEN NOT MATCHED THEN
                                                     string.Format("{0}={1} AND {2}='{3}';", CustomerTableReference.mappingID, mappingID,
                                                     CustomerTableReference.customerID, EscStr(customerData.primaryKeyValue ?? ""));
                         command.CommandText = getMaxCardNumber;
-                        object res2 = command.ExecuteScalar();
+                        object referenceIdResult = command.ExecuteScalar();
 
-                        int referenceID = (res2 != System.DBNull.Value) ? Convert.ToInt32(res2) : 0;
+                        int referenceID = (referenceIdResult != System.DBNull.Value) ? Convert.ToInt32(referenceIdResult) : 0;
                         if (referenceID > 0)
                         {
                             getMaxCardNumber = string.Format("UPDATE {0}[{1}] ", dBConfiguration.schema, DB_Tables.IDO360_CustomerTableReference) +
@@ -2120,7 +2120,7 @@ WHEN NOT MATCHED THEN
         /// <returns>true: if the column has varbinary as type</returns>
         private bool IsVarbinary(string schema, string table, string column, SqlTransaction transaction)
         {
-            bool isValid = false;
+            bool isVarbinary = false;
 
             try
             {
@@ -2143,7 +2143,7 @@ WHEN NOT MATCHED THEN
             }
             catch (Exception e)
             { }
-            return isValid;
+            return isVarbinary;
         }
 
         public override void UpdatePictureNameInCustomerTable(string Id, string column, string value, string schema, string table)
