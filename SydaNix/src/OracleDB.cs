@@ -168,7 +168,7 @@ namespace SydaNix
         /// </summary>
         private static bool IsValidSchema(string schemaName)
         {
-            var validSchemas = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+            var builtInSchemas = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             {
                 "SYS",
                 "CTXSYS",
@@ -184,7 +184,7 @@ namespace SydaNix
                 "AUDSYS",
             };
 
-            return !validSchemas.Contains(schemaName);
+            return !builtInSchemas.Contains(schemaName);
         }
 
         /// <summary>
@@ -807,7 +807,7 @@ namespace SydaNix
 
         private bool IsDatetime(string schema, string table, string column, OracleTransaction transaction)
         {
-            var success = false;
+            var isDatetime = false;
 
             try
             {
@@ -835,7 +835,7 @@ namespace SydaNix
                             var dataType = reader.GetString(1);
                             if (dataType.Equals("DATE") || dataType.StartsWith("TIMESTAMP"))
                             {
-                                success = true;
+                                isDatetime = true;
                             }
                         }
                     }
@@ -847,11 +847,11 @@ namespace SydaNix
 
             }
 
-            return success;
+            return isDatetime;
         }
         private bool IsVarbinary(string schema, string table, string column, OracleTransaction transaction)
         {
-            var success = false;
+            var isVarbinary = false;
 
             try
             {
@@ -878,7 +878,7 @@ namespace SydaNix
                             var dataType = reader.GetString(1);
                             if (dataType.Equals("BLOB") || dataType.Equals("RAW"))
                             {
-                                success = true;
+                                isVarbinary = true;
                             }
                         }
                     }
@@ -890,7 +890,7 @@ namespace SydaNix
 
             }
 
-            return success;
+            return isVarbinary;
         }
 
         public override void UpdatePictureNameInCustomerTable(string Id, string column, string value, string schema, string table)
@@ -1012,12 +1012,12 @@ namespace SydaNix
             var result = "";
             // The mappingID filter is added only when mappingID is non-zero. Only the first
             // matching row is read, and NULL gives an empty string.
-            var entryPrimaryKey = "SELECT " + primaryKey + " FROM " + tableName + " WHERE " + columnName + "= :paramIdent" + (mappingID == 0 ? "" : string.Format(" AND mappingID={0}", mappingID));
+            var query = "SELECT " + primaryKey + " FROM " + tableName + " WHERE " + columnName + "= :paramIdent" + (mappingID == 0 ? "" : string.Format(" AND mappingID={0}", mappingID));
             try
             {
                 using (OracleCommand command = this.OracleConnection.CreateCommand())
                 {
-                    command.CommandText = entryPrimaryKey;
+                    command.CommandText = query;
                     command.Parameters.Add(":paramIdent", OracleDbType.Varchar2).Value = value;
                     using (OracleDataReader dr = command.ExecuteReader())
                     {
