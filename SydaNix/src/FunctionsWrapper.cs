@@ -363,19 +363,19 @@ namespace SydaNix
         /// </summary>
         public static void TryWebApi(string front, Dictionary<string, object>data, AdvancedSettings advancedSettings)
         {
-            FR_WebObject o = new FR_WebObject();
+            FR_WebObject webObject = new FR_WebObject();
 
-            o.layout = front;
+            webObject.layout = front;
 
             foreach(var item in data)
             {
-                CustomerObject o1 = new CustomerObject();
-                o1.columnName = item.Key;
-                o1.columnValue = item.Value;
-                o.data.Add(o1);
+                CustomerObject customerObject = new CustomerObject();
+                customerObject.columnName = item.Key;
+                customerObject.columnValue = item.Value;
+                webObject.data.Add(customerObject);
             }
 
-            var gurkenSalat = Newtonsoft.Json.JsonConvert.SerializeObject(o);
+            var webObjectJson = Newtonsoft.Json.JsonConvert.SerializeObject(webObject);
 
             var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://localhost:7104/GetPreviewBase64");
             if (advancedSettings.useProxyForOnlineServices)
@@ -388,7 +388,7 @@ namespace SydaNix
             }
             httpWebRequest.Method = "POST";
 
-            var json = System.Text.Json.JsonSerializer.Serialize(gurkenSalat);
+            var json = System.Text.Json.JsonSerializer.Serialize(webObjectJson);
             if (!string.IsNullOrEmpty(json))
             {
                 byte[] payload = Encoding.UTF8.GetBytes(json);
