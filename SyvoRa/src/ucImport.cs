@@ -46,17 +46,17 @@ namespace SyvoRa
         /// </summary>
         private void BgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            SydaNix.DBWrapper wrapper = new SydaNix.DBWrapper(serviceConfiguration, false);
-            SydaNix.DBWrapper wrapper3 = new SydaNix.DBWrapper(serviceConfiguration, true);
+            SydaNix.DBWrapper customerDb = new SydaNix.DBWrapper(serviceConfiguration, false);
+            SydaNix.DBWrapper systemDb = new SydaNix.DBWrapper(serviceConfiguration, true);
             // System fields depend on the database version, so it is read first.
-            int dbVersion = wrapper3.GetDBVersion();
+            int dbVersion = systemDb.GetDBVersion();
 
-            systemFields = wrapper3.GetSystemFields(dbVersion);
-            customerFields = wrapper.GetCustomerFields();
-            cardtypes = wrapper3.GetCardTypeList();
-            users = wrapper3.GetUsers();
+            systemFields = systemDb.GetSystemFields(dbVersion);
+            customerFields = customerDb.GetCustomerFields();
+            cardtypes = systemDb.GetCardTypeList();
+            users = systemDb.GetUsers();
 
-            import = wrapper3.GetServiceConfiguration(SydaNix.DBServiceConfig.autoImport);
+            import = systemDb.GetServiceConfiguration(SydaNix.DBServiceConfig.autoImport);
             importSettings = SydaNix.FunctionsWrapper.GetImportSettings(import);
 
             loadedImport = Newtonsoft.Json.JsonConvert.SerializeObject(importSettings);
@@ -64,18 +64,18 @@ namespace SyvoRa
 
         public void SaveImports()
         {
-            SydaNix.ImportSettings is2 = new SydaNix.ImportSettings();
-            is2.imports = new List<SydaNix.Import>();
+            SydaNix.ImportSettings settings = new SydaNix.ImportSettings();
+            settings.imports = new List<SydaNix.Import>();
             // The add order sets the stored index, matching the reads at load: tab 1 is index 0,
             // tab 5 is index 4.
-            is2.imports.Add(ucImportSettings1.SaveImportSettings());
-            is2.imports.Add(ucImportSettings2.SaveImportSettings());
-            is2.imports.Add(ucImportSettings3.SaveImportSettings());
-            is2.imports.Add(ucImportSettings4.SaveImportSettings());
-            is2.imports.Add(ucImportSettings5.SaveImportSettings());
+            settings.imports.Add(ucImportSettings1.SaveImportSettings());
+            settings.imports.Add(ucImportSettings2.SaveImportSettings());
+            settings.imports.Add(ucImportSettings3.SaveImportSettings());
+            settings.imports.Add(ucImportSettings4.SaveImportSettings());
+            settings.imports.Add(ucImportSettings5.SaveImportSettings());
 
             SydaNix.DBWrapper wrapper = new SydaNix.DBWrapper(serviceConfiguration, true);
-            import.value = Newtonsoft.Json.JsonConvert.SerializeObject(is2);
+            import.value = Newtonsoft.Json.JsonConvert.SerializeObject(settings);
             wrapper.SaveServiceConfig(import);
         }
 
