@@ -219,18 +219,18 @@ public class ucOnlinePicture : UserControl
     private void BgWorker_DoWork(object sender, DoWorkEventArgs e)
     {
         // Customer fields come from the local connection, everything else from the online one.
-        DBWrapper dBWrapper = new DBWrapper(serviceConfiguration, isSystem: false);
-        DBWrapper dBWrapper2 = new DBWrapper(serviceConfiguration, isSystem: true);
-        int dBVersion = dBWrapper2.GetDBVersion();
-        systemFields = dBWrapper2.GetSystemFields(dBVersion);
-        customerFields = dBWrapper.GetCustomerFields();
-        users = dBWrapper2.GetUsers();
-        pictureConfig = dBWrapper2.GetServiceConfiguration(DBServiceConfig.onlinePicture);
+        DBWrapper customerDb = new DBWrapper(serviceConfiguration, isSystem: false);
+        DBWrapper systemDb = new DBWrapper(serviceConfiguration, isSystem: true);
+        int dBVersion = systemDb.GetDBVersion();
+        systemFields = systemDb.GetSystemFields(dBVersion);
+        customerFields = customerDb.GetCustomerFields();
+        users = systemDb.GetUsers();
+        pictureConfig = systemDb.GetServiceConfiguration(DBServiceConfig.onlinePicture);
         pictureConfiguration = FunctionsWrapper.GetOnlinePictureConfiguration(pictureConfig);
         // This JSON snapshot is the baseline for ConfigModified, which compares whole serialized
         // strings.
         loadedConfig = JsonConvert.SerializeObject(pictureConfiguration);
-        advancedSettings = dBWrapper2.GetSystemConfiguration().advancedSettings;
+        advancedSettings = systemDb.GetSystemConfiguration().advancedSettings;
     }
 
     public async Task<bool> SaveConfigAsync()
@@ -298,17 +298,17 @@ public class ucOnlinePicture : UserControl
     {
         try
         {
-            string text = commissionName;
+            string commissionName = this.commissionName;
             // No token can be requested without a commission name, and the save stops with no
             // message.
-            if (text == null || text == "")
+            if (commissionName == null || commissionName == "")
             {
                 return false;
             }
-            string text2 = await IDCloudServices.GetClientToken(text, advancedSettings);
-            if (!string.IsNullOrEmpty(text2))
+            string token = await IDCloudServices.GetClientToken(commissionName, advancedSettings);
+            if (!string.IsNullOrEmpty(token))
             {
-                pictureConfiguration.token = text2;
+                pictureConfiguration.token = token;
                 newConfig = JsonConvert.SerializeObject(pictureConfiguration);
             }
         }
@@ -338,29 +338,29 @@ public class ucOnlinePicture : UserControl
         bool result = false;
         // If the control loaded no configuration, loadedConfig holds "null", which deserializes to
         // null. The first save then always counts as an online change.
-        OnlinePictureConfiguration onlinePictureConfiguration = (OnlinePictureConfiguration)JsonConvert.DeserializeObject(loadedConfig, typeof(OnlinePictureConfiguration));
-        OnlinePictureConfiguration onlinePictureConfiguration2 = (OnlinePictureConfiguration)JsonConvert.DeserializeObject(newConfig, typeof(OnlinePictureConfiguration));
-        if (onlinePictureConfiguration == null)
+        OnlinePictureConfiguration loadedConfiguration = (OnlinePictureConfiguration)JsonConvert.DeserializeObject(loadedConfig, typeof(OnlinePictureConfiguration));
+        OnlinePictureConfiguration newConfiguration = (OnlinePictureConfiguration)JsonConvert.DeserializeObject(newConfig, typeof(OnlinePictureConfiguration));
+        if (loadedConfiguration == null)
         {
             return true;
         }
-        if (!onlinePictureConfiguration.mailSubject.Equals(onlinePictureConfiguration2.mailSubject))
+        if (!loadedConfiguration.mailSubject.Equals(newConfiguration.mailSubject))
         {
             return true;
         }
-        if (!onlinePictureConfiguration.mailFrom.Equals(onlinePictureConfiguration2.mailFrom))
+        if (!loadedConfiguration.mailFrom.Equals(newConfiguration.mailFrom))
         {
             return true;
         }
-        if (!onlinePictureConfiguration.mailBody.Equals(onlinePictureConfiguration2.mailBody))
+        if (!loadedConfiguration.mailBody.Equals(newConfiguration.mailBody))
         {
             return true;
         }
-        if (onlinePictureConfiguration.linkValidDays != onlinePictureConfiguration2.linkValidDays)
+        if (loadedConfiguration.linkValidDays != newConfiguration.linkValidDays)
         {
             return true;
         }
-        if (!JsonConvert.SerializeObject(onlinePictureConfiguration.serverConfiguration).Equals(JsonConvert.SerializeObject(onlinePictureConfiguration2.serverConfiguration)))
+        if (!JsonConvert.SerializeObject(loadedConfiguration.serverConfiguration).Equals(JsonConvert.SerializeObject(newConfiguration.serverConfiguration)))
         {
             return true;
         }
@@ -448,15 +448,15 @@ public class ucOnlinePicture : UserControl
             {
                 // Placeholders are written as the field name between percent signs, e.g. "Email"
                 // becomes "%Email%".
-                string text = $"%{dgvCardtypes.CurrentRow.Cells["FieldName"].Value}%";
+                string placeholder = $"%{dgvCardtypes.CurrentRow.Cells["FieldName"].Value}%";
                 if (focusedTextbox != null)
                 {
                     // The caret is read before Text is replaced, because assigning Text resets it.
                     // For example, with the caret at 5 and "%Email%" (7 chars) inserted, the caret
                     // ends at 12.
                     int selectionStart = focusedTextbox.SelectionStart;
-                    focusedTextbox.Text = focusedTextbox.Text.Insert(focusedTextbox.SelectionStart, text);
-                    focusedTextbox.SelectionStart = selectionStart + text.Length;
+                    focusedTextbox.Text = focusedTextbox.Text.Insert(focusedTextbox.SelectionStart, placeholder);
+                    focusedTextbox.SelectionStart = selectionStart + placeholder.Length;
                     focusedTextbox.Focus();
                 }
             }
