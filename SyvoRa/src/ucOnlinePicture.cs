@@ -335,7 +335,6 @@ public class ucOnlinePicture : UserControl
 
     private bool OnlineConfigModified()
     {
-        bool result = false;
         // If the control loaded no configuration, loadedConfig holds "null", which deserializes to
         // null. The first save then always counts as an online change.
         OnlinePictureConfiguration loadedConfiguration = (OnlinePictureConfiguration)JsonConvert.DeserializeObject(loadedConfig, typeof(OnlinePictureConfiguration));
@@ -364,7 +363,7 @@ public class ucOnlinePicture : UserControl
         {
             return true;
         }
-        return result;
+        return false;
     }
 
     private async Task<bool> UpdateClientSettingsOnline()
