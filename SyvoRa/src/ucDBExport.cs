@@ -430,9 +430,9 @@ namespace SyvoRa
         private List<string> GetFieldNames(DBWrapper dbWrapper, string TableName, string Schema)
         {
             List<string> dbFieldNames = new List<string>() { "" };
-            foreach (string tableName in dbWrapper.GetCustomerFields(TableName, Schema))
+            foreach (string fieldName in dbWrapper.GetCustomerFields(TableName, Schema))
             {
-                dbFieldNames.Add(tableName);
+                dbFieldNames.Add(fieldName);
             }
             return dbFieldNames;
         }
