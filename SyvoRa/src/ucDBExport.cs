@@ -522,8 +522,7 @@ namespace SyvoRa
         /// </summary>
         private void InitDatabaseType()
         {
-            int dbTypeIndex = cbDbType.SelectedIndex;
-            switch (dbTypeIndex)
+            switch (cbDbType.SelectedIndex)
             {
                 case 0:
                     lbPort.Enabled = tbPortCust.Enabled = chbEncCust.Enabled = chbWinAuth.Enabled = true;
