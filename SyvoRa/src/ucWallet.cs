@@ -120,12 +120,12 @@ namespace SyvoRa
             }
         }
         
-        public void InitUserControl(string commissionName, List<string> columnNames, WalletConfiguration pictureConfiguration, Lang language)
+        public void InitUserControl(string commissionName, List<string> columnNames, WalletConfiguration walletConfiguration, Lang language)
         {
             lang = language;
             this.commissionName = commissionName;
             this.columnNames = columnNames;
-            this.walletConfig = pictureConfiguration;
+            this.walletConfig = walletConfiguration;
             // This JSON snapshot is the baseline for ConfigChanged and SetOldConfig. It has to be
             // a string, not a reference, because SetCurrentConfig later changes walletConfig in
             // place.
