@@ -84,7 +84,7 @@ public class ucOnlinePicture : UserControl
 
     private GroupBox groupBox4;
 
-    private DataGridView dgvCardtypes;
+    private DataGridView dgvFields;
 
     private DataGridViewTextBoxColumn FieldName;
 
@@ -174,20 +174,20 @@ public class ucOnlinePicture : UserControl
             }
         }
         // Layout is suspended while rows are added one by one and laid out once at the end.
-        dgvCardtypes.SuspendLayout();
-        dgvCardtypes.Rows.Clear();
+        dgvFields.SuspendLayout();
+        dgvFields.Rows.Clear();
         foreach (CustomerField customerField in customerFields)
         {
             cbMailField.Items.Add(customerField.name);
-            dgvCardtypes.Rows.Add(customerField.name);
+            dgvFields.Rows.Add(customerField.name);
         }
         foreach (SystemField systemField in systemFields)
         {
             cbMailField.Items.Add(systemField.systemField.ToString());
-            dgvCardtypes.Rows.Add(systemField.systemField.ToString());
+            dgvFields.Rows.Add(systemField.systemField.ToString());
         }
-        dgvCardtypes.ResumeLayout(performLayout: false);
-        dgvCardtypes.PerformLayout();
+        dgvFields.ResumeLayout(performLayout: false);
+        dgvFields.PerformLayout();
         if (pictureConfiguration != null)
         {
             tbMailFrom.Text = pictureConfiguration.mailFrom;
@@ -439,15 +439,15 @@ public class ucOnlinePicture : UserControl
         }
     }
 
-    private void dgvCardtypes_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+    private void dgvFields_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
         try
         {
-            if (dgvCardtypes.SelectedRows.Count != 0)
+            if (dgvFields.SelectedRows.Count != 0)
             {
                 // Placeholders are written as the field name between percent signs, e.g. "Email"
                 // becomes "%Email%".
-                string placeholder = $"%{dgvCardtypes.CurrentRow.Cells["FieldName"].Value}%";
+                string placeholder = $"%{dgvFields.CurrentRow.Cells["FieldName"].Value}%";
                 if (focusedTextbox != null)
                 {
                     // The caret is read before Text is replaced, because assigning Text resets it.
@@ -499,7 +499,7 @@ public class ucOnlinePicture : UserControl
         cbMailField = new System.Windows.Forms.ComboBox();
         label6 = new System.Windows.Forms.Label();
         panel1 = new System.Windows.Forms.Panel();
-        dgvCardtypes = new System.Windows.Forms.DataGridView();
+        dgvFields = new System.Windows.Forms.DataGridView();
         FieldName = new System.Windows.Forms.DataGridViewTextBoxColumn();
         tbTestMailAddr = new System.Windows.Forms.TextBox();
         label7 = new System.Windows.Forms.Label();
@@ -528,7 +528,7 @@ public class ucOnlinePicture : UserControl
         label13 = new System.Windows.Forms.Label();
         ((System.ComponentModel.ISupportInitialize)numLinkValid).BeginInit();
         panel1.SuspendLayout();
-        ((System.ComponentModel.ISupportInitialize)dgvCardtypes).BeginInit();
+        ((System.ComponentModel.ISupportInitialize)dgvFields).BeginInit();
         groupBox1.SuspendLayout();
         groupBox2.SuspendLayout();
         groupBox3.SuspendLayout();
@@ -606,7 +606,7 @@ public class ucOnlinePicture : UserControl
         label6.TabIndex = 10;
         label6.Text = "Doppelklick auf Feld: Einfügen in aktive Mail Einstellung";
         label6.TextAlign = System.Drawing.ContentAlignment.TopRight;
-        panel1.Controls.Add(dgvCardtypes);
+        panel1.Controls.Add(dgvFields);
         panel1.Controls.Add(label6);
         panel1.Dock = System.Windows.Forms.DockStyle.Fill;
         panel1.Location = new System.Drawing.Point(10, 18);
@@ -614,13 +614,13 @@ public class ucOnlinePicture : UserControl
         panel1.Padding = new System.Windows.Forms.Padding(10);
         panel1.Size = new System.Drawing.Size(330, 532);
         panel1.TabIndex = 12;
-        dgvCardtypes.AllowUserToAddRows = false;
-        dgvCardtypes.AllowUserToDeleteRows = false;
-        dgvCardtypes.AllowUserToResizeRows = false;
-        dgvCardtypes.BackgroundColor = System.Drawing.Color.White;
-        dgvCardtypes.BorderStyle = System.Windows.Forms.BorderStyle.None;
-        dgvCardtypes.CellBorderStyle = System.Windows.Forms.DataGridViewCellBorderStyle.SingleHorizontal;
-        dgvCardtypes.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
+        dgvFields.AllowUserToAddRows = false;
+        dgvFields.AllowUserToDeleteRows = false;
+        dgvFields.AllowUserToResizeRows = false;
+        dgvFields.BackgroundColor = System.Drawing.Color.White;
+        dgvFields.BorderStyle = System.Windows.Forms.BorderStyle.None;
+        dgvFields.CellBorderStyle = System.Windows.Forms.DataGridViewCellBorderStyle.SingleHorizontal;
+        dgvFields.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Single;
         dataGridViewCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle.BackColor = System.Drawing.Color.DimGray;
         dataGridViewCellStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
@@ -628,10 +628,10 @@ public class ucOnlinePicture : UserControl
         dataGridViewCellStyle.SelectionBackColor = System.Drawing.Color.DimGray;
         dataGridViewCellStyle.SelectionForeColor = System.Drawing.Color.White;
         dataGridViewCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-        dgvCardtypes.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle;
-        dgvCardtypes.ColumnHeadersHeight = 30;
-        dgvCardtypes.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
-        dgvCardtypes.Columns.AddRange(FieldName);
+        dgvFields.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle;
+        dgvFields.ColumnHeadersHeight = 30;
+        dgvFields.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+        dgvFields.Columns.AddRange(FieldName);
         dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle2.BackColor = System.Drawing.SystemColors.Window;
         dataGridViewCellStyle2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
@@ -639,20 +639,20 @@ public class ucOnlinePicture : UserControl
         dataGridViewCellStyle2.SelectionBackColor = System.Drawing.Color.White;
         dataGridViewCellStyle2.SelectionForeColor = System.Drawing.Color.Black;
         dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-        dgvCardtypes.DefaultCellStyle = dataGridViewCellStyle2;
-        dgvCardtypes.Dock = System.Windows.Forms.DockStyle.Fill;
-        dgvCardtypes.EnableHeadersVisualStyles = false;
-        dgvCardtypes.Location = new System.Drawing.Point(10, 30);
-        dgvCardtypes.MultiSelect = false;
-        dgvCardtypes.Name = "dgvCardtypes";
-        dgvCardtypes.RowHeadersVisible = false;
-        dgvCardtypes.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
-        dgvCardtypes.RowTemplate.DefaultCellStyle.SelectionForeColor = System.Drawing.Color.Black;
-        dgvCardtypes.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-        dgvCardtypes.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-        dgvCardtypes.Size = new System.Drawing.Size(310, 492);
-        dgvCardtypes.TabIndex = 47;
-        dgvCardtypes.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(dgvCardtypes_CellDoubleClick);
+        dgvFields.DefaultCellStyle = dataGridViewCellStyle2;
+        dgvFields.Dock = System.Windows.Forms.DockStyle.Fill;
+        dgvFields.EnableHeadersVisualStyles = false;
+        dgvFields.Location = new System.Drawing.Point(10, 30);
+        dgvFields.MultiSelect = false;
+        dgvFields.Name = "dgvFields";
+        dgvFields.RowHeadersVisible = false;
+        dgvFields.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
+        dgvFields.RowTemplate.DefaultCellStyle.SelectionForeColor = System.Drawing.Color.Black;
+        dgvFields.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+        dgvFields.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+        dgvFields.Size = new System.Drawing.Size(310, 492);
+        dgvFields.TabIndex = 47;
+        dgvFields.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(dgvFields_CellDoubleClick);
         FieldName.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
         FieldName.HeaderText = "Datenfelder";
         FieldName.Name = "FieldName";
@@ -849,7 +849,7 @@ public class ucOnlinePicture : UserControl
         Size = new System.Drawing.Size(1199, 683);
         ((System.ComponentModel.ISupportInitialize)numLinkValid).EndInit();
         panel1.ResumeLayout(performLayout: false);
-        ((System.ComponentModel.ISupportInitialize)dgvCardtypes).EndInit();
+        ((System.ComponentModel.ISupportInitialize)dgvFields).EndInit();
         groupBox1.ResumeLayout(performLayout: false);
         groupBox1.PerformLayout();
         groupBox2.ResumeLayout(performLayout: false);
