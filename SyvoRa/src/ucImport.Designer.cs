@@ -15,7 +15,7 @@ namespace SyvoRa
 
         private void InitializeComponent()
         {
-            this.tabExportAdvanced = new System.Windows.Forms.TabControl();
+            this.tabImports = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
             this.ucImportSettings1 = new SyvoRa.ucImportSettings();
             this.tabPage2 = new System.Windows.Forms.TabPage();
@@ -26,7 +26,7 @@ namespace SyvoRa
             this.ucImportSettings4 = new SyvoRa.ucImportSettings();
             this.tabPage5 = new System.Windows.Forms.TabPage();
             this.ucImportSettings5 = new SyvoRa.ucImportSettings();
-            this.tabExportAdvanced.SuspendLayout();
+            this.tabImports.SuspendLayout();
             this.tabPage1.SuspendLayout();
             this.tabPage2.SuspendLayout();
             this.tabPage3.SuspendLayout();
@@ -34,19 +34,19 @@ namespace SyvoRa
             this.tabPage5.SuspendLayout();
             this.SuspendLayout();
             // 
-            // tabExportAdvanced
+            // tabImports
             // 
-            this.tabExportAdvanced.Controls.Add(this.tabPage1);
-            this.tabExportAdvanced.Controls.Add(this.tabPage2);
-            this.tabExportAdvanced.Controls.Add(this.tabPage3);
-            this.tabExportAdvanced.Controls.Add(this.tabPage4);
-            this.tabExportAdvanced.Controls.Add(this.tabPage5);
-            this.tabExportAdvanced.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tabExportAdvanced.Location = new System.Drawing.Point(10, 10);
-            this.tabExportAdvanced.Name = "tabExportAdvanced";
-            this.tabExportAdvanced.SelectedIndex = 0;
-            this.tabExportAdvanced.Size = new System.Drawing.Size(1213, 715);
-            this.tabExportAdvanced.TabIndex = 0;
+            this.tabImports.Controls.Add(this.tabPage1);
+            this.tabImports.Controls.Add(this.tabPage2);
+            this.tabImports.Controls.Add(this.tabPage3);
+            this.tabImports.Controls.Add(this.tabPage4);
+            this.tabImports.Controls.Add(this.tabPage5);
+            this.tabImports.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabImports.Location = new System.Drawing.Point(10, 10);
+            this.tabImports.Name = "tabImports";
+            this.tabImports.SelectedIndex = 0;
+            this.tabImports.Size = new System.Drawing.Size(1213, 715);
+            this.tabImports.TabIndex = 0;
             // 
             // tabPage1
             // 
@@ -153,11 +153,11 @@ namespace SyvoRa
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
-            this.Controls.Add(this.tabExportAdvanced);
+            this.Controls.Add(this.tabImports);
             this.Name = "ucImport";
             this.Padding = new System.Windows.Forms.Padding(10, 10, 10, 5);
             this.Size = new System.Drawing.Size(1233, 730);
-            this.tabExportAdvanced.ResumeLayout(false);
+            this.tabImports.ResumeLayout(false);
             this.tabPage1.ResumeLayout(false);
             this.tabPage2.ResumeLayout(false);
             this.tabPage3.ResumeLayout(false);
@@ -166,7 +166,7 @@ namespace SyvoRa
             this.ResumeLayout(false);
         }
 
-        private System.Windows.Forms.TabControl tabExportAdvanced;
+        private System.Windows.Forms.TabControl tabImports;
         private System.Windows.Forms.TabPage tabPage1;
         private System.Windows.Forms.TabPage tabPage2;
         private ucImportSettings ucImportSettings1;
