@@ -21,7 +21,7 @@ namespace SyvoRa
       System.Windows.Forms.DataGridViewCellStyle cardtypesCellStyle = new System.Windows.Forms.DataGridViewCellStyle();
       this.groupBox3 = new System.Windows.Forms.GroupBox();
       this.dgvFields = new System.Windows.Forms.DataGridView();
-      this.button3 = new System.Windows.Forms.Button();
+      this.btnFieldsHelp = new System.Windows.Forms.Button();
       this.chbOnDelete = new System.Windows.Forms.CheckBox();
       this.chbOnInsert = new System.Windows.Forms.CheckBox();
       this.chbOnUpdate = new System.Windows.Forms.CheckBox();
@@ -36,17 +36,17 @@ namespace SyvoRa
       this.tbExportFile = new System.Windows.Forms.TextBox();
       this.chbActive = new System.Windows.Forms.CheckBox();
       this.groupBox4 = new System.Windows.Forms.GroupBox();
-      this.button2 = new System.Windows.Forms.Button();
+      this.btnCardtypesHelp = new System.Windows.Forms.Button();
       this.dgvCardtypes = new System.Windows.Forms.DataGridView();
       this.colCardtypeName = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.colIsActive = new System.Windows.Forms.DataGridViewCheckBoxColumn();
       this.groupBox5 = new System.Windows.Forms.GroupBox();
-      this.button4 = new System.Windows.Forms.Button();
+      this.btnImageNameHelp = new System.Windows.Forms.Button();
       this.label5 = new System.Windows.Forms.Label();
       this.tbImageName = new System.Windows.Forms.TextBox();
       this.cbImgFormat = new System.Windows.Forms.ComboBox();
       this.label4 = new System.Windows.Forms.Label();
-      this.button1 = new System.Windows.Forms.Button();
+      this.btnBrowseImageDir = new System.Windows.Forms.Button();
       this.label3 = new System.Windows.Forms.Label();
       this.tbImageDir = new System.Windows.Forms.TextBox();
       this.chbExportmage = new System.Windows.Forms.CheckBox();
@@ -68,7 +68,7 @@ namespace SyvoRa
       // groupBox3
       // 
       this.groupBox3.Controls.Add(this.dgvFields);
-      this.groupBox3.Controls.Add(this.button3);
+      this.groupBox3.Controls.Add(this.btnFieldsHelp);
       this.groupBox3.Location = new System.Drawing.Point(715, 3);
       this.groupBox3.Name = "groupBox3";
       this.groupBox3.Padding = new System.Windows.Forms.Padding(15, 25, 15, 10);
@@ -120,16 +120,16 @@ namespace SyvoRa
       this.dgvFields.Size = new System.Drawing.Size(310, 623);
       this.dgvFields.TabIndex = 29;
       // 
-      // button3
+      // btnFieldsHelp
       // 
-      this.button3.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
-      this.button3.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-      this.button3.Location = new System.Drawing.Point(307, 10);
-      this.button3.Name = "button3";
-      this.button3.Size = new System.Drawing.Size(22, 22);
-      this.button3.TabIndex = 28;
-      this.button3.UseVisualStyleBackColor = true;
-      this.button3.Click += new System.EventHandler(this.button3_Click);
+      this.btnFieldsHelp.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
+      this.btnFieldsHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+      this.btnFieldsHelp.Location = new System.Drawing.Point(307, 10);
+      this.btnFieldsHelp.Name = "btnFieldsHelp";
+      this.btnFieldsHelp.Size = new System.Drawing.Size(22, 22);
+      this.btnFieldsHelp.TabIndex = 28;
+      this.btnFieldsHelp.UseVisualStyleBackColor = true;
+      this.btnFieldsHelp.Click += new System.EventHandler(this.btnFieldsHelp_Click);
       // 
       // chbOnDelete
       // 
@@ -269,7 +269,7 @@ namespace SyvoRa
       // 
       // groupBox4
       // 
-      this.groupBox4.Controls.Add(this.button2);
+      this.groupBox4.Controls.Add(this.btnCardtypesHelp);
       this.groupBox4.Controls.Add(this.dgvCardtypes);
       this.groupBox4.Location = new System.Drawing.Point(420, 3);
       this.groupBox4.Name = "groupBox4";
@@ -279,16 +279,16 @@ namespace SyvoRa
       this.groupBox4.TabStop = false;
       this.groupBox4.Text = "Ausweistypen";
       // 
-      // button2
+      // btnCardtypesHelp
       // 
-      this.button2.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
-      this.button2.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-      this.button2.Location = new System.Drawing.Point(244, 10);
-      this.button2.Name = "button2";
-      this.button2.Size = new System.Drawing.Size(22, 22);
-      this.button2.TabIndex = 26;
-      this.button2.UseVisualStyleBackColor = true;
-      this.button2.Click += new System.EventHandler(this.button2_Click);
+      this.btnCardtypesHelp.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
+      this.btnCardtypesHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+      this.btnCardtypesHelp.Location = new System.Drawing.Point(244, 10);
+      this.btnCardtypesHelp.Name = "btnCardtypesHelp";
+      this.btnCardtypesHelp.Size = new System.Drawing.Size(22, 22);
+      this.btnCardtypesHelp.TabIndex = 26;
+      this.btnCardtypesHelp.UseVisualStyleBackColor = true;
+      this.btnCardtypesHelp.Click += new System.EventHandler(this.btnCardtypesHelp_Click);
       // 
       // dgvCardtypes
       // 
@@ -349,12 +349,12 @@ namespace SyvoRa
       // 
       // groupBox5
       // 
-      this.groupBox5.Controls.Add(this.button4);
+      this.groupBox5.Controls.Add(this.btnImageNameHelp);
       this.groupBox5.Controls.Add(this.label5);
       this.groupBox5.Controls.Add(this.tbImageName);
       this.groupBox5.Controls.Add(this.cbImgFormat);
       this.groupBox5.Controls.Add(this.label4);
-      this.groupBox5.Controls.Add(this.button1);
+      this.groupBox5.Controls.Add(this.btnBrowseImageDir);
       this.groupBox5.Controls.Add(this.label3);
       this.groupBox5.Controls.Add(this.tbImageDir);
       this.groupBox5.Controls.Add(this.chbExportmage);
@@ -365,16 +365,16 @@ namespace SyvoRa
       this.groupBox5.TabStop = false;
       this.groupBox5.Text = "Bild Export";
       // 
-      // button4
+      // btnImageNameHelp
       // 
-      this.button4.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
-      this.button4.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-      this.button4.Location = new System.Drawing.Point(376, 11);
-      this.button4.Name = "button4";
-      this.button4.Size = new System.Drawing.Size(22, 22);
-      this.button4.TabIndex = 36;
-      this.button4.UseVisualStyleBackColor = true;
-      this.button4.Click += new System.EventHandler(this.button4_Click);
+      this.btnImageNameHelp.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
+      this.btnImageNameHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+      this.btnImageNameHelp.Location = new System.Drawing.Point(376, 11);
+      this.btnImageNameHelp.Name = "btnImageNameHelp";
+      this.btnImageNameHelp.Size = new System.Drawing.Size(22, 22);
+      this.btnImageNameHelp.TabIndex = 36;
+      this.btnImageNameHelp.UseVisualStyleBackColor = true;
+      this.btnImageNameHelp.Click += new System.EventHandler(this.btnImageNameHelp_Click);
       // 
       // label5
       // 
@@ -413,16 +413,16 @@ namespace SyvoRa
       this.label4.TabIndex = 32;
       this.label4.Text = "Format";
       // 
-      // button1
+      // btnBrowseImageDir
       // 
-      this.button1.BackgroundImage = global::SyvoRa.Properties.Resources.search_FILL0_wght400_GRAD0_opsz48;
-      this.button1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-      this.button1.Location = new System.Drawing.Point(375, 64);
-      this.button1.Name = "button1";
-      this.button1.Size = new System.Drawing.Size(24, 23);
-      this.button1.TabIndex = 26;
-      this.button1.UseVisualStyleBackColor = true;
-      this.button1.Click += new System.EventHandler(this.button1_Click);
+      this.btnBrowseImageDir.BackgroundImage = global::SyvoRa.Properties.Resources.search_FILL0_wght400_GRAD0_opsz48;
+      this.btnBrowseImageDir.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+      this.btnBrowseImageDir.Location = new System.Drawing.Point(375, 64);
+      this.btnBrowseImageDir.Name = "btnBrowseImageDir";
+      this.btnBrowseImageDir.Size = new System.Drawing.Size(24, 23);
+      this.btnBrowseImageDir.TabIndex = 26;
+      this.btnBrowseImageDir.UseVisualStyleBackColor = true;
+      this.btnBrowseImageDir.Click += new System.EventHandler(this.btnBrowseImageDir_Click);
       // 
       // label3
       // 
@@ -543,7 +543,7 @@ namespace SyvoRa
     private System.Windows.Forms.TextBox tbSeparator;
     private System.Windows.Forms.GroupBox groupBox5;
     private System.Windows.Forms.CheckBox chbExportmage;
-    private System.Windows.Forms.Button button1;
+    private System.Windows.Forms.Button btnBrowseImageDir;
     private System.Windows.Forms.Label label3;
     private System.Windows.Forms.TextBox tbImageDir;
     private System.Windows.Forms.ComboBox cbImgFormat;
@@ -553,12 +553,12 @@ namespace SyvoRa
     private System.Windows.Forms.Panel panel3;
     private System.Windows.Forms.GroupBox groupBox6;
     private System.Windows.Forms.Panel panel1;
-    private System.Windows.Forms.Button button2;
+    private System.Windows.Forms.Button btnCardtypesHelp;
     private System.Windows.Forms.DataGridView dgvCardtypes;
     private System.Windows.Forms.DataGridViewTextBoxColumn colCardtypeName;
     private System.Windows.Forms.DataGridViewCheckBoxColumn colIsActive;
-    private System.Windows.Forms.Button button3;
-    private System.Windows.Forms.Button button4;
+    private System.Windows.Forms.Button btnFieldsHelp;
+    private System.Windows.Forms.Button btnImageNameHelp;
     private System.Windows.Forms.DataGridView dgvFields;
     private System.Windows.Forms.DataGridViewTextBoxColumn colFileField;
     private System.Windows.Forms.DataGridViewCheckBoxColumn OnUpdate;

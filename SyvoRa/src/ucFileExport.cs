@@ -188,7 +188,7 @@ namespace SyvoRa
       }
     }
 
-    private void button1_Click(object sender, EventArgs e)
+    private void btnBrowseImageDir_Click(object sender, EventArgs e)
     {
       using (FolderBrowserDialog fbd = new FolderBrowserDialog())
       {
@@ -199,20 +199,20 @@ namespace SyvoRa
       }
     }
 
-    private void button2_Click(object sender, EventArgs e)
+    private void btnCardtypesHelp_Click(object sender, EventArgs e)
     {
       MessageBox.Show("Datensatz, der dem Ausweistyp zugeordnet ist (kein Ausweistyp = auch Zuordnung), wird exportiert" + Environment.NewLine +
         "Wenn kein einziger Wert hier auf aktiv gesetzt wird, findet kein Export statt.");
     }
 
-    private void button3_Click(object sender, EventArgs e)
+    private void btnFieldsHelp_Click(object sender, EventArgs e)
     {
       MessageBox.Show("Feldname: Feld der aktiven Verbinung" + Environment.NewLine +
         "Export auslösen: Wenn Auslöser -Datensatz ändern-, kann zusätzlich als Bedingung gesetzt werden" + Environment.NewLine +
         "Wert exportieren: Wert tatsächlich exportieren?" + Environment.NewLine);
     }
 
-    private void button4_Click(object sender, EventArgs e)
+    private void btnImageNameHelp_Click(object sender, EventArgs e)
     {
       // Pattern "[Personalnummer]_Foto" with ".png" and Personalnummer 1234 gives "1234_Foto.png".
       MessageBox.Show("Name: [Feldname] fügt dynamisch den Wert des Datensatzes ein." + Environment.NewLine +
