@@ -45,7 +45,7 @@ namespace SyvoRa
             this.dbDataDestination = new System.Windows.Forms.GroupBox();
             this.lbSchema = new System.Windows.Forms.Label();
             this.tbExportSchema = new System.Windows.Forms.TextBox();
-            this.button3 = new System.Windows.Forms.Button();
+            this.btnInitExportFields = new System.Windows.Forms.Button();
             this.cbExportIdentifier = new System.Windows.Forms.ComboBox();
             this.label5 = new System.Windows.Forms.Label();
             this.cbExportTable = new System.Windows.Forms.ComboBox();
@@ -55,12 +55,12 @@ namespace SyvoRa
             this.chbOnInsert = new System.Windows.Forms.CheckBox();
             this.chbOnUpdate = new System.Windows.Forms.CheckBox();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnCardtypesHelp = new System.Windows.Forms.Button();
             this.dgvCardtypes = new System.Windows.Forms.DataGridView();
             this.colCardtypeName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colIsActive = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.groupBox4 = new System.Windows.Forms.GroupBox();
-            this.button2 = new System.Windows.Forms.Button();
+            this.btnFieldsHelp = new System.Windows.Forms.Button();
             this.dgvFields = new System.Windows.Forms.DataGridView();
             this.colFileField = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ExportField = new System.Windows.Forms.DataGridViewComboBoxColumn();
@@ -294,7 +294,7 @@ namespace SyvoRa
             this.dbDataDestination.Controls.Add(this.chbCanCreateEntries);
             this.dbDataDestination.Controls.Add(this.lbSchema);
             this.dbDataDestination.Controls.Add(this.tbExportSchema);
-            this.dbDataDestination.Controls.Add(this.button3);
+            this.dbDataDestination.Controls.Add(this.btnInitExportFields);
             this.dbDataDestination.Controls.Add(this.cbExportIdentifier);
             this.dbDataDestination.Controls.Add(this.label5);
             this.dbDataDestination.Controls.Add(this.cbExportTable);
@@ -325,15 +325,15 @@ namespace SyvoRa
             this.tbExportSchema.Size = new System.Drawing.Size(321, 20);
             this.tbExportSchema.TabIndex = 29;
             // 
-            // button3
+            // btnInitExportFields
             // 
-            this.button3.Location = new System.Drawing.Point(9, 227);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(321, 23);
-            this.button3.TabIndex = 28;
-            this.button3.Text = "Exportfelder initiieren";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.btnInitExportFields.Location = new System.Drawing.Point(9, 227);
+            this.btnInitExportFields.Name = "btnInitExportFields";
+            this.btnInitExportFields.Size = new System.Drawing.Size(321, 23);
+            this.btnInitExportFields.TabIndex = 28;
+            this.btnInitExportFields.Text = "Exportfelder initiieren";
+            this.btnInitExportFields.UseVisualStyleBackColor = true;
+            this.btnInitExportFields.Click += new System.EventHandler(this.btnInitExportFields_Click);
             // 
             // cbExportIdentifier
             // 
@@ -416,7 +416,7 @@ namespace SyvoRa
             // 
             // groupBox3
             // 
-            this.groupBox3.Controls.Add(this.button1);
+            this.groupBox3.Controls.Add(this.btnCardtypesHelp);
             this.groupBox3.Controls.Add(this.dgvCardtypes);
             this.groupBox3.Location = new System.Drawing.Point(363, 3);
             this.groupBox3.Name = "groupBox3";
@@ -426,16 +426,16 @@ namespace SyvoRa
             this.groupBox3.TabStop = false;
             this.groupBox3.Text = "Ausweistypen";
             // 
-            // button1
+            // btnCardtypesHelp
             // 
-            this.button1.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
-            this.button1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-            this.button1.Location = new System.Drawing.Point(244, 10);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(22, 22);
-            this.button1.TabIndex = 24;
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnCardtypesHelp.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
+            this.btnCardtypesHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+            this.btnCardtypesHelp.Location = new System.Drawing.Point(244, 10);
+            this.btnCardtypesHelp.Name = "btnCardtypesHelp";
+            this.btnCardtypesHelp.Size = new System.Drawing.Size(22, 22);
+            this.btnCardtypesHelp.TabIndex = 24;
+            this.btnCardtypesHelp.UseVisualStyleBackColor = true;
+            this.btnCardtypesHelp.Click += new System.EventHandler(this.btnCardtypesHelp_Click);
             // 
             // dgvCardtypes
             // 
@@ -496,7 +496,7 @@ namespace SyvoRa
             // 
             // groupBox4
             // 
-            this.groupBox4.Controls.Add(this.button2);
+            this.groupBox4.Controls.Add(this.btnFieldsHelp);
             this.groupBox4.Controls.Add(this.dgvFields);
             this.groupBox4.Location = new System.Drawing.Point(659, 3);
             this.groupBox4.Name = "groupBox4";
@@ -506,16 +506,16 @@ namespace SyvoRa
             this.groupBox4.TabStop = false;
             this.groupBox4.Text = "Export Einstellungen";
             // 
-            // button2
+            // btnFieldsHelp
             // 
-            this.button2.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
-            this.button2.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-            this.button2.Location = new System.Drawing.Point(491, 10);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(22, 22);
-            this.button2.TabIndex = 25;
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.btnFieldsHelp.BackgroundImage = global::SyvoRa.Properties.Resources.live_help_24dp_000000_FILL0_wght400_GRAD0_opsz24;
+            this.btnFieldsHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+            this.btnFieldsHelp.Location = new System.Drawing.Point(491, 10);
+            this.btnFieldsHelp.Name = "btnFieldsHelp";
+            this.btnFieldsHelp.Size = new System.Drawing.Size(22, 22);
+            this.btnFieldsHelp.TabIndex = 25;
+            this.btnFieldsHelp.UseVisualStyleBackColor = true;
+            this.btnFieldsHelp.Click += new System.EventHandler(this.btnFieldsHelp_Click);
             // 
             // dgvFields
             // 
@@ -720,12 +720,12 @@ namespace SyvoRa
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.DataGridView dgvCardtypes;
         private System.Windows.Forms.GroupBox groupBox4;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnCardtypesHelp;
         private System.Windows.Forms.DataGridViewTextBoxColumn colCardtypeName;
         private System.Windows.Forms.DataGridViewCheckBoxColumn colIsActive;
         private System.Windows.Forms.DataGridView dgvFields;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button btnFieldsHelp;
+        private System.Windows.Forms.Button btnInitExportFields;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel2;
         private System.Windows.Forms.Panel panel3;

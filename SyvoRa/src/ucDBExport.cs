@@ -247,12 +247,12 @@ namespace SyvoRa
                 "Wenn der Schlüsselwert eines Datensatzes leer ist und es ist ein Export Schlüsselwert angegeben, wird ein neuer Eintrag in die Export Tabelle eingefügt.");
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnCardtypesHelp_Click(object sender, EventArgs e)
         {
             MessageBox.Show("Datensatz, der dem Ausweistyp zugeordnet ist (kein Ausweistyp = auch Zuordnung), wird exportiert" + Environment.NewLine + "Wenn kein einziger Wert hier auf aktiv gesetzt wird, findet kein Export statt.");
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnFieldsHelp_Click(object sender, EventArgs e)
         {
             MessageBox.Show("Feldname: Feld der aktiven Verbinung" + Environment.NewLine +
                 "Exporieren nach: Feld der Zieltabelle" + Environment.NewLine +
@@ -476,7 +476,7 @@ namespace SyvoRa
         /// so any choice made since loading is reset. Only the ExportField column is touched, and
         /// any failure leaves the grid as far as it got.
         /// </summary>
-        private void button3_Click(object sender, EventArgs e)
+        private void btnInitExportFields_Click(object sender, EventArgs e)
         {
             try
             {
