@@ -218,7 +218,7 @@ namespace Backend.Tests
                 Loaded(form);
                 Find<TabControl>(form, "tabMain").SelectedIndex = 4;
                 pick = logo;
-                Find<Button>(Find<Control>(form, "ucWallet"), "button1").PerformClick();
+                Find<Button>(Find<Control>(form, "ucWallet"), "btnLogo").PerformClick();
                 Save(form);
                 Assert.Empty(messages);
             });

@@ -57,7 +57,7 @@ namespace SyvoRa {
             this.tbWalletName = new System.Windows.Forms.TextBox();
             this.lbWalletHeadline = new System.Windows.Forms.Label();
             this.label5 = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnLogo = new System.Windows.Forms.Button();
             this.pnLogo = new System.Windows.Forms.Panel();
             this.lbBackgroundColor = new System.Windows.Forms.Label();
             this.lbTextColor = new System.Windows.Forms.Label();
@@ -129,7 +129,7 @@ namespace SyvoRa {
             this.panel5.Controls.Add(this.tbWalletName);
             this.panel5.Controls.Add(this.lbWalletHeadline);
             this.panel5.Controls.Add(this.label5);
-            this.panel5.Controls.Add(this.button1);
+            this.panel5.Controls.Add(this.btnLogo);
             this.panel5.Controls.Add(this.pnLogo);
             this.panel5.Controls.Add(this.lbBackgroundColor);
             this.panel5.Controls.Add(this.lbTextColor);
@@ -458,16 +458,16 @@ namespace SyvoRa {
             this.label5.Text = "Logo";
             this.label5.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // button1
+            // btnLogo
             // 
-            this.button1.BackgroundImage = global::SyvoRa.Properties.Resources.search_FILL0_wght400_GRAD0_opsz48;
-            this.button1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-            this.button1.Location = new System.Drawing.Point(238, 248);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(30, 30);
-            this.button1.TabIndex = 42;
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnLogo.BackgroundImage = global::SyvoRa.Properties.Resources.search_FILL0_wght400_GRAD0_opsz48;
+            this.btnLogo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
+            this.btnLogo.Location = new System.Drawing.Point(238, 248);
+            this.btnLogo.Name = "btnLogo";
+            this.btnLogo.Size = new System.Drawing.Size(30, 30);
+            this.btnLogo.TabIndex = 42;
+            this.btnLogo.UseVisualStyleBackColor = true;
+            this.btnLogo.Click += new System.EventHandler(this.btnLogo_Click);
             // 
             // pnLogo
             // 
@@ -845,7 +845,7 @@ namespace SyvoRa {
         private System.Windows.Forms.Panel pnBackgroundColor;
         private System.Windows.Forms.ColorDialog colorDialog1;
         private System.Windows.Forms.Panel pnLogo;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnLogo;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.Label lbWalletHeadline;
         private System.Windows.Forms.TextBox tbWalletName;

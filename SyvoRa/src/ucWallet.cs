@@ -469,7 +469,7 @@ namespace SyvoRa
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnLogo_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog dialog = new OpenFileDialog())
             {
