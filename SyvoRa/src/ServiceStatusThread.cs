@@ -9,12 +9,12 @@ namespace SyvoRa
         ManualResetEvent ShutdownEvt = new ManualResetEvent(false);
         ServiceController sc;
         Thread thread;
-        SynchronizationContext configGui;
+        SynchronizationContext guiContext;
         SendOrPostCallback callback;
         SendOrPostCallback errCallback;
         public ServiceStatusThread(SynchronizationContext context, SendOrPostCallback callback, SendOrPostCallback errCallback)
         {
-            this.configGui = context;
+            this.guiContext = context;
             this.callback = callback;
             this.errCallback = errCallback;
         }
@@ -48,7 +48,7 @@ namespace SyvoRa
                     {
                         // Post queues the status onto the GUI context and returns without waiting,
                         // so the callback runs on the UI thread.
-                        configGui.Post(callback, sc.Status);
+                        guiContext.Post(callback, sc.Status);
                     }
 
                     Thread.Sleep(5000);
@@ -59,7 +59,7 @@ namespace SyvoRa
                 // Any exception ends the loop for good; the error is reported once, two seconds
                 // later.
                 Thread.Sleep(2000);
-                configGui.Post(errCallback, ex.Message);
+                guiContext.Post(errCallback, ex.Message);
 
             }
         }
