@@ -392,8 +392,7 @@ public class ucOnlinePicture : UserControl
     {
         if (sender is TextBox)
         {
-            string name = (sender as TextBox).Name;
-            switch (name)
+            switch ((sender as TextBox).Name)
             {
                 case "tbMailFrom":
                     focusedTextbox = tbMailFrom;
