@@ -162,17 +162,17 @@ namespace SyvoRa
             MessageBox.Show("OK!");
             wrapper.Disconnect();
 
-            var list = wrapper.GetAvailableDatabases();
-            if (list.Count > 0)
+            var databaseNames = wrapper.GetAvailableDatabases();
+            if (databaseNames.Count > 0)
             {
-                list.Sort();
+                databaseNames.Sort();
             }
             cbDbCust.Items.Clear();
-            foreach (var item in list)
+            foreach (var item in databaseNames)
             {
                 cbDbCust.Items.Add(item);
             }
-            if (list.Count > 0)
+            if (databaseNames.Count > 0)
             {
                 // Items were just cleared, so this raises SelectedIndexChanged and loads the
                 // tables of the first database.

@@ -64,11 +64,11 @@ namespace SyvoRa
             }
             MessageBox.Show("OK!");
 
-            var list = wrapper.GetAvailableDatabases();
-            list.Sort();
+            var databaseNames = wrapper.GetAvailableDatabases();
+            databaseNames.Sort();
             string selected = cbDbSys.Text;
             cbDbSys.Items.Clear();
-            cbDbSys.Items.AddRange(list.ToArray());
+            cbDbSys.Items.AddRange(databaseNames.ToArray());
             cbDbSys.Text = selected;
         }
 
