@@ -615,13 +615,11 @@ namespace DRAROTIA.Core.Extensions
                     commissionVersion.commissionID = read.GetUInt32("commissionid");
                     commissionVersion.version = read.GetUInt16("version");
                     var xmlValue = read.GetValue(3);
-                    var xmlUTF8String = System.Text.Encoding.GetEncoding("iso-8859-1").GetString((byte[])xmlValue);
-                    commissionVersion.xmlFile = xmlUTF8String;
+                    commissionVersion.xmlFile = System.Text.Encoding.GetEncoding("iso-8859-1").GetString((byte[])xmlValue);
                     commissionVersion.lastChangedDate = read.GetDateTime("lastchangeddate");
                     commissionVersion.createdByUser = read.GetUInt16("createdbyuser");
                     var versionCommentValue = read.GetValue(6);
-                    var versionCommentUTF8String = System.Text.Encoding.UTF8.GetString((byte[])versionCommentValue);
-                    commissionVersion.versionComment = versionCommentUTF8String;
+                    commissionVersion.versionComment = System.Text.Encoding.UTF8.GetString((byte[])versionCommentValue);
                     commissionVersion.lastChangedByUser = read.GetUInt16("lastchangedbyuser");
                     CRC_Converter.ConvertToPluginCRC(ref commissionVersion.xmlFile);
 
