@@ -866,12 +866,11 @@ namespace DRAROTIA.Core.Extensions
             read.Close();
 
             List<List<ProtocolRow>> tempList = new List<List<ProtocolRow>>();
-            string command1 = "SELECT CARDID, CARDUID, CREATEDDATE, RESULT, SHORTDESC, CHIPTYPE, CHIPVERSION, CARDGROUPID FROM CARD WHERE";
+            string cardSelect = "SELECT CARDID, CARDUID, CREATEDDATE, RESULT, SHORTDESC, CHIPTYPE, CHIPVERSION, CARDGROUPID FROM CARD WHERE";
             foreach (uint combiBatchID in combiBatchIDs)
             {
                 List<ProtocolRow> tempList2 = new List<ProtocolRow>();
-                string command2 = $"{command1} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
-                command.CommandText = command2;
+                command.CommandText = $"{cardSelect} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
                 read = command.ExecuteReader();
                 int limit = 1000;
                 int counter = 0;
@@ -972,12 +971,11 @@ namespace DRAROTIA.Core.Extensions
             read.Close();
 
             List<List<ProtocolRow>> tempList = new List<List<ProtocolRow>>();
-            string command1 = "SELECT C.CARDID, C.CARDUID, C.CREATEDDATE, C.RESULT, C.SHORTDESC, C.CHIPTYPE, C.CHIPVERSION, C.CARDGROUPID, U.INPUTVALUE FROM CARD C LEFT JOIN USERINPUT U ON C.CARDID=U.CARDID AND U.INPUTFIELDTYPE=0 WHERE";
+            string cardSelect = "SELECT C.CARDID, C.CARDUID, C.CREATEDDATE, C.RESULT, C.SHORTDESC, C.CHIPTYPE, C.CHIPVERSION, C.CARDGROUPID, U.INPUTVALUE FROM CARD C LEFT JOIN USERINPUT U ON C.CARDID=U.CARDID AND U.INPUTFIELDTYPE=0 WHERE";
             foreach (uint combiBatchID in combiBatchIDs)
             {
                 List<ProtocolRow> tempList2 = new List<ProtocolRow>();
-                string command2 = $"{command1} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
-                command.CommandText = command2;
+                command.CommandText = $"{cardSelect} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
                 read = command.ExecuteReader();
                 while (read.Read())
                 {
