@@ -865,11 +865,11 @@ namespace DRAROTIA.Core.Extensions
             }
             read.Close();
 
-            List<List<ProtocolRow>> tempList = new List<List<ProtocolRow>>();
+            List<List<ProtocolRow>> rowsPerBatch = new List<List<ProtocolRow>>();
             string cardSelect = "SELECT CARDID, CARDUID, CREATEDDATE, RESULT, SHORTDESC, CHIPTYPE, CHIPVERSION, CARDGROUPID FROM CARD WHERE";
             foreach (uint combiBatchID in combiBatchIDs)
             {
-                List<ProtocolRow> tempList2 = new List<ProtocolRow>();
+                List<ProtocolRow> batchRows = new List<ProtocolRow>();
                 command.CommandText = $"{cardSelect} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
                 read = command.ExecuteReader();
                 int limit = 1000;
@@ -912,26 +912,26 @@ namespace DRAROTIA.Core.Extensions
                         r.chipVersion += "NULL";
                     }
 
-                    tempList2.Add(r);
+                    batchRows.Add(r);
                     if (counter == limit)
                     {
                         break;
                     }
                 }
                 read.Close();
-                tempList.Add(tempList2);
+                rowsPerBatch.Add(batchRows);
             }
 
-            if (tempList.Count > 0 && tempList[0].Count > 0)
+            if (rowsPerBatch.Count > 0 && rowsPerBatch[0].Count > 0)
             {
-                tempList[0] = tempList[0].OrderBy(x => x.cardId).ToList();
-                for (int i = 0; i < tempList[0].Count; i++)
+                rowsPerBatch[0] = rowsPerBatch[0].OrderBy(x => x.cardId).ToList();
+                for (int i = 0; i < rowsPerBatch[0].Count; i++)
                 {
                     List<ProtocolRow> conjoinedRow = new List<ProtocolRow>();
-                    conjoinedRow.Add(tempList[0][i]);
-                    for (int j = 1; j < tempList.Count; j++)
+                    conjoinedRow.Add(rowsPerBatch[0][i]);
+                    for (int j = 1; j < rowsPerBatch.Count; j++)
                     {
-                        foreach (ProtocolRow row in tempList[j].Where(x => x.cardGroupId == tempList[0][i].cardGroupId))
+                        foreach (ProtocolRow row in rowsPerBatch[j].Where(x => x.cardGroupId == rowsPerBatch[0][i].cardGroupId))
                         {
                             conjoinedRow.Add(row);
                         }
@@ -970,11 +970,11 @@ namespace DRAROTIA.Core.Extensions
             }
             read.Close();
 
-            List<List<ProtocolRow>> tempList = new List<List<ProtocolRow>>();
+            List<List<ProtocolRow>> rowsPerBatch = new List<List<ProtocolRow>>();
             string cardSelect = "SELECT C.CARDID, C.CARDUID, C.CREATEDDATE, C.RESULT, C.SHORTDESC, C.CHIPTYPE, C.CHIPVERSION, C.CARDGROUPID, U.INPUTVALUE FROM CARD C LEFT JOIN USERINPUT U ON C.CARDID=U.CARDID AND U.INPUTFIELDTYPE=0 WHERE";
             foreach (uint combiBatchID in combiBatchIDs)
             {
-                List<ProtocolRow> tempList2 = new List<ProtocolRow>();
+                List<ProtocolRow> batchRows = new List<ProtocolRow>();
                 command.CommandText = $"{cardSelect} COMBICARDBATCHID={combiBatchID} ORDER BY CARDID DESC";
                 read = command.ExecuteReader();
                 while (read.Read())
@@ -1016,22 +1016,22 @@ namespace DRAROTIA.Core.Extensions
                         r.chipVersion += "NULL";
                     }
 
-                    tempList2.Add(r);
+                    batchRows.Add(r);
                 }
                 read.Close();
-                tempList.Add(tempList2);
+                rowsPerBatch.Add(batchRows);
             }
 
-            if (tempList.Count > 0 && tempList[0].Count > 0)
+            if (rowsPerBatch.Count > 0 && rowsPerBatch[0].Count > 0)
             {
-                tempList[0] = tempList[0].OrderBy(x => x.cardId).ToList();
-                for (int i = 0; i < tempList[0].Count; i++)
+                rowsPerBatch[0] = rowsPerBatch[0].OrderBy(x => x.cardId).ToList();
+                for (int i = 0; i < rowsPerBatch[0].Count; i++)
                 {
                     List<ProtocolRow> conjoinedRow = new List<ProtocolRow>();
-                    conjoinedRow.Add(tempList[0][i]);
-                    for (int j = 1; j < tempList.Count; j++)
+                    conjoinedRow.Add(rowsPerBatch[0][i]);
+                    for (int j = 1; j < rowsPerBatch.Count; j++)
                     {
-                        foreach (ProtocolRow row in tempList[j].Where(x => x.cardGroupId == tempList[0][i].cardGroupId))
+                        foreach (ProtocolRow row in rowsPerBatch[j].Where(x => x.cardGroupId == rowsPerBatch[0][i].cardGroupId))
                         {
                             conjoinedRow.Add(row);
                         }
