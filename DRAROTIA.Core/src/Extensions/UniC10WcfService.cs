@@ -2027,15 +2027,15 @@ namespace DRAROTIA.Core.Extensions
                     }
                 }
                 productionBatch.codingBatchName = read.GetString(5);
-                UniC10Commission temp1 = new UniC10Commission();
-                temp1.commissionID = read.GetUInt32(2);
+                UniC10Commission commission = new UniC10Commission();
+                commission.commissionID = read.GetUInt32(2);
 
-                temp1.commissionLink = read.GetValue(3).ToString();
+                commission.commissionLink = read.GetValue(3).ToString();
 
-                temp1.customerName = read.GetString(1);
-                temp1.name = read.GetString(4);
-                temp1.transponderID= read.GetUInt32(7);
-                productionBatch.commissions.Add(temp1);
+                commission.customerName = read.GetString(1);
+                commission.name = read.GetString(4);
+                commission.transponderID= read.GetUInt32(7);
+                productionBatch.commissions.Add(commission);
                 productionBatches.Add(productionBatch);
             }
             read.Close();
