@@ -19,7 +19,7 @@ namespace DRAROTIA.Core.Extensions
         /// the connection string used in the other methods: the appSetting UniC10Connection
         /// of the program's .config file until SetUniC10Connection sets it
         /// </summary>
-        private static string UniC10Server = ConfigurationManager.AppSettings["UniC10Connection"];
+        private static string UniC10ConnectionString = ConfigurationManager.AppSettings["UniC10Connection"];
 
         public int GetTransponderId (string TransponderName)
         {
@@ -48,7 +48,7 @@ namespace DRAROTIA.Core.Extensions
             builder.Database = "unic10";
             builder.UserID = user;
             builder.Password = password;
-            UniC10Server = builder.ConnectionString;
+            UniC10ConnectionString = builder.ConnectionString;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace DRAROTIA.Core.Extensions
         /// <returns>null if the user is not part of the database or the user is not active</returns>
         public UniC10User GetUser(string name)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -95,7 +95,7 @@ namespace DRAROTIA.Core.Extensions
         public List<string> GetUserNames()
         {
             List<string> userNames = new List<string>();
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -129,7 +129,7 @@ namespace DRAROTIA.Core.Extensions
         /// <returns>a commission with the latest commission version id</returns>
         public UniC10Commission GetCommission(uint commissionID, uint customerID, string customerName)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -210,7 +210,7 @@ namespace DRAROTIA.Core.Extensions
         public List<UniC10Customer> GetCustomers(int transponderID)
         {
             string transponderName = DRAROTIA.Core.Transponders.TranspondersLib.GetTransponderName(transponderID);
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -326,7 +326,7 @@ namespace DRAROTIA.Core.Extensions
                 }
             }
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -530,7 +530,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<UniC10Commission> commissions = new List<UniC10Commission>();
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -685,7 +685,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<ProtocolSelection> protocols = new List<ProtocolSelection>();
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -728,7 +728,7 @@ namespace DRAROTIA.Core.Extensions
 
         public void GetProtocolSelectionDetail(ref ProtocolSelection protocolEntry, List<uint> linkedCommissionIDs)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -813,7 +813,7 @@ namespace DRAROTIA.Core.Extensions
 
         public void CreateNewProtocol(string batchName, uint selectedCommissionVersionID, List<uint> commissionVersionIDs, ref ProtocolSelection newSelectionRow)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -845,7 +845,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<List<ProtocolRow>> returnList = new List<List<ProtocolRow>>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -950,7 +950,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<List<ProtocolRow>> returnList = new List<List<ProtocolRow>>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1050,7 +1050,7 @@ namespace DRAROTIA.Core.Extensions
             bool isunambiguous = true;
             conflictingUidData = new List<ConflictData>();
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1346,7 +1346,7 @@ namespace DRAROTIA.Core.Extensions
 
         public bool SaveLaserLayoutFront(uint commissionID, string layoutName)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1369,7 +1369,7 @@ namespace DRAROTIA.Core.Extensions
 
         public bool SaveLaserLayoutBack(uint commissionID, string layoutName)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1393,7 +1393,7 @@ namespace DRAROTIA.Core.Extensions
 
         public bool RenameCodingBatch(uint codingBatchID, string newBatchName)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1418,7 +1418,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<AutomatCards> returnList = new List<AutomatCards>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1453,7 +1453,7 @@ namespace DRAROTIA.Core.Extensions
             string transponderName = DRAROTIA.Core.Transponders.TranspondersLib.GetTransponderName(transponderId);
             List<UniC10Customer> customers = new List<UniC10Customer>();
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1574,7 +1574,7 @@ namespace DRAROTIA.Core.Extensions
 
         public void GetProtocolDetailWithoutCounter(ref ProtocolSelection protocolEntry, List<uint> linkedCommissionIDs)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1660,7 +1660,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<uint> productionBatchIDs = new List<uint>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1690,7 +1690,7 @@ namespace DRAROTIA.Core.Extensions
             ProductionBatch productionBatch = new ProductionBatch();
             productionBatch.commissions = new List<UniC10Commission>();
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -1934,7 +1934,7 @@ namespace DRAROTIA.Core.Extensions
 
             string extraWhereClause = "";
 
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -2050,7 +2050,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<BoomBatch> boomBatches = new List<BoomBatch>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -2103,7 +2103,7 @@ namespace DRAROTIA.Core.Extensions
         {
             List<BoomSheet> boomSheets = new List<BoomSheet>();
 
-              var connection = new MySqlConnection(UniC10Server);
+              var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
@@ -2164,7 +2164,7 @@ namespace DRAROTIA.Core.Extensions
 
         public void SaveBoomSheet(uint boomBatchId, uint visibleSheetId, List<ulong?> cardIds)
         {
-            var connection = new MySqlConnection(UniC10Server);
+            var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
