@@ -1734,8 +1734,8 @@ namespace DRAROTIA.Core.Extensions
                 else
                 {
                     productionBatch.config.mode = ProductionMode.LIST;
-                    string[] temp = cardIdRangeString.Split(';');
-                    foreach (string s in temp)
+                    string[] cardIdEntries = cardIdRangeString.Split(';');
+                    foreach (string s in cardIdEntries)
                     {
                         if (string.IsNullOrEmpty(s))
                         {
@@ -1988,8 +1988,8 @@ namespace DRAROTIA.Core.Extensions
                 else
                 {
                     productionBatch.config.mode = ProductionMode.LIST;
-                    string[] temp = cardIdRangeString.Split(';');
-                    foreach (string s in temp)
+                    string[] cardIdEntries = cardIdRangeString.Split(';');
+                    foreach (string s in cardIdEntries)
                     {
                         if (string.IsNullOrEmpty(s))
                         {
