@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Numerics;
 using DRAROTIA.Core.Database.Interfaces;
 using DRAROTIA.Core.Database.Models;
 using DRAROTIA.Core.Enums;
@@ -199,7 +198,7 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
                              {systemDb.FormatParameter("mappingId")},
                              {systemDb.FormatParameter("dataJson")})";
 
-                        command.Parameters.Add(systemDb.CreateParameter("userAction", (int)entry.userAction));
+                        command.Parameters.Add(systemDb.CreateParameter("userAction", entry.userAction));
                         command.Parameters.Add(systemDb.CreateParameter("userId", entry.userId));
                         command.Parameters.Add(systemDb.CreateParameter("result", entry.result));
                         command.Parameters.Add(systemDb.CreateParameter("description", description));
@@ -221,7 +220,7 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
                         {
                             // The new ID is set on a local entry that is not returned, so callers
                             // never see it.
-                            entry.entryId = (BigInteger)Convert.ToInt64(result);
+                            entry.entryId = Convert.ToInt64(result);
                         }
                     }
                 }
