@@ -42,18 +42,18 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
             SystemField updateDateField = SystemFieldUtility.GetByEnum(systemFields, ESystemField.sys_updatedDate);
             SystemField updateUserField = SystemFieldUtility.GetByEnum(systemFields, ESystemField.sys_updatedByUser);
 
-            List<CustomerRecord> oldRecords = CustomerRecordLoader.LoadBulk(
+            List<CustomerRecord> records = CustomerRecordLoader.LoadBulk(
                 context.Ids.ToList(),
                 context.SystemConfig,
                 context.SystemDb,
                 context.CustomerDb,
                 systemFields,
                 customerFields);
-            FieldMappingUtility.MapCustomerValuesToSystemBulk(oldRecords, cardTypes, users);
+            FieldMappingUtility.MapCustomerValuesToSystemBulk(records, cardTypes, users);
             // A deep copy made through a JSON round-trip, taken before the records are changed
             // below. This keeps the export's old data showing the photo, date and user as they
             // were.
-            var oldRecordsJson = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CustomerRecord>>(Newtonsoft.Json.JsonConvert.SerializeObject(oldRecords));
+            var recordsBeforeClear = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CustomerRecord>>(Newtonsoft.Json.JsonConvert.SerializeObject(records));
 
             // The reference table is updated first and without any condition. The customer-side
             // steps below each run only when their field is mapped to a customer column. None of
@@ -78,18 +78,18 @@ namespace DRAROTIA.Core.AutoDelete.Controllers
             // The in-memory copies are changed to match what was written, so the protocol and the
             // export's new data show the cleared state. The timestamp is the local time here, not
             // the database's.
-            foreach (CustomerRecord record in oldRecords)
+            foreach (CustomerRecord record in records)
             {
                 SystemFieldUtility.SetImageField(record, ESystemField.sys_picture, null);
                 SystemFieldUtility.SetDateField(record, ESystemField.sys_updatedDate, DateTime.Now);
                 SystemFieldUtility.SetUserField(record, ESystemField.sys_updatedByUser, new IDO360_User() { userId = context.DeleteActionUserId, userName = deleteActionUserName });
             }
-            FieldMappingUtility.MapSystemValuesToCustomerBulk(oldRecords);
+            FieldMappingUtility.MapSystemValuesToCustomerBulk(records);
 
-            ProtocolService.InsertProtocolEntriesBulk(oldRecords, context.SystemDb, context.SystemConfig,
+            ProtocolService.InsertProtocolEntriesBulk(records, context.SystemDb, context.SystemConfig,
                 cardTypes, context.DeleteActionUserId, UserAction.AUTODELETE_IMG);
 
-            AutoExportService.InsertAutoExportEntriesBulk(oldRecords, DRAROTIA.Core.Models.ExportAction.UPDATE, context.SystemDb, oldRecordsJson);
+            AutoExportService.InsertAutoExportEntriesBulk(records, DRAROTIA.Core.Models.ExportAction.UPDATE, context.SystemDb, recordsBeforeClear);
         }
 
         /// <summary>
