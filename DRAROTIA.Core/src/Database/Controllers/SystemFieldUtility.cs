@@ -338,10 +338,10 @@ namespace DRAROTIA.Core.Database.Controllers
 
                                                 // Values that cannot convert to int are swallowed
                                                 // and the defaults above remain.
-                                                int v = Convert.ToInt32(customerDbData.value);
+                                                int cardTypeId = Convert.ToInt32(customerDbData.value);
                                                 foreach (var c in cards)
                                                 {
-                                                    if (c.cardTypeId == v)
+                                                    if (c.cardTypeId == cardTypeId)
                                                     {
                                                         systemDbData.value = c.cardTypeId;
                                                         systemDbData.displayValue = c.name;
@@ -442,10 +442,10 @@ namespace DRAROTIA.Core.Database.Controllers
                                             try
                                             {
 
-                                                int v = Convert.ToInt32(customerDbData.value);
+                                                int userId = Convert.ToInt32(customerDbData.value);
                                                 foreach (var u in users)
                                                 {
-                                                    if (u.userId == v)
+                                                    if (u.userId == userId)
                                                     {
                                                         systemDbData.value = u.userId;
                                                         systemDbData.displayValue = u.userName;
