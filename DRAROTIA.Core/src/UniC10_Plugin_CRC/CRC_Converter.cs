@@ -46,11 +46,11 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
             // single space.
             return Content.IndexOf("<commission " + "crc=") + "<commission ".Length + "crc=\"".Length;
         }
-        private static string GetTransponderSubstring(string s)
+        private static string GetTransponderSubstring(string xml)
         {
             string result = "";
-            int start_index = s.IndexOf("<transponder");
-            int end_index = s.IndexOf("</transponder>");
+            int start_index = xml.IndexOf("<transponder");
+            int end_index = xml.IndexOf("</transponder>");
 
             if (end_index < 0)
             {
@@ -60,7 +60,7 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
             // The length runs through the end of the closing tag. If "<transponder" is missing,
             // start_index is -1 and Substring throws.
             int len = end_index + ("</transponder>").Length - start_index;
-            result = s.Substring(start_index, len);
+            result = xml.Substring(start_index, len);
             return result;
         }
 
@@ -80,7 +80,7 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
         /// </summary>
         private static UInt16 CalculateCRC_CCITT(UInt16 seed, byte[] InputData)
         {
-            UInt16 crc32_res = 0;
+            UInt16 crc_res = 0;
 
             // Each byte is fed least significant bit first, eight steps per byte. This shifts the
             // caller's array in place, so bytesTransponderGroup holds zeros afterwards.
@@ -88,11 +88,11 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
             {
                 for (int i = 0; i < 8; i++)
                 {
-                    crc32_res = Accum_CRC(seed, InputData[x], crc32_res);
+                    crc_res = Accum_CRC(seed, InputData[x], crc_res);
                     InputData[x] = (byte)(InputData[x] >> 1);
                 }
             }
-           return crc32_res;
+           return crc_res;
         }
         /// <summary>
         /// This method calculates the result of a CRC over different Input Bytes
@@ -100,7 +100,7 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
         /// </summary>
         private static UInt16 Accum_CRC(UInt16 seed, byte InputByte, UInt16 crc_res)
         {
-            UInt16 x0 = 0; // varible for seed modified or not
+            UInt16 xorMask = 0; // varible for seed modified or not
             bool bit_res;
 
             // The feedback bit is the XOR of the current input bit and the register's lowest bit.
@@ -108,15 +108,15 @@ namespace DRAROTIA.Core.UniC10_Plugin_CRC
 
             if (bit_res == true)
             {
-                x0 = seed;
+                xorMask = seed;
             } else {
-                x0 = 0;
+                xorMask = 0;
             }
 
             // The shift must come before the XOR, otherwise the seed's top bit would be shifted
             // out.
             crc_res = (UInt16)(crc_res >> 1);                                   // shift crc
-            crc_res = (UInt16)(crc_res ^ x0);                                     // crc register XOR gate
+            crc_res = (UInt16)(crc_res ^ xorMask);                                // crc register XOR gate
 
             return crc_res;
         }
