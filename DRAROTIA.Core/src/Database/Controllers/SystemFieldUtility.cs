@@ -202,7 +202,7 @@ namespace DRAROTIA.Core.Database.Controllers
         /// </summary>
         public static void MapCustomerValuesToSystem(
             ref CustomerRecord data,
-            List<IDO360_CardType> cards,
+            List<IDO360_CardType> cardTypes,
             List<IDO360_User> users)
         {
 
@@ -320,7 +320,7 @@ namespace DRAROTIA.Core.Database.Controllers
                                         data.cardtype = 0;
                                         if (customerDbData.value is string)
                                         {
-                                            foreach (var c in cards)
+                                            foreach (var c in cardTypes)
                                             {
                                                 if (c.name.Equals(customerDbData.value as string))
                                                 {
@@ -339,7 +339,7 @@ namespace DRAROTIA.Core.Database.Controllers
                                                 // Values that cannot convert to int are swallowed
                                                 // and the defaults above remain.
                                                 int cardTypeId = Convert.ToInt32(customerDbData.value);
-                                                foreach (var c in cards)
+                                                foreach (var c in cardTypes)
                                                 {
                                                     if (c.cardTypeId == cardTypeId)
                                                     {
