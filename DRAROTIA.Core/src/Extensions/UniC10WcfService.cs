@@ -62,7 +62,6 @@ namespace DRAROTIA.Core.Extensions
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
-            command.CommandTimeout = 180;
             MySqlTransaction transaction = connection.BeginTransaction();
             command.Connection = connection;
             command.Transaction = transaction;
@@ -99,7 +98,6 @@ namespace DRAROTIA.Core.Extensions
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandTimeout = 180;
-            command.CommandTimeout = 180;
             MySqlTransaction transaction = connection.BeginTransaction();
             command.Connection = connection;
             command.Transaction = transaction;
@@ -132,7 +130,6 @@ namespace DRAROTIA.Core.Extensions
             var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
-            command.CommandTimeout = 180;
             command.CommandTimeout = 180;
             MySqlTransaction transaction = connection.BeginTransaction();
             command.Connection = connection;
@@ -213,7 +210,6 @@ namespace DRAROTIA.Core.Extensions
             var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
-            command.CommandTimeout = 180;
             command.CommandTimeout = 180;
             MySqlTransaction transaction = connection.BeginTransaction();
             command.Connection = connection;
@@ -329,7 +325,6 @@ namespace DRAROTIA.Core.Extensions
             var connection = new MySqlConnection(UniC10ConnectionString);
             connection.Open();
             var command = connection.CreateCommand();
-            command.CommandTimeout = 180;
             command.CommandTimeout = 180;
             MySqlTransaction transaction = connection.BeginTransaction();
             command.Connection = connection;
