@@ -760,7 +760,7 @@ namespace SydaNix
                                               string.Format("{0}) ", Col_Protocol.dataJSON) +
                                        string.Format("OUTPUT INSERTED.{0} ", Col_Protocol.protocolId) +
                                        "VALUES " +
-                                       string.Format("({0},", (int)entry.userAction) +
+                                       string.Format("({0},", entry.userAction) +
                                               string.Format("{0},", entry.userId) +
                                               "GETDATE(),"+
                                               string.Format("{0},", entry.result) +

@@ -721,7 +721,7 @@ namespace SydaNix
                             // so no update is issued.
                             if (pks.Count == 1 && !string.IsNullOrEmpty(pks[0]))
                             {
-                                primaryKeyValue = pks[0].ToString();
+                                primaryKeyValue = pks[0];
                             }
                         }
                     }
