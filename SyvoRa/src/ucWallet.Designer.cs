@@ -71,7 +71,7 @@ namespace SyvoRa {
             this.btnLabelColor = new System.Windows.Forms.Button();
             this.panel3 = new System.Windows.Forms.Panel();
             this.pnLabelColor = new System.Windows.Forms.Panel();
-            this.chbUseOnlinePictureService = new System.Windows.Forms.CheckBox();
+            this.chbUseWallet = new System.Windows.Forms.CheckBox();
             this.btnTestMail = new System.Windows.Forms.Button();
             this.tbTestMailAddr = new System.Windows.Forms.TextBox();
             this.lbTestMailAddr = new System.Windows.Forms.Label();
@@ -140,7 +140,7 @@ namespace SyvoRa {
             this.panel5.Controls.Add(this.panel2);
             this.panel5.Controls.Add(this.btnLabelColor);
             this.panel5.Controls.Add(this.panel3);
-            this.panel5.Controls.Add(this.chbUseOnlinePictureService);
+            this.panel5.Controls.Add(this.chbUseWallet);
             this.panel5.Controls.Add(this.btnTestMail);
             this.panel5.Controls.Add(this.tbTestMailAddr);
             this.panel5.Controls.Add(this.lbTestMailAddr);
@@ -595,15 +595,15 @@ namespace SyvoRa {
             this.pnLabelColor.Size = new System.Drawing.Size(34, 24);
             this.pnLabelColor.TabIndex = 0;
             // 
-            // chbUseOnlinePictureService
+            // chbUseWallet
             // 
-            this.chbUseOnlinePictureService.AutoSize = true;
-            this.chbUseOnlinePictureService.Location = new System.Drawing.Point(15, 23);
-            this.chbUseOnlinePictureService.Name = "chbUseOnlinePictureService";
-            this.chbUseOnlinePictureService.Size = new System.Drawing.Size(88, 17);
-            this.chbUseOnlinePictureService.TabIndex = 23;
-            this.chbUseOnlinePictureService.Text = "Feature aktiv";
-            this.chbUseOnlinePictureService.UseVisualStyleBackColor = true;
+            this.chbUseWallet.AutoSize = true;
+            this.chbUseWallet.Location = new System.Drawing.Point(15, 23);
+            this.chbUseWallet.Name = "chbUseWallet";
+            this.chbUseWallet.Size = new System.Drawing.Size(88, 17);
+            this.chbUseWallet.TabIndex = 23;
+            this.chbUseWallet.Text = "Feature aktiv";
+            this.chbUseWallet.UseVisualStyleBackColor = true;
             // 
             // btnTestMail
             // 
@@ -830,7 +830,7 @@ namespace SyvoRa {
         private System.Windows.Forms.Button btnTestMail;
         private System.Windows.Forms.TextBox tbTestMailAddr;
         private System.Windows.Forms.Label lbTestMailAddr;
-        private System.Windows.Forms.CheckBox chbUseOnlinePictureService;
+        private System.Windows.Forms.CheckBox chbUseWallet;
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Panel pnLabelColor;
         private System.Windows.Forms.Button btnTextColor;

@@ -210,7 +210,7 @@ namespace SyvoRa
                 cbInfo1_CheckedChanged(cbInfo3, new EventArgs());
                 cbInfo1_CheckedChanged(cbInfo4, new EventArgs());
 
-                this.chbUseOnlinePictureService.Checked = this.walletConfig.useFeature;
+                this.chbUseWallet.Checked = this.walletConfig.useFeature;
                 // NumericUpDown throws if the value lies outside its 1–10 range, so the stored
                 // value must stay within 1..10.
                 this.nValidYears.Value = this.walletConfig.defaultValidInYears;
@@ -229,7 +229,7 @@ namespace SyvoRa
             #region Options
             this.lbOptions.Text = Locale.GetString(Command.Options, lang);
             this.lbMail.Text = Locale.GetString(Command.Mail, lang);
-            this.chbUseOnlinePictureService.Text = Locale.GetString(Command.FeatureActive, lang);
+            this.chbUseWallet.Text = Locale.GetString(Command.FeatureActive, lang);
             this.lbMailField.Text = Locale.GetString(Command.FieldMail, lang);
             this.lbTestMailAddr.Text = Locale.GetString(Command.TestMail, lang);
             this.btnTestMail.Text = Locale.GetString(Command.SendTestMail, lang);
@@ -265,7 +265,7 @@ namespace SyvoRa
             // An empty selection is stored as "", never null.
             this.walletConfig.mailColumn = string.IsNullOrEmpty(cbMailField.Text) ? "" : cbMailField.Text;
             this.walletConfig.testMailAddr = tbTestMailAddr.Text;
-            this.walletConfig.useFeature = chbUseOnlinePictureService.Checked;
+            this.walletConfig.useFeature = chbUseWallet.Checked;
             // The cast is exact because the control only holds whole numbers from 1 to 10.
             this.walletConfig.defaultValidInYears = (int)this.nValidYears.Value;
             this.walletConfig.walletName = this.tbWalletName.Text;
